@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// DUMMY- ignore this one ... no more needed after removal of old WelrinorAudio from application
+/// </summary>
+[ExecuteInEditMode]
+public class AutoAudio : MonoBehaviour
+{
+
+}

@@ -1,0 +1,25 @@
+using Welrinor;
+
+public class LevelUpShop : InAppItem
+{
+	private void OnEnable()
+	{
+		base.OnEnable();
+		string text = "LevelUp1";
+		// Price tier follows total spend: nothing spent gives LevelUp1, up to 10 dollars gives
+		// LevelUp2, anything above gives LevelUp5.
+		if (WelrinorSingleton<LocalAnalytics>.Instance.GetDollarsInAppPurchase() == 0)
+		{
+			text = "LevelUp1";
+		}
+		else if (WelrinorSingleton<LocalAnalytics>.Instance.GetDollarsInAppPurchase() <= 10)
+		{
+			text = "LevelUp2";
+		}
+		else
+		{
+			text = "LevelUp5";
+		}
+		SetBillingId(text);
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+	[ExecuteInEditMode]
+	public class SetScale : MonoBehaviour
+	{
+		public float scale = 1;
+	}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace Welrinor
+{
+    /// <summary>
+    /// Has no behaviour of its own beyond an empty constructor.
+    /// </summary>
+    public class NonIosOnly : MonoBehaviour
+    {
+        public NonIosOnly ()
+        {
+        }
+    }
+}
