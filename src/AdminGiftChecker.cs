@@ -6,7 +6,6 @@ using Google2u;
 using Newtonsoft.Json;
 using SA.Analytics.Google;
 using SA.Common.Pattern;
-using TweenMe;
 using UnityEngine;
 using Welrinor;
 using Welrinor.Mogas;
@@ -113,7 +112,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
         if (!string.IsNullOrEmpty(gift.Message))
         {
             //Show Popup...
-            WelrinorDialog dlg = WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(gift.Message, gift.Title,
+            WelrinorDialogUI dlg = WelrinorSingletonSafe<WelrinorDialog>.Instance.Show(gift.Message, gift.Title,
                 new string[] { TextStrings.Get(Google2u.Localization.rowIds.ID_OK) }, true, SpriteLoader.Instance.others.adminGift);
                        dlg.Closed += (string buttonText) =>
                 {

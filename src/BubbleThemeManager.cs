@@ -2,6 +2,7 @@ using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using System;
 using Welrinor;
+using rowIds = Google2u.Localization.rowIds;
 
 public enum CharacterTheme
 {
@@ -28,7 +29,13 @@ public enum CharacterTheme
     Max,
     Moxie,
     Harry,
-    PlrChar1
+    PlrChar1,
+    PlrChar2,
+    PlrChar3,
+    PlrChar4,
+    PlrChar5,
+    PlrChar6,
+    PlrChar7,
 }
 
 public enum EnemyTheme
@@ -42,7 +49,15 @@ public enum EnemyTheme
     Dragon5,
     Dragon6,
     Dragon7,
-    Dragon8
+    Dragon8,
+    // UnlockUI relies on the minions coming before MiniBoss and Boss.
+    Minion_First,
+    Minion_Second,
+    Minion_Third,
+    MiniBoss,
+    Boss,
+    FirstWitch,
+    SecondWitch,
 }
 
 public enum RescueBirdTheme
@@ -54,6 +69,92 @@ public enum RescueBirdTheme
     TreeSwallow,
     AmericanRobin,
     Cardinal,
+    FlyAway_Bird_Pink,
+    FlyAway_Bird_Green,
+    FlyAway_Bird_Yellow,
+    FlyAway_Bird_Purple,
+    FlyAway_Bird_Blue,
+    FlyAway_Bird_Red,
+    Attacking_Bird_First,
+    Attacking_Bird_Second_obsolete,
+    Bird_DarkGreen_Obsolete,
+    Bird_LightGreen_Obsolete,
+    // A bird item without a theme.
+    Null = None,
+}
+
+public static class CharacterThemeExtensions
+{
+    /// <summary>
+    /// A real character, not None or Random.
+    /// </summary>
+    public static bool IsSpecific(this CharacterTheme me)
+    {
+        return me != CharacterTheme.None && me != CharacterTheme.Random;
+    }
+
+    public static string GetName(this CharacterTheme me)
+    {
+        switch (me)
+        {
+            case CharacterTheme.Random: return TextStrings.Get(rowIds.ID_RANDOM);
+            case CharacterTheme.PlrChar1: return TextStrings.Get(rowIds.ID_PLY_CHARACTER1);
+            case CharacterTheme.PlrChar2: return TextStrings.Get(rowIds.ID_PLY_CHARACTER2);
+            case CharacterTheme.PlrChar3: return TextStrings.Get(rowIds.ID_PLY_CHARACTER3);
+            case CharacterTheme.PlrChar4: return TextStrings.Get(rowIds.ID_PLY_CHARACTER4);
+            case CharacterTheme.PlrChar5: return TextStrings.Get(rowIds.ID_PLY_CHARACTER5);
+            case CharacterTheme.PlrChar6: return TextStrings.Get(rowIds.ID_PLY_CHARACTER6);
+            case CharacterTheme.PlrChar7: return TextStrings.Get(rowIds.ID_PLY_CHARACTER7);
+        }
+        return string.Empty;
+    }
+}
+
+public static class EnemyThemeExtensions
+{
+    public static bool IsSpecific(this EnemyTheme me)
+    {
+        return me != EnemyTheme.None && me != EnemyTheme.Random;
+    }
+
+    public static string GetName(this EnemyTheme me)
+    {
+        return DragonThemeDisplayItem.GetName(me);
+    }
+}
+
+public static class RescueBirdThemeExtensions
+{
+    public static bool IsFlyBird(this RescueBirdTheme me)
+    {
+        return me >= RescueBirdTheme.FlyAway_Bird_Pink && me <= RescueBirdTheme.FlyAway_Bird_Red;
+    }
+
+    /// <summary>
+    /// The attacking birds are the ones used on dragon levels.
+    /// </summary>
+    public static bool IsDragonBird(this RescueBirdTheme me)
+    {
+        return me == RescueBirdTheme.Attacking_Bird_First || me == RescueBirdTheme.Attacking_Bird_Second_obsolete;
+    }
+
+    public static string GetName(this RescueBirdTheme me)
+    {
+        switch (me)
+        {
+            case RescueBirdTheme.FlyAway_Bird_Pink: return TextStrings.Get(rowIds.ID_RESCUE_PINK);
+            case RescueBirdTheme.FlyAway_Bird_Green: return TextStrings.Get(rowIds.ID_RESCUE_GREEN);
+            case RescueBirdTheme.FlyAway_Bird_Yellow: return TextStrings.Get(rowIds.ID_RESCUE_YELLOW);
+            case RescueBirdTheme.FlyAway_Bird_Purple: return TextStrings.Get(rowIds.ID_RESCUE_PURPLE);
+            case RescueBirdTheme.FlyAway_Bird_Blue: return TextStrings.Get(rowIds.ID_RESCUE_BLUE);
+            case RescueBirdTheme.FlyAway_Bird_Red: return TextStrings.Get(rowIds.ID_RESCUE_RED);
+            case RescueBirdTheme.Attacking_Bird_First: return TextStrings.Get(rowIds.ID_RESCUE_ATTACK_ONE);
+            case RescueBirdTheme.Attacking_Bird_Second_obsolete: return TextStrings.Get(rowIds.ID_RESCUE_ATTACK_TWO);
+            case RescueBirdTheme.Bird_DarkGreen_Obsolete:
+            case RescueBirdTheme.Bird_LightGreen_Obsolete: return TextStrings.Get(rowIds.ID_BIRDY_GREEN);
+        }
+        return string.Empty;
+    }
 }
 
 /// <summary>

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Welrinor;
-using Google2u.Localization;
+using static Google2u.Localization;
 using UnityEngine;
 
 public class BuyDialog : WelrinorSingleton<BuyDialog>

@@ -1,6 +1,6 @@
 using System;
 using Welrinor;
-using Google2u.Localization;
+using static Google2u.Localization;
 
 public class ComingSoonButton : WelrinorButtonInteractable
 {

@@ -1,5 +1,5 @@
 using System.Collections;
-using Google2u.Localization;
+using static Google2u.Localization;
 using Welrinor;
 using TMPro;
 using UnityEngine;

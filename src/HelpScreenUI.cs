@@ -1,6 +1,5 @@
 using Welrinor;
 using UnityEngine;
-using Google2u.Localization;
 
 /// <summary>
 /// Loads its content prefab from Resources only when the screen is first shown.

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Welrinor;
 using System;
-using Google2u.Localization;
+using static Google2u.Localization;
 
 
 

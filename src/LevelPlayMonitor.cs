@@ -7,6 +7,17 @@ public class LevelPlayMonitor : WelrinorSingleton<LevelPlayMonitor>
 
 	private const int BOOST_BALLS_ADDITION = 3;
 
+	/// <summary>
+	/// Cast to int for BoostUsed, which adds the value to the ball count; Add3Bubbles adds three.
+	/// </summary>
+	public enum PowerUpType
+	{
+		ArrowUp,
+		Bomb,
+		PeekAhead,
+		Add3Bubbles = BOOST_BALLS_ADDITION
+	}
+
 	private int myBallCount;
 
 	private int myLevelNum;

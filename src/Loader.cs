@@ -113,7 +113,7 @@ public class Loader : MonoBehaviour
     IEnumerator StartGameCoroutine()
     {
         Debug.Log("StartGameCoroutine");
-        WelrinorSingletonSafe<WelrinorLoading>.Instance.Show(async:true);
+        WelrinorSingletonSafe<WelrinorLoading>.Instance.Show(showLayover:true);
         AsyncOperation loader = SceneManager.LoadSceneAsync(1);
         yield return new WaitUntil(() => loader.isDone);
         LoadData();

@@ -1,4 +1,4 @@
-using Google2u.Localization;
+using static Google2u.Localization;
 using UnityEngine;
 using UnityEngine.UI;
 using Welrinor;
@@ -193,7 +193,7 @@ public class NewBallHelper : MonoBehaviour
                 spawned.GetComponent<ButtonEventBinder>().BindEvent(() =>
                 {
                     CloseTutorial();
-                });
+                }, 0f);
             }
         }).setUseEstimatedTime(true);
 

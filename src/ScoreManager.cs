@@ -117,7 +117,7 @@ public class ScoreManager : WelrinorSingleton<ScoreManager>
                 if (LevelPlayerPrefs.GetScore(i) == 0)
                 {
                     builder.Append(i).Append(",");
-                    LevelPlayerPrefs.SetScore(i, UnityEngine.Random.Range(LevelPlayerPrefs.GetScoreForStar(i), LevelPlayerPrefs.GetScoreForStar(i, 2)));
+                    LevelPlayerPrefs.SetScore(i, UnityEngine.Random.Range(LevelPlayerPrefs.GetScoreForStar(i, 1), LevelPlayerPrefs.GetScoreForStar(i, 2)));
                 }
             }
             if (builder.Length > 0)

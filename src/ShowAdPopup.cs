@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using TweenMe;
+using static TweenMe;
 using Welrinor;
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Welrinor;
 using System.Collections.Generic;
-using Google2u.Localization;
+using static Google2u.Localization;
 using TMPro;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Welrinor;
-using Google2u.Localization;
 
 /// <summary>
 /// Screen that lists social reward buttons and shows the collect button for a pending reward.

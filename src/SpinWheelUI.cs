@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using Google2u.Localization;
+using static Google2u.Localization;
 using Ignite.Core;
 using Welrinor;
 using UnityEngine;

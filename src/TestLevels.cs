@@ -209,7 +209,7 @@ public class TestLevels : MonoBehaviour
                 int num = 0;
                 int.TryParse(coins, out num);
                 // The "Add Coins" field feeds AddGems.
-                WelrinorSingleton<GiftManager>.Instance.AddGems(num);
+                WelrinorSingleton<GiftManager>.Instance.AddGems(num, ReasonLabel.Unknown);
             }
         }
         GUILayout.EndVertical();

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Google2u.Localization;
+using static Google2u.Localization;
 using Welrinor;
 
 public class WelrinorQuestTaskUI : MonoBehaviour {

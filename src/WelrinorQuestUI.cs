@@ -2,7 +2,7 @@ using UnityEngine;
 using Welrinor;
 using UnityEngine.UI;
 using GiftRewardType = GiftManager.GiftReward;
-using Google2u.Localization;
+using static Google2u.Localization;
 
 public class WelrinorQuestUI : WelrinorUpdater {
 

@@ -539,7 +539,9 @@ namespace Google2u {
 			ID_QUIT_LEVEL,
 			ID_LEVEL_RESTART_DESC,
 			ID_UPDATE_NOW,
-			ID_UPDATE_LATER
+			ID_UPDATE_LATER,
+			ID_PackDialogInfLife,
+			ID_PackDialogInfLifeChild
 		}
 
 		/// <summary>

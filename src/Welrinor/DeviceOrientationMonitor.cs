@@ -11,7 +11,8 @@ namespace Welrinor {
         public enum Orientation {
             NONE,
             LANDSCAPE,
-            PORTRAIT
+            PORTRAIT,
+            None = NONE
         };
         public Orientation orientation;
 

@@ -1,0 +1,55 @@
+// Stand-in for the Unity engine (UnityEngine.Input, KeyCode): keys and mouse pressed by the host (EngineHost.PressKey / ClickMouse).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+    }
+
+    public class Input
+    {
+        internal static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        internal static Vector3 mouse;
+        internal static bool pendingClick;
+
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static Vector3 mousePosition { get { return mouse; } }
+        public static int touchCount { get { return 0; } }
+        public static bool anyKeyDown { get { return down.Count > 0; } }
+
+        // A press is down (and held) for one frame and up on the next.
+        internal static void BeginFrame()
+        {
+            up.Clear();
+            up.UnionWith(down);
+            down.Clear();
+            down.UnionWith(pending);
+            pending.Clear();
+            if (pendingClick) { down.Add(KeyCode.Mouse0); pendingClick = false; }
+        }
+
+        internal static void Clear()
+        {
+            pending.Clear();
+            down.Clear();
+            up.Clear();
+            mouse = Vector3.zero;
+            pendingClick = false;
+        }
+
+        public static bool GetKey(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+        public static bool GetMouseButton(int button) { return down.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
+    }
+}
