@@ -10,6 +10,9 @@ namespace Example
         // a path naming a component type with no entry here gets a blank prefab carrying it.
         static void RegisterPrefabs()
         {
+            RegisterEconomyPrefabs();
+            RegisterThemePrefabs();
+            RegisterBoostPrefabs();
         }
     }
 }

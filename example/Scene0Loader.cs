@@ -15,6 +15,7 @@ namespace Example
             WelrinorLoading curtain = loading.AddComponent<WelrinorLoading>();
             Set(curtain, "animCtrl", anim.GetComponent<Animator>());
             Set(curtain, "animEventList", anim.GetComponent<AnimationEventListener>());
+            BuildDebugObjects();
         }
     }
 }

@@ -177,9 +177,9 @@ public class BubbleThemeManager : WelrinorSingleton<BubbleThemeManager>
 
     public void Initialize()
     {
-        // Only the character theme is read back here; the stored enemy theme is left unread. A
-        // missing key gives 0, which is None and becomes Random.
+        // A missing key gives 0, which is None and becomes Random.
         SetTheme((CharacterTheme)ObscuredPrefs.GetInt(PP_KEY_CHARACTER_THEME, 0));
+        SetTheme((EnemyTheme)ObscuredPrefs.GetInt(PP_KEY_DRAGON_THEME, 0));
     }
 
     public void SetTheme(CharacterTheme charTheme)

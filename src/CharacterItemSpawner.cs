@@ -14,7 +14,7 @@ public class CharacterItemSpawner : MonoBehaviour
         if (item != null) return item;
         GameObject g = Instantiate(WelrinorSingleton<ResourceLoader>.Instance.GetObj(GetPath()));
         g.transform.SetParent(transform, false);
-        item = g.GetComponentInChildren<CharacterItem>();
+        item = g.GetComponentInChildren<CharacterItem>(true);
 
         if (item == null)
         {

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// The day's sales. The shop runs an in-app bonus (extra gems, in percent) on weekends; each sale
-/// ends at the next midnight. The list is rebuilt when the date changes.
+/// The sales that run now: each has a type, a value (for IN_APP_BONUS, extra gems in percent) and
+/// an end. The game defines none itself; a sale counts until it ends.
 /// </summary>
 public static class DailySale
 {
@@ -29,36 +29,15 @@ public static class DailySale
         }
     }
 
-    // In-app bonus percent by day of week, Sunday first.
-    private static readonly int[] IAP_BONUS_BY_DAY = { 50, 0, 0, 0, 0, 25, 50 };
-
-    private static List<SaleInfo> sales = new List<SaleInfo>();
-    private static DateTime salesDate = DateTime.MinValue;
-
-    private static void Refresh()
-    {
-        DateTime today = DateTime.Today;
-        if (today == salesDate)
-        {
-            return;
-        }
-        salesDate = today;
-        sales.Clear();
-        int bonus = IAP_BONUS_BY_DAY[(int)today.DayOfWeek];
-        if (bonus > 0)
-        {
-            sales.Add(new SaleInfo { type = SaleInfo.Type.IN_APP_BONUS, sale = bonus, endsAt = today.AddDays(1) });
-        }
-    }
+    public static readonly List<SaleInfo> Sales = new List<SaleInfo>();
 
     /// <summary>
     /// The active sale of this type with the largest value, or null when none runs.
     /// </summary>
     public static SaleInfo GetLargestSale(SaleInfo.Type type)
     {
-        Refresh();
         SaleInfo largest = null;
-        foreach (SaleInfo info in sales)
+        foreach (SaleInfo info in Sales)
         {
             if (info.type == type && info.IsActive() && (largest == null || info.sale > largest.sale))
             {

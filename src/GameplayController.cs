@@ -79,6 +79,8 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
         allLoadingDone = true;
         WelrinorSingleton<BoostManager>.Instance.MarkPreLevelBoostUsed();
         WelrinorSingleton<BoostManager>.Instance.LevelStarted();
+        // The level's tutorial or new-ball card, which pauses the level until it is closed.
+        Instantiate(Resources.Load<NewBallHelper>("NewBallHelper")).ShowLevelHelp();
         if (WelrinorSingletonScene<GameplayAnimReporter>.HasInstance)
         {
             WelrinorSingletonScene<GameplayAnimReporter>.Instance.GameStarting();
@@ -155,7 +157,13 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
         LevelPlayerPrefs.SetScore(level, CurrentScore);
         int stars = LevelPlayerPrefs.GetStar(level, CurrentScore);
-        LevelPlayerPrefs.SetUnlock(level + 1);
+        // A first win unlocks the next level; the map then walks its marker there.
+        if (LevelPlayerPrefs.SetUnlock(level + 1))
+        {
+            LevelSelectController.NewUnlockedLevel = level + 1;
+            LevelSelectController.NewLevelRewardRecieved = false;
+            LevelSelectController.FinishedMoveSquirrelIcon = false;
+        }
         // The high score kept by ScoreManager is the furthest level reached.
         WelrinorSingleton<ScoreManager>.Instance.SubmitScore(level + 1);
         WelrinorSingleton<LevelPlayMonitor>.Instance.LevelFinished(true, LevelSelectController.UsingLevelUp, CurrentScore);

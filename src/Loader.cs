@@ -87,6 +87,7 @@ public class Loader : MonoBehaviour
         WelrinorSingleton<LocalNotifications>.Instance.Initialize();
         WelrinorSingleton<BillingManager>.Instance.Initialize();
         WelrinorSingleton<ItemManager>.Instance.Initialize();
+        CoinManager.Instance.Initialize();
         WelrinorSingleton<UnlockManager>.Instance.Initialize();
         WelrinorSingleton<BoostManager>.Instance.Initialize();
         WelrinorSingleton<SaleManager>.Instance.Initialize();

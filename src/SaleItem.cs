@@ -29,9 +29,9 @@ public class SaleItem : MonoBehaviour
         CheckVisibility(value);
         if(value > 0)
         {
-            // Looked up lazily, on first positive value.
+            // Looked up lazily, on first positive value (also while hidden without a sale).
             if (text == null)
-                text = GetComponentInChildren<TextMeshProUGUI>();
+                text = GetComponentInChildren<TextMeshProUGUI>(true);
             text.text = WelrinorStringLib.getNumberString(value, true) + "%";
         }
     }

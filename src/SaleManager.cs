@@ -7,8 +7,6 @@ using Welrinor;
 /// </summary>
 public class SaleManager : WelrinorSingleton<SaleManager>
 {
-    private const string PP_LAST_VIEWED = "SaleLastViewed";
-
     public void Initialize()
     {
         DailySale.SaleInfo info = GetIAPSaleInfo();
@@ -35,13 +33,13 @@ public class SaleManager : WelrinorSingleton<SaleManager>
     }
 
     /// <summary>
-    /// Records when the player last opened the shop during a sale.
+    /// Called as the shop opens; only logged, nothing keeps when a sale was seen.
     /// </summary>
     public void SaleViewed()
     {
         if (IsIAPSaleOn)
         {
-            PlayerPrefs.SetString(PP_LAST_VIEWED, DateTime.Now.ToString("o"));
+            WelrinorLog.Info("SaleManager: sale viewed");
         }
     }
 }

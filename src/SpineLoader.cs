@@ -44,7 +44,7 @@ public class SpineLoader : WelrinorSingletonSafe<SpineLoader>
         // Theme values start at 1, so value 1 maps to index 0.
         int index = (int)theme - 1;
 
-        if (index > playableCharacterData.Length)
+        if (index >= playableCharacterData.Length)
         {
             return null;
         }
@@ -61,7 +61,7 @@ public class SpineLoader : WelrinorSingletonSafe<SpineLoader>
     {
         int index = (int)theme - 1;
 
-        if (index > enemyCharacterData.Length)
+        if (index >= enemyCharacterData.Length)
         {
             return null;
         }
@@ -81,7 +81,7 @@ public class SpineLoader : WelrinorSingletonSafe<SpineLoader>
     {
         int index = (int)theme - 1;
 
-        if (index > rescuableAnimalsData.Length)
+        if (index >= rescuableAnimalsData.Length)
         {
             return null;
         }
@@ -92,7 +92,7 @@ public class SpineLoader : WelrinorSingletonSafe<SpineLoader>
     {
         int index = (int)theme - 1;
 
-        if (index > backgroundAnimalData.Length)
+        if (index >= backgroundAnimalData.Length)
         {
             return null;
         }

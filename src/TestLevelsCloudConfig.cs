@@ -65,7 +65,7 @@ public class TestLevelsCloudConfig : MonoBehaviour {
     {
         // Maps the URL to a local path by replacing the scheme or bucket host prefix with
         // localFilePath.
-        return url.Replace("http://", localFilePath).Replace("https://s3.amazonaws.com/", localFilePath);
+        return url.Replace("http://", localFilePath).Replace("https://data.example/", localFilePath);
     }
 
     private void OnGUI()

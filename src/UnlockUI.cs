@@ -156,9 +156,9 @@ public class UnlockUI : Welrinor.WelrinorSingletonSafe<UnlockUI>
 		SetSpineObject(scale, SpineLoader.Instance.GetSkeletonData(toUnlock), defaultPos, AnimName.GetIdleAnimation(toUnlock));
 		// Compares enum order, so it relies on the minion values coming before MiniBoss and Boss.
 		var isMinion = toUnlock <= EnemyTheme.Minion_Third ? true : false;
-		// The enum value picks the shadow scale. Values 1 to 3 map to minionShadowScale entries 0
-		// to 2.
-		Show(null, false, autoHide, playUnlockClip, isMinion, (int)toUnlock);
+		// The minion's place picks the shadow scale. Minion_First to Minion_Third map to
+		// minionShadowScale entries 0 to 2.
+		Show(null, false, autoHide, playUnlockClip, isMinion, toUnlock - EnemyTheme.Minion_First + 1);
 	}
 
 	public void UnlockBabyBirdTheme(RescueBirdTheme toUnlock, bool autoHide = false)

@@ -38,7 +38,8 @@ public class WelrinorSceneActivator: MonoBehaviour
 
     void OnLevelWasLoadedNew(Scene scene, LoadSceneMode mode)
     {
-        Show(scene.buildIndex == GetLevelNum(myLevel));
+        // The active scene, not the loaded one: the map's worlds load additively and must not hide the map's content.
+        Show(SceneManager.GetActiveScene().buildIndex == GetLevelNum(myLevel));
     }
 
     void Show(bool val)

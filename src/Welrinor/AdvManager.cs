@@ -146,6 +146,7 @@ namespace Welrinor
 			// The flag makes open and close idempotent, so repeated callbacks do not mute, stop
 			// time or restore more than once.
 			if (!isAdShowing) {
+				lastInterstitialShown = Time.realtimeSinceStartup;
 				WelrinorSingletonSafe<BgMusicManager>.Instance.Mute ();
 				WelrinorSingleton<TimeScalor>.Instance.StopTime ();
 				isAdShowing = true;

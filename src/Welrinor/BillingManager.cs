@@ -106,6 +106,9 @@ namespace Welrinor
             UM_InAppPurchaseManager.Client.OnPurchaseFinished -= PurchaseFinished;
             UM_InAppPurchaseManager.Client.OnPurchaseFinished += PurchaseFinished;
             
+            UM_InAppPurchaseManager.Client.OnRestoreFinished -= RestoreFinished;
+            UM_InAppPurchaseManager.Client.OnRestoreFinished += RestoreFinished;
+            
             UM_InAppPurchaseManager.Client.Connect();
             
             WelrinorSingleton<MogasPurchaseValidator>.Instance.Initialize();

@@ -87,6 +87,7 @@ public class UM_InAppPurchaseManager
 
     public event Action<UM_BillingConnectionResult> OnServiceConnected = delegate { };
     public event Action<UM_PurchaseResult> OnPurchaseFinished = delegate { };
+    public event Action<UM_BaseResult> OnRestoreFinished = delegate { };
 
     private int transactions;
 
@@ -125,8 +126,22 @@ public class UM_InAppPurchaseManager
         OnPurchaseFinished(result);
     }
 
+    // Nothing is ever restored; the request itself succeeds only while connected.
     public void RestorePurchases()
     {
-        Debug.Log("UM_InAppPurchaseManager.RestorePurchases: nothing restored");
+        UM_BaseResult result = new UM_BaseResult();
+        result.IsSucceeded = IsConnected;
+        Debug.Log("UM_InAppPurchaseManager.RestorePurchases: nothing restored" + (IsConnected ? "" : ", not connected"));
+        OnRestoreFinished(result);
+    }
+
+    // Test hook: back to the state of a new process (not connected, no listeners, no switch set).
+    public void TestReset()
+    {
+        IsConnected = false;
+        TestNextPurchaseSucceeds = false;
+        OnServiceConnected = delegate { };
+        OnPurchaseFinished = delegate { };
+        OnRestoreFinished = delegate { };
     }
 }

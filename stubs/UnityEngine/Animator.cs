@@ -65,13 +65,16 @@ namespace UnityEngine
             Schedule(this, stateName, speed);
         }
 
-        public void SetBool(string name, bool value) { values[name] = value; }
+        // A bool or trigger set on leads to the state of that name (the controller's transition): its clip events play.
+        public void SetBool(string name, bool value) { values[name] = value; if (value) Enter(name); }
         public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { values[name] = value; }
         public int GetInteger(string name) { object v; return values.TryGetValue(name, out v) && v is int ? (int)v : 0; }
         public void SetFloat(string name, float value) { values[name] = value; }
         public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public void SetTrigger(string name) { values[name] = true; }
+        public void SetTrigger(string name) { values[name] = true; Enter(name); }
+
+        void Enter(string state) { if (clipEvents.Exists(e => e.state == state)) Play(state); }
         public void ResetTrigger(string name) { values.Remove(name); }
     }
 

@@ -32,7 +32,8 @@ namespace UnityEngine
         public static int targetFrameRate = -1;
         public static string version = "1.0";
         public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
+        // A host sets it false to run [ExecuteInEditMode] tools as the editor does outside play mode.
+        public static bool isPlaying = true;
 
         // What OpenURL opened and whether Quit was called, for hosts and tests.
         public static readonly List<string> OpenedUrls = new List<string>();

@@ -48,6 +48,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-        public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
+        public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key ?? "", out v) && v is string ? (string)v : defaultValue; }
     }
 }

@@ -22,14 +22,22 @@ namespace Game.Tests
         // A new install (or, with prefs, a player whose saved values are these), booted to the home screen.
         public static void Home(Action prefs = null)
         {
-            EngineHost.Reset();
-            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
+            Fresh();
             prefs?.Invoke();
             Log.Clear();
             Example.Scenes.Register();
             EngineHost.Start(0);
             Assert.True(EngineHost.RunUntil(() => UnityEngine.Object.FindObjectOfType<HomeCanvas>() != null
                 && UnityEngine.Object.FindObjectOfType<Loader>() == null, 1200), "home screen not reached");
+        }
+
+        // A new process on a fresh save folder.
+        public static void Fresh()
+        {
+            EngineHost.Reset();
+            // CoinManager's quit flag (set by its destroy above) would outlive the boot: the engine runs one boot a process.
+            typeof(CoinManager).GetField("applicationIsQuitting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
         }
 
         // Steps frames until the given scene is the active one.

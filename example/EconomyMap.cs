@@ -1,0 +1,152 @@
+using Ignite.Core;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Welrinor;
+
+namespace Example
+{
+    public static partial class Scenes
+    {
+        // economy: the map's top bar (gems, lives, life timer, buy life), gift fly-in, timed gift, spin wheel, quests, rewarded video, post-level popups.
+        static void BuildMapEconomy()
+        {
+            GameObject bar = new GameObject("TopBar", typeof(Canvas), typeof(GraphicRaycaster), typeof(TopBar));
+            Child(bar, "Gems", typeof(Text), typeof(GemCounter));
+            GameObject lives = Child(bar, "Lives", typeof(Text), typeof(WelrinorText), typeof(LifeCounter));
+            Child(bar, "MaxLives", typeof(Text), typeof(MaxLifeCounter));
+            LifeTimer timer = Child(bar, "LifeTimer", typeof(LifeTimer)).GetComponent<LifeTimer>();
+            timer.lifeCountText = lives.GetComponent<WelrinorText>();
+            timer.lifeTimerText = Child(timer.gameObject, "Time", typeof(Text), typeof(UnicodeManualText)).GetComponent<UnicodeManualText>();
+            Child(bar, "BuyLife", typeof(Button), typeof(BuyLifeButton));
+
+            GameObject gifts = new GameObject("GiftUI");
+            GiftUI giftUI = gifts.AddComponent<GiftUI>();
+            giftUI.giftTopBar = bar.GetComponent<TopBar>();
+            giftUI.gemMover = Mover(gifts, "GemMover");
+            giftUI.lifeMover = Mover(gifts, "LifeMover");
+            giftUI.bombMover = Mover(gifts, "BombMover");
+            giftUI.colorfulMover = Mover(gifts, "ColorfulMover");
+            giftUI.arrowMover = Mover(gifts, "ArrowMover");
+            giftUI.fireballMover = Mover(gifts, "FireballMover");
+            giftUI.snakeMover = Mover(gifts, "SnakeMover");
+
+            GameObject buttons = new GameObject("MapButtons");
+            LocalGiftUI localGift = Child(Child(buttons, "LocalGiftParent"), "LocalGift", typeof(Button), typeof(LocalGiftUI)).GetComponent<LocalGiftUI>();
+            localGift.GetComponent<Button>().onClick.AddListener(localGift.ButtonClicked);
+            Set(localGift, "timerText", Child(Child(localGift.gameObject, "TimerBase"), "Time", typeof(Text), typeof(UnicodeManualText)).GetComponent<UnicodeManualText>());
+            GameObject window = Child(buttons, "FreeGiftUI", typeof(PlaneTweener), typeof(FreeGiftUI));
+            FreeGiftUI freeGift = window.GetComponent<FreeGiftUI>();
+            Set(localGift, "giftWindowUI", freeGift);
+            var boxes = new System.Collections.Generic.List<GiftBox>();
+            for (int i = 0; i < 3; i++)
+            {
+                GameObject b = Child(window, "GiftBox" + i, typeof(Animator), typeof(Button), typeof(GiftBox));
+                GiftBox box = b.GetComponent<GiftBox>();
+                Set(box, "animController", b.GetComponent<Animator>());
+                Set(box, "button", b.GetComponent<Button>());
+                b.GetComponent<Button>().onClick.AddListener(box.OnCollectReward);
+                boxes.Add(box);
+            }
+            Set(freeGift, "giftBoxes", boxes);
+            Set(freeGift, "tween", window.GetComponent<PlaneTweener>());
+            window.SetActive(false);
+
+            SpinWheelButton spin = Child(buttons, "SpinWheelButton", typeof(Button), typeof(SpinWheelButton)).GetComponent<SpinWheelButton>();
+            spin.parent = buttons.transform;
+            Child(buttons, "QuestButton", typeof(Button), typeof(QuestButton)).GetComponent<QuestButton>().parent = buttons.transform;
+            RewardedVideoGiftButton video = Child(buttons, "RewardedVideoGift", typeof(Button), typeof(RewardedVideoGiftButton)).GetComponent<RewardedVideoGiftButton>();
+            video.preRollParent = buttons.transform;
+            video.coins = Child(video.gameObject, "Gems", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+            // The map's post-level popups (pending gifts, admin gift, rewards of a new level).
+            ShowAdPopup popup = new GameObject("ShowAdPopup").AddComponent<ShowAdPopup>();
+            Set(popup, "spinWheelButton", spin);
+            Set(popup, "localGiftButton", localGift);
+            BuildMapCoins(bar);
+        }
+
+        // economy2: the top bar's coin counter and the coins that fly to it (GlobalCoinsUI, its CoinsUI prefab).
+        static void BuildMapCoins(GameObject bar)
+        {
+            GameObject counter = Child(bar, "Coins", typeof(Text), typeof(WelrinorText), typeof(UpdateCoinsUI));
+            counter.GetComponent<UpdateCoinsUI>().myType = UpdateCoinsUI.Type.GOLD;
+            counter.GetComponent<UpdateCoinsUI>().uiText = counter.GetComponent<WelrinorText>();
+            GlobalCoinsUI coins = new GameObject("GlobalCoinsUI", typeof(Canvas), typeof(GlobalCoinsUI)).GetComponent<GlobalCoinsUI>();
+            coins.coinsUIPrefab = Resources.Load<GameObject>("CoinsUI").GetComponent<CoinsUI>();
+            coins.finalPosition = counter.transform;
+            coins.finalBackupPosition = Child(bar, "CoinsBackup").transform;
+            coins.finalBackupPosition.gameObject.SetActive(false);
+            coins.defaultPosition = Child(coins.gameObject, "Spawn").transform;
+        }
+
+        // economy2: the social rewards popup's sign-in reward button and its collect button's parts.
+        static void BuildSocialRewardButtons(SocialRewardsUI ui)
+        {
+            GameObject b = Child(ui.gameObject, "FbLoginReward", typeof(Image), typeof(Button), typeof(SocialRewardActionButton));
+            SocialRewardActionButton button = b.GetComponent<SocialRewardActionButton>();
+            button.action = RewardAction.FB_LOGIN;
+            button.rewardQuantity = Child(b, "Quantity", typeof(TextMeshProUGUI), typeof(WelrinorText)).GetComponent<WelrinorText>();
+            CollectReward collect = ui.GetComponentInChildren<CollectReward>(true);
+            collect.gameObject.AddComponent<TweenMe>();
+            collect.quantity = Child(collect.gameObject, "Quantity", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+        }
+
+        // A gift icon that flies to its counter: its first child is the particle effect.
+        static GameObject Mover(GameObject parent, string name)
+        {
+            GameObject m = Child(parent, name, typeof(CanvasGroup), typeof(MoveMe));
+            Child(m, "Effect");
+            m.SetActive(false);
+            return m;
+        }
+
+        // economy: the popups the map's buttons load from Resources.
+        static void RegisterEconomyPrefabs()
+        {
+            EngineHost.AddPrefab("WelrinorQuestUI", () =>
+            {
+                GameObject ui = new GameObject("WelrinorQuestUI", typeof(WelrinorQuestUI));
+                WelrinorQuestTaskUI[] tasks = new WelrinorQuestTaskUI[3];
+                for (int i = 0; i < 3; i++) tasks[i] = Child(ui, "Task" + i, typeof(WelrinorQuestTaskUI)).GetComponent<WelrinorQuestTaskUI>();
+                // economy2: each task's own texts and the popup's reward texts.
+                foreach (WelrinorQuestTaskUI t in tasks)
+                {
+                    t.mission = Child(t.gameObject, "Mission", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                    t.progress = Child(t.gameObject, "Progress", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                }
+                WelrinorQuestUI quest = ui.GetComponent<WelrinorQuestUI>();
+                quest.collectWinText = Child(ui, "CollectWin", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                quest.rewardQuantity = Child(ui, "RewardQuantity", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                quest.footerText = Child(ui, "Footer", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                Set(quest, "collectedWinText", Child(ui, "CollectedWin", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>());
+                ui.GetComponent<WelrinorQuestUI>().taskList = tasks;
+                Button claim = Child(ui, "Claim", typeof(Button)).GetComponent<Button>();
+                ui.GetComponent<WelrinorQuestUI>().rewardButton = claim;
+                claim.onClick.AddListener(ui.GetComponent<WelrinorQuestUI>().ClaimReward);
+                return ui;
+            });
+            EngineHost.AddPrefab("SpinWheelUI", () =>
+            {
+                GameObject ui = new GameObject("SpinWheelUI", typeof(SpinWheelUI));
+                SpinWheelUI wheel = ui.GetComponent<SpinWheelUI>();
+                wheel.wheel = Child(ui, "Wheel", typeof(LuckyWheel)).GetComponent<LuckyWheel>();
+                wheel.spinNowText = Child(ui, "SpinNow", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                wheel.nextFreeSpinText = Child(Child(ui, "FreeSpinTimer"), "Time", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                wheel.buySpinPrice = Child(ui, "Price", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
+                return ui;
+            });
+            EngineHost.AddPrefab("RateDialogUI", () => new GameObject("RateDialogUI", typeof(PlaneTweener), typeof(RateDialogUI)));
+            EngineHost.AddPrefab("RewardedVideoPreRoll", () => new GameObject("RewardedVideoPreRoll", typeof(PlaneTweener), typeof(RewardedVideoPreRoll)));
+            // economy2: the flying coins, and the gift box clips (the picked box reveals and pays, the others only reveal).
+            EngineHost.AddPrefab("CoinsUI", () =>
+            {
+                GameObject ui = new GameObject("CoinsUI", typeof(CanvasGroup), typeof(CoinsUI));
+                Child(ui, "Count", typeof(Text));
+                return ui;
+            });
+            EngineHost.AddClipEvent("reveal", "AnimEvent_ShowUncollectedReward", null, 0.5f);
+            EngineHost.AddClipEvent("reveal", "AnimEvent_GiveSelectedReward", null, 1f);
+            EngineHost.AddClipEvent("reveal_without_flash", "AnimEvent_ShowUncollectedReward", null, 0.5f);
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using UnityEngine;
+using Welrinor;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SoundTests
+    {
+        static AudioSource Music(int n)
+        {
+            BgMusicManager m = Boot.Find<BgMusicManager>();
+            return (n == 1 ? m.s1 : m.s2).GetComponent<AudioSource>();
+        }
+
+        static GameObject Settings()
+        {
+            Boot.Find<PopupCanvas>().Show(PopupCanvas.PopupType.SETTING);
+            return Boot.Find<SettingToggle>().gameObject;
+        }
+
+        [Fact]
+        public void HomeButtonTapPlaysTheButtonSoundThroughThePool()
+        {
+            Boot.Home();
+            BaseManager sfx = Boot.Find<BaseManager>();
+            Boot.Find<HomeCanvas>().FbLogin();
+            AudioSource pooled = sfx.transform.Find("BaseManager.Audio.0").GetComponent<AudioSource>();
+            Assert.Same(sfx.sfxButton, pooled.LastPlayed);
+            Assert.Equal(0.5f, pooled.volume);
+            Assert.False(pooled.playOnAwake);
+        }
+
+        [Fact]
+        public void SoundOffPlaysNoEffectAndNoPanelSound()
+        {
+            Boot.Home(() => PlayerPrefs.SetInt("WelrinorSetting.Sound", 0));
+            BaseManager sfx = Boot.Find<BaseManager>();
+            Boot.Find<HomeCanvas>().FbLogin();
+            Settings();
+            EngineHost.Step(20);
+            Assert.Null(sfx.transform.Find("BaseManager.Audio.0"));
+            Assert.Null(sfx.mySource.GetComponent<AudioSource>().LastPlayed);
+        }
+
+        [Fact]
+        public void PanelPlaysOpenThenCloseButNoCloseWhenShutBeforeTheOpenSound()
+        {
+            Boot.Home();
+            AudioSource ui = Boot.Find<BaseManager>().mySource.GetComponent<AudioSource>();
+            GameObject panel = Settings();
+            panel.SetActive(false);
+            EngineHost.Step(20);
+            Assert.Null(ui.LastPlayed);
+            Settings();
+            EngineHost.Step(10);
+            Assert.Same(Boot.Find<BaseManager>().open, ui.LastPlayed);
+            panel.SetActive(false);
+            Assert.Same(Boot.Find<BaseManager>().close, ui.LastPlayed);
+        }
+
+        [Fact]
+        public void MenuMusicFadesInOnTheHomeScreen()
+        {
+            Boot.Home();
+            EngineHost.Step(200);
+            BgMusicManager m = Boot.Find<BgMusicManager>();
+            Assert.True(Music(1).isPlaying);
+            Assert.Same(m.menuMusic, Music(1).clip);
+            Assert.Equal(0.35f, Music(1).volume, 2);
+            Assert.False(Music(2).isPlaying);
+        }
+
+        [Fact]
+        public void LoseThenWinCrossfadeBetweenTheSourcesAndTheSameClipIsNotRestarted()
+        {
+            Boot.Home();
+            EngineHost.Step(200);
+            BgMusicManager m = Boot.Find<BgMusicManager>();
+            m.PlayLoseClip();
+            EngineHost.Step(90);
+            Assert.Same(m.LoseClip, Music(2).clip);
+            Assert.Equal(0f, Music(1).volume, 2);
+            m.PlayWinClip();
+            EngineHost.Step(90);
+            Assert.Same(m.winClips[0], Music(1).clip);
+            Music(1).Stop();
+            m.PlayWinClip();
+            EngineHost.Step(90);
+            Assert.False(Music(1).isPlaying);
+        }
+
+        [Fact]
+        public void MusicOffKeepsTheClipAndTurningItOnInSettingsStartsIt()
+        {
+            Boot.Home(() => PlayerPrefs.SetInt("WelrinorSetting.Music", 0));
+            EngineHost.Step(200);
+            Assert.False(Music(1).isPlaying || Music(2).isPlaying);
+            GameObject panel = Settings();
+            SettingToggle toggles = panel.GetComponent<SettingToggle>();
+            Assert.False(toggles.MusicToggle.isOn);
+            toggles.MusicToggle.button.onClick.Invoke();
+            Assert.True(Music(2).isPlaying);
+            Assert.Same(Boot.Find<BgMusicManager>().menuMusic, Music(2).clip);
+            toggles.MusicToggle.button.onClick.Invoke();
+            Assert.False(Music(1).isPlaying || Music(2).isPlaying);
+            Assert.Equal(0, PlayerPrefs.GetInt("WelrinorSetting.Music"));
+        }
+
+        [Fact]
+        public void SettingsTogglesAreSavedAndReadBack()
+        {
+            Boot.Home();
+            GameObject panel = Settings();
+            SettingToggle toggles = panel.GetComponent<SettingToggle>();
+            toggles.SoundToggle.button.onClick.Invoke();
+            toggles.RecordingToggle.button.onClick.Invoke();
+            panel.GetComponentInChildren<LifeNotificationToggleButton>().button.onClick.Invoke();
+            panel.GetComponentInChildren<SpinWheelNotificationToggleButton>().button.onClick.Invoke();
+            Assert.False(panel.GetComponentInChildren<IosRecordingToggle>(true).gameObject.activeSelf);
+            EngineHost.Quit();
+            PlayerPrefs.Reload();
+            WelrinorSetting.UserSetting saved = new WelrinorSetting.UserSetting();
+            Assert.False(saved.soundOn);
+            Assert.False(saved.recordingOn);
+            Assert.False(saved.lifeNotificationOn);
+            Assert.False(saved.spinNotificationOn);
+            Assert.True(saved.musicOn && saved.notificationOn);
+        }
+
+        [Fact]
+        public void NotificationsOffCancelsPendingRemindersAndSchedulesNoNewOnes()
+        {
+            Boot.Home();
+            int id = WelrinorSingleton<LocalNotifications>.Instance.ScheduleFullLife(600);
+            Assert.Contains(UM_NotificationController.Instance.Scheduled, n => n.Id == id);
+            GameObject panel = Settings();
+            panel.GetComponent<SettingToggle>().NotificationToggle.button.onClick.Invoke();
+            Assert.DoesNotContain(UM_NotificationController.Instance.Scheduled, n => n.Id == id);
+            Assert.Equal(-1, WelrinorSingleton<LocalNotifications>.Instance.ScheduleSpinWheel(600));
+        }
+    }
+}
