@@ -18,13 +18,15 @@ namespace Welrinor {
             }
         }
 
+        // Actions queued while these run wait for the next Update.
         void Update() {
-            while (true) {
+            int count;
+            lock (queue) {
+                count = queue.Count;
+            }
+            for (int i = 0; i < count; i++) {
                 Action action;
                 lock (queue) {
-                    if (queue.Count == 0) {
-                        return;
-                    }
                     action = queue.Dequeue();
                 }
                 if (action != null) {

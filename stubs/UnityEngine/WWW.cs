@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.WWW): a real request on a background task (HttpClient, or the disk for file:// URLs); a coroutine waits on it.
+// Stand-in for the Unity engine (UnityEngine.WWW): a real request (HttpClient, or the disk for file:// URLs, read at once); a coroutine waits on it.
 using System;
 using System.IO;
 using System.Net.Http;
@@ -20,7 +20,8 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            request = Task.Run(() => Fetch(url));
+            // A file is read at once (the same files give the same run); a web request runs on.
+            request = Fetch(url);
         }
 
         static async Task<byte[]> Fetch(string url)

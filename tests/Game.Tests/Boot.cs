@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -14,9 +15,17 @@ namespace Game.Tests
     {
         public static readonly List<string> Log = new List<string>();
 
+        // The game's static state as a new process has it: each test boot starts with these values, not with the last boot's.
+        static readonly List<KeyValuePair<FieldInfo, object>> statics = new List<KeyValuePair<FieldInfo, object>>();
+
         static Boot()
         {
             Application.logMessageReceived += (text, stack, type) => Log.Add(type + ": " + text);
+            foreach (Type t in typeof(Loader).Assembly.GetTypes())
+                if (!t.ContainsGenericParameters && (t.Namespace == null || !t.Namespace.StartsWith("UnityEngine") && !t.Namespace.StartsWith("TMPro")))
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                        if (!f.IsLiteral && !f.IsInitOnly)
+                            statics.Add(new KeyValuePair<FieldInfo, object>(f, f.GetValue(null)));
         }
 
         // A new install (or, with prefs, a player whose saved values are these), booted to the home screen.
@@ -35,8 +44,7 @@ namespace Game.Tests
         public static void Fresh()
         {
             EngineHost.Reset();
-            // CoinManager's quit flag (set by its destroy above) would outlive the boot: the engine runs one boot a process.
-            typeof(CoinManager).GetField("applicationIsQuitting", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+            foreach (KeyValuePair<FieldInfo, object> e in statics) e.Key.SetValue(null, e.Value);
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
         }
 
