@@ -50,6 +50,10 @@ namespace Example
             }
             Set(freeGift, "giftBoxes", boxes);
             Set(freeGift, "tween", window.GetComponent<PlaneTweener>());
+            // Its animator starts after the open tween; the UFO clip drops the three boxes.
+            Animator ufo = window.AddComponent<Animator>();
+            ufo.enabled = false;
+            Set(freeGift, "anim", ufo);
             window.SetActive(false);
 
             SpinWheelButton spin = Child(buttons, "SpinWheelButton", typeof(Button), typeof(SpinWheelButton)).GetComponent<SpinWheelButton>();
@@ -147,6 +151,7 @@ namespace Example
             EngineHost.AddClipEvent("reveal", "AnimEvent_ShowUncollectedReward", null, 0.5f);
             EngineHost.AddClipEvent("reveal", "AnimEvent_GiveSelectedReward", null, 1f);
             EngineHost.AddClipEvent("reveal_without_flash", "AnimEvent_ShowUncollectedReward", null, 0.5f);
+            for (int i = 0; i < 3; i++) EngineHost.AddClipCurve("FreeGiftUI", "GiftBox" + i, true, 1f + 0.2f * i);
         }
     }
 }

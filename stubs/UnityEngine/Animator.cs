@@ -7,7 +7,7 @@ namespace UnityEngine
     {
         internal sealed class ClipEvent
         {
-            public string state, method;
+            public string state, method, path;
             public object argument;
             public float delay;
         }
@@ -53,7 +53,8 @@ namespace UnityEngine
                 if (!Alive(p.owner)) { pending.Remove(p); continue; }
                 if (!p.owner.isActiveAndEnabled || Time.t + 1e-6 < p.at) continue;
                 pending.Remove(p);
-                p.owner.gameObject.SendMessage(p.e.method, p.e.argument);
+                if (p.e.path != null) p.owner.transform.Find(p.e.path).gameObject.SetActive((bool)p.e.argument);
+                else p.owner.gameObject.SendMessage(p.e.method, p.e.argument);
             }
         }
 
@@ -75,6 +76,10 @@ namespace UnityEngine
         public void SetTrigger(string name) { values[name] = true; Enter(name); }
 
         void Enter(string state) { if (clipEvents.Exists(e => e.state == state)) Play(state); }
+
+        // Enabled, it enters its default state, keyed by the object's name as Animation.Play() is.
+        void OnEnable() { Enter(name); }
+
         public void ResetTrigger(string name) { values.Remove(name); }
     }
 

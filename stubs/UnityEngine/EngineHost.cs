@@ -16,6 +16,9 @@ namespace UnityEngine
 
         public static void AddClipEvent(string state, string method, object argument, float delay) { Animator.clipEvents.Add(new Animator.ClipEvent { state = state, method = method, argument = argument, delay = delay }); }
 
+        // A clip's m_IsActive curve: at delay the child at path is set active or not.
+        public static void AddClipCurve(string state, string path, bool active, float delay) { Animator.clipEvents.Add(new Animator.ClipEvent { state = state, path = path, argument = active, delay = delay }); }
+
         public static void Start(int scene = 0) { SceneManager.Load(scene, LoadSceneMode.Single); }
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Frame(); }

@@ -110,8 +110,9 @@ namespace Game.Tests
             FreeGiftUI window = Boot.Find<FreeGiftUI>();
             Assert.True(window.gameObject.activeSelf);
             GiftBox[] boxes = window.GetComponentsInChildren<GiftBox>(true);
-            // The UFO clip drops the boxes (its curves; the stand-in plays clip events only).
-            foreach (GiftBox b in boxes) b.Spawn();
+            Assert.All(boxes, b => Assert.False(b.gameObject.activeSelf));
+            EngineHost.Step(120);
+            Assert.All(boxes, b => Assert.True(b.gameObject.activeSelf));
             Assert.All(boxes, b => Assert.True(b.GetComponent<Button>().interactable));
             GiftManager.GiftReward picked = gift.Rewards[boxes[1].MyRewardIndex];
             int held = Held(picked.type);
