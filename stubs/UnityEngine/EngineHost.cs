@@ -35,6 +35,11 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
         public static void ClickMouse(Vector3 pos) { Input.mouse = pos; Input.pendingClick = true; }
+        // From the next frame the mouse is pressed at from, held while it moves to to over the frames, and released after.
+        public static void DragMouse(Vector3 from, Vector3 to, int frames)
+        {
+            for (int i = 0; i <= frames; i++) Input.drag.Enqueue(Vector3.Lerp(from, to, (float)i / frames));
+        }
         public static void ClickGUI(string label) { GUI.pendingClick = label; }
         // The field-th TextField drawn in the next OnGUI pass returns text.
         public static void TypeGUI(string text, int field = 0) { GUI.pendingText = text; GUI.pendingField = field; }

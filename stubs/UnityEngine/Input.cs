@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Input, KeyCode): keys and mouse pressed by the host (EngineHost.PressKey / ClickMouse).
+// Stand-in for the Unity engine (UnityEngine.Input, KeyCode): keys and mouse pressed by the host (EngineHost.PressKey / ClickMouse / DragMouse).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -19,13 +19,14 @@ namespace UnityEngine
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         internal static Vector3 mouse;
         internal static bool pendingClick;
+        // A drag's mouse positions, one a frame; the button is held while they last.
+        internal static readonly Queue<Vector3> drag = new Queue<Vector3>();
+        static bool held;
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get { return mouse; } }
-        public static int touchCount { get { return 0; } }
-        public static bool anyKeyDown { get { return down.Count > 0; } }
 
-        // A press is down (and held) for one frame and up on the next.
+        // A press is down (and held) for one frame and up on the next; a drag holds the mouse while its positions last.
         internal static void BeginFrame()
         {
             up.Clear();
@@ -34,6 +35,18 @@ namespace UnityEngine
             down.UnionWith(pending);
             pending.Clear();
             if (pendingClick) { down.Add(KeyCode.Mouse0); pendingClick = false; }
+            if (drag.Count > 0)
+            {
+                mouse = drag.Dequeue();
+                if (!held) down.Add(KeyCode.Mouse0);
+                held = true;
+                up.Remove(KeyCode.Mouse0);
+            }
+            else if (held)
+            {
+                held = false;
+                up.Add(KeyCode.Mouse0);
+            }
         }
 
         internal static void Clear()
@@ -43,12 +56,13 @@ namespace UnityEngine
             up.Clear();
             mouse = Vector3.zero;
             pendingClick = false;
+            drag.Clear();
+            held = false;
         }
 
         public static bool GetKey(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-        public static bool GetMouseButton(int button) { return down.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButton(int button) { return down.Contains(KeyCode.Mouse0 + button) || button == 0 && held; }
         public static bool GetMouseButtonDown(int button) { return down.Contains(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return up.Contains(KeyCode.Mouse0 + button); }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Transform, RectTransform): hierarchy and plain position data (world = parent's world + local).
+// Stand-in for the Unity engine (UnityEngine.Transform, RectTransform): hierarchy and plain position data (a world position goes through each parent's scale, rotation and position).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -21,9 +21,24 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
         public Vector3 position
         {
-            get { return parentT == null ? localPos : parentT.position + localPos; }
-            set { localPos = parentT == null ? value : value - parentT.position; }
+            get { return parentT == null ? localPos : parentT.ToWorld(localPos); }
+            set { localPos = parentT == null ? value : parentT.ToLocal(value); }
         }
+
+        // A point in this transform's space, in world space, and back.
+        Vector3 ToWorld(Vector3 p)
+        {
+            p = localPos + localRot * Vector3.Scale(localScl, p);
+            return parentT == null ? p : parentT.ToWorld(p);
+        }
+
+        Vector3 ToLocal(Vector3 w)
+        {
+            Vector3 p = Quaternion.Inverse(localRot) * ((parentT == null ? w : parentT.ToLocal(w)) - localPos);
+            return new Vector3(Div(p.x, localScl.x), Div(p.y, localScl.y), Div(p.z, localScl.z));
+        }
+
+        static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
         public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Quaternion rotation
         {

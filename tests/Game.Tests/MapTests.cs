@@ -156,6 +156,33 @@ namespace Game.Tests
             Assert.Equal(Button(26).transform.position, Boot.Find<LevelSelectController>().SquirrelIcon.transform.position);
         }
 
+        [Fact]
+        public void ScaledMapLoadsTheWorldsAroundAHighLevel()
+        {
+            LevelSelectController map = Map(400);
+            EngineHost.Step(60);
+            Assert.Equal(0.75f, map.MapCanvas.localScale.y, 3);
+            Assert.Equal(new[] { 17, 18, 19 }, Boot.Find<MapWorldManager>().worlds.Keys.OrderBy(k => k));
+            Assert.Equal(Button(400).transform.position, map.SquirrelIcon.transform.position);
+            Assert.DoesNotContain(Boot.Log, l => l.StartsWith("Error") || l.StartsWith("Exception") || l.Contains("rejecting scroll"));
+            Map(5000);
+            EngineHost.Step(60);
+            Assert.Equal(new[] { 247, 248, 249 }, Boot.Find<MapWorldManager>().worlds.Keys.OrderBy(k => k));
+        }
+
+        [Fact]
+        public void DraggingTheMapScrollsItAndLoadsTheWorldsBelow()
+        {
+            Map(400);
+            EngineHost.Step(60);
+            float y = Camera.main.transform.position.y;
+            // Dragging up (screen pixels) moves the camera down the map.
+            EngineHost.DragMouse(new Vector3(400f, 200f), new Vector3(400f, 1400f), 30);
+            EngineHost.Step(120);
+            Assert.True(Camera.main.transform.position.y < y - 12f, "map not scrolled");
+            Assert.Contains(16, Boot.Find<MapWorldManager>().worlds.Keys);
+        }
+
         #endregion
 
         #region E3 pick a level
