@@ -73,9 +73,10 @@ public class SPFacebook : Singleton<SPFacebook>
         OnUserDataRequestCompleteAction(Answer());
     }
 
+    // No recipients (to null) is the invite dialog for all friends.
     public void AppRequest(string message, string[] to)
     {
-        Debug.Log("SPFacebook.AppRequest to " + string.Join(",", to) + ": " + (IsLoggedIn ? message : "not signed in, nothing sent"));
+        Debug.Log("SPFacebook.AppRequest to " + (to == null ? "all friends" : string.Join(",", to)) + ": " + (IsLoggedIn ? message : "not signed in, nothing sent"));
     }
 
     // Test hook: signs this user in and raises the login and user-data callbacks.

@@ -100,6 +100,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SignedInPlayerOnTheMapInvitesAllFriendsFromTheInviteDialog()
+        {
+            Boot.Home(() => CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", 12));
+            Singleton<SPFacebook>.Instance.TestSignIn(new FB_UserInfo { Id = "42", Name = "Ann" });
+            // The map's popups wait for 10 s of play in the session.
+            EngineHost.Step(660);
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(4);
+            Transform dialogs = Boot.Find<WelrinorDialog>().transform;
+            Assert.True(EngineHost.RunUntil(() => dialogs.childCount > 0, 600), "invite dialog not shown");
+            WelrinorDialogUI dialog = dialogs.GetChild(dialogs.childCount - 1).GetComponent<WelrinorDialogUI>();
+            Assert.Equal(TextStrings.Get(Google2u.Localization.rowIds.ID_SOCIAL_REWARD_FB_INVITE), dialog.titleText.Get());
+            Tap(dialog.buttonParent.GetChild(0).GetComponent<WelrinorDialogButton>());
+            Assert.True(Logged("SPFacebook.AppRequest to all friends: "));
+            Assert.False(Logged("nothing sent"));
+            Assert.False(WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(80));
+        }
+
+        [Fact]
         public void FriendsPanelsOfflineOfferTheConnectButtonAndNoMapFriends()
         {
             Boot.Home();
