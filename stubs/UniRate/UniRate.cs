@@ -15,7 +15,7 @@ public class UniRate
     }
 
     public long appStoreID;
-    public string marketPackageName = "";
+    public string marketPackageName = Application.identifier;
     public int daysUntilPrompt = 3;
     public float remindPeriod = 1f;
 

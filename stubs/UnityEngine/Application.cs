@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Application, Screen): the device and app facts the game reads; a host or test may set them.
+// Stand-in for the Unity engine (UnityEngine.Application, Screen, SystemInfo): the device and app facts the game reads; a host or test may set them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +31,8 @@ namespace UnityEngine
         public static NetworkReachability internetReachability = NetworkReachability.NotReachable;
         public static int targetFrameRate = -1;
         public static string version = "1.0";
+        // The build's package name (the engine's default for a new project).
+        public static string identifier = "com.Company.ProductName";
         public static bool isEditor { get { return false; } }
         // A host sets it false to run [ExecuteInEditMode] tools as the editor does outside play mode.
         public static bool isPlaying = true;
@@ -102,5 +104,11 @@ namespace UnityEngine
     {
         public static int width = 1080;
         public static int height = 1920;
+    }
+
+    public static class SystemInfo
+    {
+        // This device's id (Android's ANDROID_ID).
+        public static string deviceUniqueIdentifier = "5f2b8c1e9a4d7036";
     }
 }

@@ -41,6 +41,16 @@ namespace Game.Tests
         static bool Logged(string part) { return Boot.Log.Any(l => l.Contains(part)); }
 
         [Fact]
+        public void AudienceNetworkTestDevicesIncludeThisDevicesHashedId()
+        {
+            Place(go => go.AddComponent<FbAddTestDevices>());
+            EngineHost.Step(2);
+            string hash = Convert.ToHexString(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier)));
+            Assert.Contains("Log: AudienceNetwork.AdSettings.AddTestDevice " + hash, Boot.Log);
+            Assert.DoesNotContain(Boot.Log, l => l.StartsWith("Exception"));
+        }
+
+        [Fact]
         public void TesterWindowUnlocksLocksAndAddsGems()
         {
             Place(go => go.AddComponent<TestLevels>());

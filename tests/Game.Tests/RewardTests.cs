@@ -246,7 +246,7 @@ namespace Game.Tests
             RateDialogUI rate = Boot.Find<RateDialogUI>();
             int offered = int.Parse(rate.rewardedCoinsText.text);
             rate.RateNow();
-            Assert.Contains(Application.OpenedUrls, u => u.StartsWith("market://"));
+            Assert.Contains("market://details?id=" + Application.identifier, Application.OpenedUrls);
             EngineHost.Pause(true);
             System.Threading.Thread.Sleep(10200);
             EngineHost.Pause(false);
