@@ -1,6 +1,7 @@
 // Stand-in for the Ultimate Mobile plug-in's game service, notifications and sharing
 // (UM_GameServiceManager, UM_NotificationController, UM_ShareUtility): not signed in, unless a
-// test calls UM_GameServiceManager.Instance.TestSignIn; notifications are only recorded.
+// test calls UM_GameServiceManager.Instance.TestSignIn; the player's unlocked achievements are
+// kept while the game runs; notifications are only recorded.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -29,6 +30,7 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 
     public bool IsConnected { get; private set; }
     public UM_Player Player { get; private set; }
+    private readonly HashSet<string> unlocked = new HashSet<string>();
 
     // A sign-in attempt fails unless a test signed in.
     public void Connect()
@@ -74,6 +76,7 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 
     public void UnlockAchievement(string id)
     {
+        unlocked.Add(id);
         Debug.Log("UM_GameServiceManager.UnlockAchievement " + id);
     }
 
@@ -82,9 +85,10 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
         Debug.Log("UM_GameServiceManager.RevealAchievement " + id);
     }
 
+    // In percent: an unlocked achievement is complete.
     public float GetAchievementProgress(string id)
     {
-        return 0f;
+        return unlocked.Contains(id) ? 100f : 0f;
     }
 
     // No remote scores.

@@ -119,6 +119,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SecondLevelWinUnlocksTheNextCityAchievementNotTheSameAgain()
+        {
+            Boot.Home(() => CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", 88));
+            UM_GameServiceManager.Instance.TestSignIn(new UM_Player { PlayerId = "p1" });
+            Boot.Find<HomeCanvas>().Play();
+            for (int level = 88; level <= 89; level++)
+            {
+                Boot.ToScene(4);
+                Boot.Find<MapWorldManager>().worlds[(level - 1) / 20].GetLevel(level).btn.onClick.Invoke();
+                EngineHost.Step(2);
+                Boot.Find<LevelSelectController>().PlayGame();
+                Boot.ToScene(5);
+                Boot.Find<GameplayController>().allBirdRescued = true;
+                Assert.True(EngineHost.RunUntil(() => LevelPlayerPrefs.GetMaxUnlockedLevel() == level + 1, 60));
+                Boot.Find<GameSceneController>().CloseWinMenu();
+            }
+            Assert.Single(Boot.Log, l => l.EndsWith("UnlockAchievement " + GameServiceManager.AchievementIds.STEAMPUNK));
+            Assert.True(Logged("UnlockAchievement " + GameServiceManager.AchievementIds.CRAFTY));
+            Assert.True(Logged("RevealAchievement " + GameServiceManager.AchievementIds.CRYSTAL));
+        }
+
+        [Fact]
         public void FriendsPanelsOfflineOfferTheConnectButtonAndNoMapFriends()
         {
             Boot.Home();
