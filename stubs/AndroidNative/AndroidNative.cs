@@ -1,7 +1,6 @@
 // Stand-in for the Android native plug-in (AndroidNative, GP_* invites): calls are logged; a
 // package check reports "not installed", billing is not connected, an invite sends nothing.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using SA.Common.Pattern;
 
@@ -31,11 +30,8 @@ public class AndroidNativeUtility : Singleton<AndroidNativeUtility>
 
 public class AndroidNotificationManager : Singleton<AndroidNotificationManager>
 {
-    public readonly List<string> Toasts = new List<string>();
-
     public void ShowToastNotification(string text)
     {
-        Toasts.Add(text);
         Debug.Log("Toast: " + text);
     }
 }

@@ -12,8 +12,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static implicit operator ObscuredInt(int value) { return new ObscuredInt(value); }
         public static implicit operator int(ObscuredInt value) { return value.value; }
-        public static ObscuredInt operator ++(ObscuredInt a) { return new ObscuredInt(a.value + 1); }
-        public static ObscuredInt operator --(ObscuredInt a) { return new ObscuredInt(a.value - 1); }
 
         public override string ToString() { return value.ToString(); }
         public override bool Equals(object obj) { return obj is ObscuredInt ? ((ObscuredInt)obj).value == value : obj is int && (int)obj == value; }

@@ -1,13 +1,10 @@
 // Stand-in for the AppsFlyer tracking plug-in (AppsFlyerTrackerCallbacks): each report is
-// recorded in Reports and logged; nothing is sent.
-using System.Collections.Generic;
+// logged; nothing is sent.
 using UnityEngine;
 using Welrinor;
 
 public class AppsFlyerTrackerCallbacks : WelrinorSingleton<AppsFlyerTrackerCallbacks>
 {
-    public readonly List<string> Reports = new List<string>();
-
     public void ReportGoal(float revenue)
     {
         Record("goal " + revenue);
@@ -20,7 +17,6 @@ public class AppsFlyerTrackerCallbacks : WelrinorSingleton<AppsFlyerTrackerCallb
 
     private void Record(string report)
     {
-        Reports.Add(report);
         Debug.Log("AppsFlyer " + report);
     }
 }

@@ -28,13 +28,11 @@ public class FB_UserInfo
 
 public class SPFacebook : Singleton<SPFacebook>
 {
-    public static event Action OnInitCompleteAction = delegate { };
     public static event Action<FB_Result> OnAuthCompleteAction = delegate { };
     public static event Action<FB_Result> OnUserDataRequestCompleteAction = delegate { };
 
     public readonly Dictionary<string, FB_UserInfo> friends = new Dictionary<string, FB_UserInfo>();
 
-    public bool IsInited { get; private set; }
     public bool IsLoggedIn { get; private set; }
     public FB_UserInfo userInfo { get; private set; }
 
@@ -51,21 +49,12 @@ public class SPFacebook : Singleton<SPFacebook>
 
     public void Init()
     {
-        IsInited = true;
-        OnInitCompleteAction();
     }
 
     public void Login(params string[] scopes)
     {
         Debug.Log("SPFacebook.Login: " + (IsLoggedIn ? "signed in" : "failed, not signed in"));
         OnAuthCompleteAction(Answer());
-    }
-
-    public void Logout()
-    {
-        IsLoggedIn = false;
-        userInfo = null;
-        friends.Clear();
     }
 
     public void LoadUserData()

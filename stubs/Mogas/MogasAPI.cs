@@ -1,8 +1,7 @@
 // Stand-in for the game company's online service API (Welrinor.Mogas.API): offline, nothing is
 // fetched; purchase validation answers "not valid" unless a test sets
-// MogasPurchaseValidator.TestValid; conversion reports are recorded and logged.
+// MogasPurchaseValidator.TestValid; conversion reports are logged.
 using System;
-using System.Collections.Generic;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -84,8 +83,6 @@ namespace Welrinor.Mogas.API
 
     public static class AdWordsConversionTrackingIOS
     {
-        public static readonly List<string> Reports = new List<string>();
-
         public static void AdwordsConversionTrackingInit(string conversionId, string label, string value, bool repeatable)
         {
             Record("init " + conversionId + "/" + label + "/" + value);
@@ -98,7 +95,6 @@ namespace Welrinor.Mogas.API
 
         private static void Record(string report)
         {
-            Reports.Add(report);
             Debug.Log("AdWords conversion " + report);
         }
     }

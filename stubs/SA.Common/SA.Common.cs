@@ -38,11 +38,6 @@ namespace SA.Common.Models
 {
     public class Result
     {
-        public Result(bool succeeded)
-        {
-            IsSucceeded = succeeded;
-        }
-
         public bool IsSucceeded { get; private set; }
     }
 }

@@ -10,7 +10,6 @@ namespace Spine.Unity
 
     public class SkeletonAnimation : MonoBehaviour
     {
-        public SkeletonDataAsset skeletonDataAsset;
         public float timeScale = 1f;
         Spine.AnimationState animationState;
 

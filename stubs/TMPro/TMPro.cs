@@ -12,9 +12,6 @@ namespace TMPro
     {
         public virtual string text { get; set; } = "";
         public TMP_FontAsset font;
-        public float fontSize = 36f;
-
-        public void SetText(string text) { this.text = text; }
     }
 
     public class TextMeshProUGUI : TMP_Text

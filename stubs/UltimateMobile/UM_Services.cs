@@ -14,7 +14,6 @@ public enum UM_CollectionType { FRIENDS }
 public class UM_Player
 {
     public string PlayerId { get; set; }
-    public string Name { get; set; }
     public Texture2D SmallPhoto { get; set; }
 }
 
@@ -26,7 +25,6 @@ public class UM_Score
 public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
 {
     public static event Action OnPlayerConnected = delegate { };
-    public static event Action OnPlayerDisconnected = delegate { };
 
     public bool IsConnected { get; private set; }
     public UM_Player Player { get; private set; }
@@ -39,10 +37,6 @@ public class UM_GameServiceManager : Singleton<UM_GameServiceManager>
         if (IsConnected)
         {
             OnPlayerConnected();
-        }
-        else
-        {
-            OnPlayerDisconnected();
         }
     }
 

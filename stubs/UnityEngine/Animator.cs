@@ -40,8 +40,6 @@ namespace UnityEngine
                 if (e.state == state) pending.Add(new Pending { owner = owner, e = e, at = Time.t + (speed > 0f ? e.delay / speed : e.delay) });
         }
 
-        internal static bool HasPending(Behaviour owner) { return pending.Exists(p => p.owner == owner); }
-
         internal static void Cancel(Behaviour owner) { pending.RemoveAll(p => p.owner == owner); }
 
         // Sent as the engine sends animation events: to the components of the animated object.
@@ -66,43 +64,28 @@ namespace UnityEngine
             Schedule(this, stateName, speed);
         }
 
-        // A bool or trigger set on leads to the state of that name (the controller's transition): its clip events play.
+        // A bool set on leads to the state of that name (the controller's transition): its clip events play.
         public void SetBool(string name, bool value) { values[name] = value; if (value) Enter(name); }
         public bool GetBool(string name) { object v; return values.TryGetValue(name, out v) && v is bool && (bool)v; }
         public void SetInteger(string name, int value) { values[name] = value; }
-        public int GetInteger(string name) { object v; return values.TryGetValue(name, out v) && v is int ? (int)v : 0; }
-        public void SetFloat(string name, float value) { values[name] = value; }
-        public float GetFloat(string name) { object v; return values.TryGetValue(name, out v) && v is float ? (float)v : 0f; }
-        public void SetTrigger(string name) { values[name] = true; Enter(name); }
 
         void Enter(string state) { if (clipEvents.Exists(e => e.state == state)) Play(state); }
 
         // Enabled, it enters its default state, keyed by the object's name as Animation.Play() is.
         void OnEnable() { Enter(name); }
-
-        public void ResetTrigger(string name) { values.Remove(name); }
     }
 
     public class Animation : Behaviour
     {
-        bool playing;
-
         // Play() plays the default clip; its events are keyed by the object's name.
         public bool Play() { return Play(name); }
 
         public bool Play(string animation)
         {
-            playing = true;
             Animator.Schedule(this, animation, 1f);
             return true;
         }
 
-        public void Stop()
-        {
-            playing = false;
-            Animator.Cancel(this);
-        }
-
-        public bool isPlaying { get { return playing && Animator.HasPending(this); } }
+        public void Stop() { Animator.Cancel(this); }
     }
 }

@@ -10,8 +10,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
-        internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object wait;
         internal double until;
@@ -76,14 +74,11 @@ namespace UnityEngine
         public bool isDone { get; internal set; }
         public float progress { get; internal set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
 
         internal void Finish()
         {
             progress = 1f;
             isDone = true;
-            if (completed != null) SceneManagement.SceneManager.Raise(() => completed(this));
         }
     }
 
@@ -91,7 +86,7 @@ namespace UnityEngine
     {
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("StartCoroutine: routine is null"); return null; }
             if (!mb.go.activeInHierarchy)
@@ -99,7 +94,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine { owner = mb, routine = routine, method = method };
+            Coroutine co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             routines.Add(co);
             Advance(co);
@@ -153,10 +148,10 @@ namespace UnityEngine
             }
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, Coroutine c, IEnumerator e, string method)
+        internal static void StopCoroutines(MonoBehaviour mb, Coroutine c)
         {
             foreach (Coroutine co in routines.ToArray())
-                if (co.owner == mb && (c == null || co == c) && (e == null || co.routine == e) && (method == null || co.method == method))
+                if (co.owner == mb && (c == null || co == c))
                     Finish(co);
         }
 
@@ -165,24 +160,18 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double at;
-            public float rate;
         }
 
         static readonly List<Timer> invokes = new List<Timer>();
 
-        internal static void AddInvoke(MonoBehaviour mb, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour mb, string method, float time)
         {
-            invokes.Add(new Timer { owner = mb, method = method, at = Time.t + time, rate = rate });
+            invokes.Add(new Timer { owner = mb, method = method, at = Time.t + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
             invokes.RemoveAll(t => t.owner == mb && (method == null || t.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method)
-        {
-            return invokes.Exists(t => t.owner == mb && (method == null || t.method == method));
         }
 
         static void RunInvokes()
@@ -192,8 +181,7 @@ namespace UnityEngine
                 if (!invokes.Contains(t)) continue;
                 if (!Object.Alive(t.owner)) { invokes.Remove(t); continue; }
                 if (Time.t + 1e-6 < t.at || !t.owner.go.activeInHierarchy) continue;
-                if (t.rate > 0f) t.at += t.rate;
-                else invokes.Remove(t);
+                invokes.Remove(t);
                 CallByName(t.owner, t.method, null, true);
             }
         }

@@ -34,7 +34,6 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) { Input.pending.Add(key); }
-        public static void ClickMouse(Vector3 pos) { Input.mouse = pos; Input.pendingClick = true; }
         // From the next frame the mouse is pressed at from, held while it moves to to over the frames, and released after.
         public static void DragMouse(Vector3 from, Vector3 to, int frames)
         {
@@ -162,7 +161,7 @@ namespace UnityEngine
             bool want = active && b.enabled;
             if (want && !b.live) { b.live = true; Call(b, "OnEnable", null, 0); }
             else if (!want && b.live) { b.live = false; Call(b, "OnDisable", null, 0); }
-            if (!active && b is MonoBehaviour) StopCoroutines((MonoBehaviour)b, null, null, null);
+            if (!active && b is MonoBehaviour) StopCoroutines((MonoBehaviour)b, null);
         }
 
         internal static void SyncTree(GameObject g)
@@ -220,7 +219,7 @@ namespace UnityEngine
             MethodInfo m = FindMethod(b.GetType(), name, argc);
             if (m == null) return;
             object r = Invoke(b, m, arg);
-            if (r is IEnumerator && b is MonoBehaviour && !b.destroyed) StartCoroutine((MonoBehaviour)b, (IEnumerator)r, name);
+            if (r is IEnumerator && b is MonoBehaviour && !b.destroyed) StartCoroutine((MonoBehaviour)b, (IEnumerator)r);
         }
 
         // A plain call on a non-component object (a ScriptableObject's Awake/OnEnable).
@@ -232,7 +231,7 @@ namespace UnityEngine
             if (m != null) Invoke(o, m, null);
         }
 
-        // Invoke, SendMessage and StartCoroutine(string): by name, with or without the argument.
+        // Invoke and SendMessage: by name, with or without the argument.
         internal static object CallByName(MonoBehaviour b, string name, object arg, bool logMissing)
         {
             MethodInfo m = FindMethod(b.GetType(), name, -1);
@@ -277,7 +276,7 @@ namespace UnityEngine
                 if (b != null && b.awoken) Call(b, "OnDestroy", null, 0);
                 c.destroyed = true;
                 if (c.go != null) c.go.components.Remove(c);
-                if (c is MonoBehaviour) { StopCoroutines((MonoBehaviour)c, null, null, null); CancelInvoke((MonoBehaviour)c, null); }
+                if (c is MonoBehaviour) { StopCoroutines((MonoBehaviour)c, null); CancelInvoke((MonoBehaviour)c, null); }
             }
             else o.destroyed = true;
         }
@@ -299,7 +298,7 @@ namespace UnityEngine
             {
                 Behaviour b = c as Behaviour;
                 if (b != null && b.awoken && !b.destroyed) Call(b, "OnDestroy", null, 0);
-                if (c is MonoBehaviour) { StopCoroutines((MonoBehaviour)c, null, null, null); CancelInvoke((MonoBehaviour)c, null); }
+                if (c is MonoBehaviour) { StopCoroutines((MonoBehaviour)c, null); CancelInvoke((MonoBehaviour)c, null); }
             }
             foreach (Transform t in g.rt.children.ToArray()) DestroyTree(t.go);
             foreach (Component c in g.components) c.destroyed = true;

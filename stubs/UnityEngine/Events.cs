@@ -32,10 +32,4 @@ namespace UnityEngine.Events
     {
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Listeners()) a(arg0); }
     }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase<UnityAction<T0, T1>>
-    {
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Listeners()) a(arg0, arg1); }
-    }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return rt; } }
-        public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
         public bool activeSelf { get { return selfActive; } }
         public GameObject gameObject { get { return this; } }
@@ -45,8 +44,6 @@ namespace UnityEngine
             }
         }
 
-        public Scene scene { get { return new Scene(Root.sceneData); } }
-
         internal GameObject Root { get { return rt.root.go; } }
 
         public void SetActive(bool value)
@@ -55,8 +52,6 @@ namespace UnityEngine
             selfActive = value;
             Engine.SyncTree(this);
         }
-
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
@@ -87,13 +82,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in components) if (c is T && Alive(c)) list.Add((T)(object)c);
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
@@ -110,11 +98,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             foreach (Component c in Collect(typeof(T), includeInactive)) list.Add((T)(object)c);
             return list.ToArray();
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return Collect(type, includeInactive).ToArray();
         }
 
         public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
@@ -167,14 +150,6 @@ namespace UnityEngine
                 return null;
             }
             foreach (GameObject g in Engine.LiveObjects()) if (g.name == name && g.activeInHierarchy) return g;
-            return null;
-        }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            foreach (GameObject g in Engine.LiveObjects()) if (g.tag == tag && g.activeInHierarchy) return g;
             return null;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine.Input, KeyCode): keys and mouse pressed by the host (EngineHost.PressKey / ClickMouse / DragMouse).
+// Stand-in for the Unity engine (UnityEngine.Input, KeyCode): keys and mouse pressed by the host (EngineHost.PressKey / DragMouse).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,8 +17,7 @@ namespace UnityEngine
     {
         internal static readonly HashSet<KeyCode> pending = new HashSet<KeyCode>();
         static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-        internal static Vector3 mouse;
-        internal static bool pendingClick;
+        static Vector3 mouse;
         // A drag's mouse positions, one a frame; the button is held while they last.
         internal static readonly Queue<Vector3> drag = new Queue<Vector3>();
         static bool held;
@@ -34,7 +33,6 @@ namespace UnityEngine
             down.Clear();
             down.UnionWith(pending);
             pending.Clear();
-            if (pendingClick) { down.Add(KeyCode.Mouse0); pendingClick = false; }
             if (drag.Count > 0)
             {
                 mouse = drag.Dequeue();
@@ -55,7 +53,6 @@ namespace UnityEngine
             down.Clear();
             up.Clear();
             mouse = Vector3.zero;
-            pendingClick = false;
             drag.Clear();
             held = false;
         }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return objName; } set { objName = value ?? ""; } }
 
-        public int GetInstanceID() { return instanceId; }
-
         internal Object Copy()
         {
             Object o = (Object)MemberwiseClone();
@@ -46,12 +44,10 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return Alive(o); }
 
         public static Object Instantiate(Object original) { return Engine.Clone(original, null, false, null, Quaternion.identity); }
-        public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, parent, false, null, Quaternion.identity); }
         public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, parent, worldPositionStays, null, Quaternion.identity); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, null, true, position, rotation); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, parent, true, position, rotation); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
@@ -90,8 +86,6 @@ namespace UnityEngine
             foreach (Object o in Engine.FindAll(typeof(T), false)) list.Add((T)o);
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) { return new List<Object>(Engine.FindAll(type, false)).ToArray(); }
     }
 
     internal static partial class Engine
@@ -125,7 +119,6 @@ namespace UnityEngine
         {
             GameObject g = new GameObject(src.name);
             g.selfActive = src.selfActive;
-            g.tag = src.tag;
             g.layer = src.layer;
             RectTransform a = src.rt, b = g.rt;
             b.localPos = a.localPos; b.localRot = a.localRot; b.localScl = a.localScl;

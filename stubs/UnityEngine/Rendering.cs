@@ -4,7 +4,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public Rect rect = new Rect(0f, 0f, 1f, 1f);
 
         // The first enabled camera in the loaded scenes.
         public static Camera main
@@ -64,7 +63,6 @@ namespace UnityEngine
 
     public class TextMesh : Component
     {
-        public string text = "";
         public Color color = Color.white;
     }
 

@@ -13,10 +13,8 @@ namespace UnityEngine
         byte[] data = new byte[0];
 
         public TextAsset() { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
 
         public string text { get { return Encoding.UTF8.GetString(data); } }
-        public byte[] bytes { get { return data; } }
 
         internal static TextAsset FromFile(string file)
         {

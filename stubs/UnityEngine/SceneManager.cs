@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name;
         public int buildIndex;
-        public bool loaded;
     }
 
     public struct Scene
@@ -28,8 +27,6 @@ namespace UnityEngine.SceneManagement
 
         public string name { get { return data != null ? data.name : null; } }
         public int buildIndex { get { return data != null ? data.buildIndex : -1; } }
-        public bool isLoaded { get { return data != null && data.loaded; } }
-        public bool IsValid() { return data != null; }
 
         public GameObject[] GetRootGameObjects()
         {
@@ -57,7 +54,6 @@ namespace UnityEngine.SceneManagement
         {
             public int index;
             public LoadSceneMode mode;
-            public SceneData unload;
             public AsyncOperation op;
             public int age;
         }
@@ -74,7 +70,7 @@ namespace UnityEngine.SceneManagement
 
         internal static SceneData Persistent
         {
-            get { return persistent ?? (persistent = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1, loaded = true }); }
+            get { return persistent ?? (persistent = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 }); }
         }
 
         internal static void Clear()
@@ -88,30 +84,12 @@ namespace UnityEngine.SceneManagement
             activeSceneChanged = null;
         }
 
-        public static int sceneCount { get { return loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return table.Count; } }
-
         public static Scene GetActiveScene() { return new Scene(active); }
-        public static Scene GetSceneAt(int index) { return new Scene(loaded[index]); }
 
         public static Scene GetSceneByName(string name)
         {
             foreach (SceneData s in loaded) if (s.name == name) return new Scene(s);
             return new Scene(null);
-        }
-
-        public static Scene GetSceneByBuildIndex(int buildIndex)
-        {
-            foreach (SceneData s in loaded) if (s.buildIndex == buildIndex) return new Scene(s);
-            return new Scene(null);
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            SceneData s = Find(scene);
-            if (s == null) return false;
-            SetActive(s);
-            return true;
         }
 
         static SceneData Find(Scene scene)
@@ -126,46 +104,29 @@ namespace UnityEngine.SceneManagement
             return -1;
         }
 
-        // The engine loads a scene at the start of the next frame.
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { Enqueue(sceneBuildIndex, mode, null, null); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { Enqueue(IndexOf(sceneName), mode, null, null); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Enqueue(sceneBuildIndex, mode); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Enqueue(IndexOf(sceneName), mode); }
 
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode = LoadSceneMode.Single) { return Enqueue(sceneBuildIndex, mode, null, new AsyncOperation()); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) { return Enqueue(IndexOf(sceneName), mode, null, new AsyncOperation()); }
-
-        public static bool UnloadScene(int sceneBuildIndex) { return Unload(GetSceneByBuildIndex(sceneBuildIndex)); }
         public static bool UnloadScene(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-        public static bool UnloadScene(Scene scene) { return Unload(scene); }
 
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) { return UnloadAsync(GetSceneByBuildIndex(sceneBuildIndex)); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadAsync(GetSceneByName(sceneName)); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadAsync(scene); }
-
-        static AsyncOperation UnloadAsync(Scene scene)
+        static AsyncOperation Enqueue(int index, LoadSceneMode mode)
         {
-            SceneData s = Find(scene);
-            return s == null ? null : Enqueue(-1, LoadSceneMode.Additive, s, new AsyncOperation());
-        }
-
-        static AsyncOperation Enqueue(int index, LoadSceneMode mode, SceneData unload, AsyncOperation op)
-        {
-            queue.Add(new Request { index = index, mode = mode, unload = unload, op = op });
+            AsyncOperation op = new AsyncOperation();
+            queue.Add(new Request { index = index, mode = mode, op = op });
             return op;
         }
 
-        // Sync loads run on the next frame; async ones reach 0.9 and run a frame later (if activation is allowed).
+        // Loads reach 0.9 on the next frame and run a frame later (if activation is allowed).
         internal static void ProcessQueue()
         {
             while (queue.Count > 0)
             {
                 Request r = queue[0];
                 r.age++;
-                if (r.op != null && r.age < 2) { r.op.progress = 0.9f; return; }
-                if (r.op != null && !r.op.allowSceneActivation) { r.op.progress = 0.9f; return; }
+                if (r.age < 2 || !r.op.allowSceneActivation) { r.op.progress = 0.9f; return; }
                 queue.RemoveAt(0);
-                if (r.unload != null) Unload(new Scene(r.unload));
-                else Load(r.index, r.mode);
-                if (r.op != null) r.op.Finish();
+                Load(r.index, r.mode);
+                r.op.Finish();
             }
         }
 
@@ -184,7 +145,7 @@ namespace UnityEngine.SceneManagement
                 foreach (SceneData gone in loaded.ToArray()) Drop(gone);
                 Time.sinceLoad = 0;
             }
-            SceneData s = new SceneData { name = entry.name, buildIndex = index, loaded = true };
+            SceneData s = new SceneData { name = entry.name, buildIndex = index };
             loaded.Add(s);
             SceneData prevBuilding = Engine.building;
             List<GameObject> prevBuilt = Engine.built, made = new List<GameObject>();
@@ -230,7 +191,6 @@ namespace UnityEngine.SceneManagement
         static void Drop(SceneData s)
         {
             loaded.Remove(s);
-            s.loaded = false;
             if (sceneUnloaded != null) Raise(() => sceneUnloaded(new Scene(s)));
         }
     }

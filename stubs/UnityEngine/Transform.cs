@@ -39,7 +39,6 @@ namespace UnityEngine
         }
 
         static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
         public Quaternion rotation
         {
             get { return parentT == null ? localRot : parentT.rotation * localRot; }
@@ -50,8 +49,6 @@ namespace UnityEngine
         public Vector3 localScale { get { return localScl; } set { localScl = value; } }
         public Vector3 lossyScale { get { return parentT == null ? localScl : Vector3.Scale(parentT.lossyScale, localScl); } }
         public Vector3 up { get { return rotation * Vector3.up; } set { rotation = FromTo(Vector3.up, value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
@@ -92,16 +89,7 @@ namespace UnityEngine
             l.Remove(this);
             l.Insert(Mathf.Clamp(index, 0, l.Count), this);
         }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT) if (t == p) return true;
-            return false;
-        }
 
         public void Translate(Vector3 translation) { localPos += translation; }
         public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }

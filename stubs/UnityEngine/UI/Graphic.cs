@@ -17,7 +17,6 @@ namespace UnityEngine.UI
     public class Graphic : EventSystems.UIBehaviour
     {
         public virtual Color color { get; set; } = Color.white;
-        public bool raycastTarget = true;
         public virtual Material material { get; set; }
 
         public RectTransform rectTransform { get { return transform as RectTransform; } }
@@ -70,7 +69,6 @@ namespace UnityEngine.UI
     {
         public virtual string text { get; set; } = "";
         public Font font;
-        public int fontSize = 14;
     }
 
     public class GraphicRaycaster : EventSystems.BaseRaycaster
