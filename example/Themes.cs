@@ -101,6 +101,9 @@ namespace Example
             Set(tags, "semiColon", true);
             Child(labels, "Logo", typeof(Image), typeof(ImageLocalization)).GetComponent<ImageLocalization>().nonEnglish = new Sprite { name = "LogoNonEnglish" };
             Child(labels, "Title", typeof(TextMeshProUGUI), typeof(UnicodeManualText), typeof(UnicodeFontColorController));
+            // The title's colours in each font (inspector values).
+            Set(labels.transform.Find("Title").GetComponent<UnicodeFontColorController>(), "normalColor", Color.white);
+            Set(labels.transform.Find("Title").GetComponent<UnicodeFontColorController>(), "unicodeColor", Color.blue);
             Child(labels, "EnglishBanner", typeof(EnglishOnly));
             Child(labels, "TranslatedBanner", typeof(NonEnglishOnly));
         }
