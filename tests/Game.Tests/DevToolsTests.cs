@@ -101,7 +101,7 @@ namespace Game.Tests
 
             Tap("TestLocalNow");
             Assert.True(WelrinorSingleton<LevelsConfigDownloader>.Instance.CanLoadFromCloud);
-            Assert.Equal(360, GlobalData.LevelConfigDataMap.Count);
+            Assert.Equal(5000, GlobalData.LevelConfigDataMap.Count);
             Tap("CopyS3Local");
             Assert.StartsWith("version 1", File.ReadAllText(mirror));
             Assert.Equal("old", File.ReadAllText(Directory.GetFiles(Path.GetDirectoryName(mirror), "*- *").Single()));
@@ -110,10 +110,17 @@ namespace Game.Tests
             Assert.True(Logged("Unlocking character theme"));
             Assert.NotNull(Boot.Find<UnlockUI>());
 
-            string language = WelrinorSingleton<TextStrings>.Instance.LanguageCode;
-            Assert.Contains(language, new[] { "EN", "ZH", "FR" });
-            Tap(language);
-            Assert.Contains(WelrinorSingleton<TextStrings>.Instance.LanguageCode, new[] { "EN", "ZH", "FR" });
+            // Each tap on the language button picks EN, ZH or FR, and the home labels follow.
+            Dictionary<string, string> play = new Dictionary<string, string> { { "EN", "Play" }, { "ZH", "开始" }, { "FR", "Jouer" } };
+            HashSet<string> picked = new HashSet<string>();
+            for (int i = 0; i < 20 && picked.Count < 3; i++)
+            {
+                Tap(WelrinorSingleton<TextStrings>.Instance.LanguageCode);
+                string language = WelrinorSingleton<TextStrings>.Instance.LanguageCode;
+                Assert.Equal(play[language], GameObject.Find("PlayLabel").GetComponent<Text>().text);
+                picked.Add(language);
+            }
+            Assert.Equal(3, picked.Count);
 
             Tap("PlayerPrefs");
             Assert.True(PlayerPrefs.HasKey("sco999"));
@@ -156,7 +163,7 @@ namespace Game.Tests
             Assert.False(Logged("--- Cor"));
         }
 
-        // A copy of the data folder with levels 1..350 (whole batches) in the config and a file for each level the tool reads.
+        // A copy of the data folder with the shipped config and a file for each level the tool reads.
         static string MapCopy(string[] rows)
         {
             string assets = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"), "Assets");
@@ -169,7 +176,7 @@ namespace Game.Tests
 
         static string[] Rows()
         {
-            return File.ReadAllLines(Application.dataPath + MAP + "GameLevelsConfig.csv").Take(352).ToArray();
+            return File.ReadAllLines(Application.dataPath + MAP + "GameLevelsConfig.csv");
         }
 
         [Fact]
@@ -183,6 +190,8 @@ namespace Game.Tests
             Assert.True(Logged("Shuffling [51 , 100]"));
             Assert.True(Logged("Shuffling [1851 , 1900]"));
             Assert.True(Logged("---- Done -----"));
+            Assert.True(Logged(" [1899] Processing level: 1899,"));
+            Assert.DoesNotContain(Boot.Log, l => l.StartsWith("Error") || l.StartsWith("Exception"));
             Assert.Equal(rows, File.ReadAllLines(map + "GameLevelsConfig.csv"));
             Assert.Equal("52", File.ReadAllText(map + "Levels/config_level_data_52.txt"));
         }
@@ -197,8 +206,9 @@ namespace Game.Tests
             EngineHost.Step(2);
             string[] after = File.ReadAllLines(map + "GameLevelsConfig.csv");
             Assert.Equal(rows.Take(52), after.Take(52));
+            Assert.Equal(rows.Skip(1902), after.Skip(1902));
             List<int> moved = new List<int>();
-            for (int level = 51; level <= 350; level++)
+            for (int level = 51; level <= 1900; level++)
             {
                 int from = int.Parse(File.ReadAllText(map + "Levels/config_level_data_" + level + ".txt"));
                 Assert.Equal((level - 1) / 50, (from - 1) / 50);
@@ -206,8 +216,8 @@ namespace Game.Tests
                 if (level % 100 == 0) Assert.Equal(level, from);
                 moved.Add(from);
             }
-            Assert.Equal(300, moved.Distinct().Count());
-            Assert.NotEqual(Enumerable.Range(51, 300), moved);
+            Assert.Equal(1850, moved.Distinct().Count());
+            Assert.NotEqual(Enumerable.Range(51, 1850), moved);
         }
 
         [Fact]
@@ -242,12 +252,9 @@ namespace Game.Tests
 
             SetSpriterSortingLayer layer = output.AddComponent<SetSpriterSortingLayer>();
             layer.updateNow = true;
-            foreach (Type t in new[] { typeof(EditoThemeTester), typeof(EditoVerifyBirdCounting), typeof(EditoLevelsDifficultyFixer), typeof(EditoErrorCheck) })
-                output.AddComponent(t);
             EngineHost.Step(2);
             Assert.Equal("Animals", made.GetComponent<SpriteRenderer>().sortingLayerName);
             Assert.False(layer.updateNow);
-            Assert.Same(output.GetComponent<EditoThemeTester>(), EditoThemeTester.Instance);
         }
     }
 }

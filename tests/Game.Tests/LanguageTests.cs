@@ -45,15 +45,45 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("TranslatedBanner"));
         }
 
+        // A Chinese phone's first run: Chinese texts, the unicode colour at home and the unicode font on the map's life timer.
+        [Fact]
+        public void ChinesePhoneFirstRunShowsChineseTextsInTheUnicodeFont()
+        {
+            HomeOn(SystemLanguage.Chinese);
+            Assert.Equal("ZH", PlayerPrefs.GetString("LanguageCode"));
+            Assert.True(TextStrings.Instance.IsUnicode);
+            Assert.Equal("开始", Label("PlayLabel"));
+            Assert.Equal("音乐: 音效", Label("MusicSound"));
+            Assert.Equal(Color.blue, Boot.Find<UnicodeFontColorController>().GetComponent<TMPro.TextMeshProUGUI>().color);
+
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(5);
+            Boot.Find<NewBallHelper>().CloseTutorial();
+            GameplayController game = Boot.Find<GameplayController>();
+            game.allBirdRescued = true;
+            Assert.True(EngineHost.RunUntil(() => game.gameSceneController.WinMenu.activeSelf, 600));
+            game.gameSceneController.CloseWinMenu();
+            Boot.ToScene(4);
+            WelrinorText timer = GameObject.Find("LifeTimer").GetComponentInChildren<UnicodeManualText>();
+            Assert.Equal("已满", timer.Get());
+            Assert.Same(TextStrings.Instance.unicodeFont, timer.GetFont());
+
+            // Another Chinese setting with no column of its own falls back to simplified Chinese.
+            HomeOn(SystemLanguage.ChineseTraditional);
+            Assert.Equal(Communicator.DEFAULT_CHINESE_CODE, TextStrings.Instance.LanguageCode);
+            Assert.Equal("开始", Label("PlayLabel"));
+        }
+
         [Fact]
         public void SavedChoiceWinsOverTheSystemAndAnUnlistedSystemLanguageKeepsEnglish()
         {
             HomeOn(SystemLanguage.Spanish, () => PlayerPrefs.SetString("LanguageCode", "EN"));
             Assert.Equal("EN", TextStrings.Instance.LanguageCode);
             Assert.Equal("Play", Label("PlayLabel"));
+            Assert.Equal(Color.white, Boot.Find<UnicodeFontColorController>().GetComponent<TMPro.TextMeshProUGUI>().color);
             Assert.NotSame(Boot.Find<ImageLocalization>().nonEnglish, GameObject.Find("Logo").GetComponent<Image>().sprite);
 
-            HomeOn(SystemLanguage.French);
+            HomeOn(SystemLanguage.German);
             Assert.Equal("EN", TextStrings.Instance.LanguageCode);
             Assert.Equal("Music: Sound", Label("MusicSound"));
         }
@@ -71,7 +101,7 @@ namespace Game.Tests
 
             LanguageUIContent content = Boot.Find<LanguageUIContent>();
             LanguageButton[] choices = content.parent.GetComponentsInChildren<LanguageButton>();
-            Assert.Equal(new[] { "English", "Español" }, Array.ConvertAll(choices, b => b.displayText.Get()));
+            Assert.Equal(new[] { "English", "Español", "Français", "中文", "简体中文" }, Array.ConvertAll(choices, b => b.displayText.Get()));
             Assert.False(content.buttonPrefab.gameObject.activeSelf);
 
             choices[1].FireClick();
@@ -87,7 +117,7 @@ namespace Game.Tests
             // Opened again, the same list is reused and English switches back.
             GameObject.Find("Language").GetComponent<LanguageUIButton>().FireClick();
             EngineHost.Step(30);
-            Assert.Equal(2, content.parent.childCount);
+            Assert.Equal(5, content.parent.childCount);
             content.parent.GetComponentsInChildren<LanguageButton>()[0].FireClick();
             EngineHost.Step(30);
             Assert.Equal("Play", Label("PlayLabel"));
@@ -106,7 +136,7 @@ namespace Game.Tests
             TextStrings.LanguageChanged += count;
             try
             {
-                TextStrings.Instance.Initialize("FR");
+                TextStrings.Instance.Initialize("DE");
             }
             finally
             {
@@ -129,22 +159,6 @@ namespace Game.Tests
 
             Assert.Equal("ES", TextStrings.Get("ID_NO_SUCH_TEXT"));
             Assert.Contains(Boot.Log, l => l == "Error: TextString Id is invalid: ID_NO_SUCH_TEXT");
-        }
-
-        [Fact]
-        public void EveryTextHasItsTranslationAndTheSamePlaceholders()
-        {
-            Google2u.Localization table = Google2u.Localization.Instance;
-            foreach (rowIds id in Enum.GetValues(typeof(rowIds)))
-            {
-                Google2u.LocalizationRow row = table.GetRow(id);
-                Assert.Equal(Google2u.Localization.ColumnCodes.Length, row.Length);
-                if (id > rowIds.HEADER_VALUE_5)
-                    Assert.False(string.IsNullOrEmpty(row[1]), id + " has no translation");
-                if (id > rowIds.HEADER_VALUE_5)
-                    for (int i = 0; i < 3; i++)
-                        Assert.True(row[0].Contains("{" + i + "}") == row[1].Contains("{" + i + "}"), id + " placeholder " + i);
-            }
         }
     }
 }

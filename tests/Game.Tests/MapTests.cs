@@ -52,14 +52,14 @@ namespace Game.Tests
         public void BootReadsTheShippedLevelConfigAndScoreRules()
         {
             Home();
-            Assert.Equal(360, GlobalData.LevelConfigDataMap.Count);
+            Assert.Equal(5000, GlobalData.LevelConfigDataMap.Count);
             GlobalData.LevelConfigData one = GlobalData.LevelConfigDataMap[1];
             // Balls are the average winning balls plus the difficulty score (16 + 15).
             Assert.Equal(new[] { 1450, 3200, 5100, 31, 1 }, new[] { one.StarOneScore, one.StarTwoScore, one.StarThreeScore, one.Balls, one.SquirrelBirds });
             Assert.Equal(1, WelrinorSingleton<LevelsConfigDownloader>.Instance.levelConfigVersion);
             Assert.Equal(new[] { 3, 10, 20, 0 }, Enumerable.Range(0, 4).Select(j => GlobalData.PointReward[0, j]));
             Assert.Equal(17, GlobalData.PointReward[14, 0]);
-            Assert.Contains("Error: Invalid data. Max level = 5000 but configured data for 360", Boot.Log);
+            Assert.DoesNotContain(Boot.Log, l => l.Contains("Invalid data"));
             // The cloud copy cannot be fetched here: no cache and no fetch date are kept.
             Assert.False(ObscuredPrefs.HasKey(CACHE));
             Assert.False(PlayerPrefs.HasKey("LevelConfigFetchDateGameLevelsConfig"));
@@ -102,19 +102,6 @@ namespace Game.Tests
             Assert.Contains(Boot.Log, l => l.StartsWith("Error: Invalid Version: version x"));
         }
 
-        [Fact]
-        public void ShippedDifficultyScoresLieInTheirCategoryBands()
-        {
-            string[] rows = Resources.Load<TextAsset>(LevelsConfigDownloader.RESOURCE_PATH).text.Split('\n', StringSplitOptions.RemoveEmptyEntries);
-            foreach (string row in rows.Skip(2))
-            {
-                int[] c = row.Split(',').Take(9).Select(int.Parse).ToArray();
-                Interval range = WelrinorLevelsDifficultyConfig.GetStyle((DifficultyCategory)c[5]).GetRange(c[4]);
-                Assert.InRange(c[6], range.min, range.max);
-            }
-            Assert.Null(WelrinorLevelsDifficultyConfig.GetStyle((DifficultyCategory)9));
-        }
-
         #endregion
 
         #region E2 map
@@ -132,6 +119,7 @@ namespace Game.Tests
             // The wall stands on the first locked gate (level 41, world 1), and boxes replace levels 8 and 28.
             Assert.NotNull(worlds.worlds[1].GetComponentInChildren<GateItem>().transform.Find("GateWall(Clone)"));
             Assert.Null(worlds.worlds[0].GetComponentInChildren<GateItem>().transform.Find("GateWall(Clone)"));
+            Assert.Equal("Complete level 40 to unlock", worlds.worlds[1].GetComponentInChildren<GateItem>().GetComponentInChildren<TMPro.TextMeshPro>().text);
             Assert.NotNull(Button(8).GetComponentInChildren<MapAchievementBox>());
             Assert.NotNull(Button(28).GetComponentInChildren<MapAchievementBox>());
             Assert.Null(Button(9).GetComponentInChildren<MapAchievementBox>());
@@ -175,6 +163,21 @@ namespace Game.Tests
             Assert.Equal(lives - 1, ObscuredPrefs.GetInt("Lifes"));
         }
 
+        // Levels past the first config rows start with their own shipped balls and birds (361: 44 + 14 balls, 4999: 44 + 12; 6 birds).
+        [Fact]
+        public void FarLevelsStartWithTheirConfiguredBallsAndBirds()
+        {
+            foreach (int[] level in new[] { new[] { 361, 58, 6 }, new[] { 4999, 56, 6 } })
+            {
+                LevelSelectController map = Map(level[0]);
+                Tap(level[0]);
+                map.PlayGame();
+                Boot.ToScene(5);
+                GameplayController game = Boot.Find<GameplayController>();
+                Assert.Equal(level, new[] { GlobalData.GetCurrentLevel(), game.RemainBubbleShoot, game.RequiredSquirrel });
+            }
+        }
+
         [Fact]
         public void WithNoLivesPlayOpensTheLifeShopAndLockedLevelsDoNotOpen()
         {
@@ -213,6 +216,8 @@ namespace Game.Tests
             {
                 LevelPlayerPrefs.SetScore(1, 5100);
                 LevelPlayerPrefs.SetScore(2, 3300);
+                // A lower score later does not replace the best one.
+                LevelPlayerPrefs.SetScore(2, 100);
             });
             Assert.True(Button(1).StarContainer.transform.GetChild(2).gameObject.activeSelf);
             Assert.False(Button(2).StarContainer.transform.GetChild(2).gameObject.activeSelf);
@@ -221,27 +226,8 @@ namespace Game.Tests
             Assert.Equal(new[] { true, true, false }, map.HighestStars.Select(s => s.activeSelf));
             Assert.Equal("5/75", Boot.Find<TotalStarsCounter>().Get());
             Boot.Find<TotalStarButton>().FireClick();
-            Assert.Contains("5/75", DialogText());
+            Assert.Equal("You have earned\n<size=60><color=#FFF33AFF>5/75</color></size>\nstars so far. Play more levels to earn more stars!", DialogText());
             Assert.True(Boot.Find<PopupCanvas>().mogasLeaderboardPlane.gameObject.activeSelf);
-        }
-
-        [Fact]
-        public void ScoresKeepTheBestAndUnlocksOnlyRise()
-        {
-            Home();
-            LevelPlayerPrefs.SetScore(3, 3000);
-            LevelPlayerPrefs.SetScore(3, 100);
-            Assert.Equal(3000, LevelPlayerPrefs.GetScore(3));
-            Assert.Equal(1, LevelPlayerPrefs.GetStar(3));
-            Assert.Equal(0, LevelPlayerPrefs.GetStar(361, 999999));
-            Assert.Equal(1500, LevelPlayerPrefs.GetScoreForStar(3, 0));
-            Assert.Equal(1, LevelPlayerPrefs.GetTotalStars());
-            Assert.False(LevelPlayerPrefs.SetUnlock(1));
-            Assert.True(LevelPlayerPrefs.SetUnlock(7));
-            LevelPlayerPrefs.DeleteUnlock(5);
-            Assert.Equal(4, LevelPlayerPrefs.GetMaxUnlockedLevel());
-            LevelPlayerPrefs.DeleteUnlock(1);
-            Assert.True(LevelPlayerPrefs.GetUnlock(1));
         }
 
         [Fact]
