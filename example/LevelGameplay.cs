@@ -113,6 +113,7 @@ namespace Example
             menus.PauseMenu.AddComponent<StopTime>();
             menus.ContinueMenu.AddComponent<DisableGameTouch>();
             Set(menus.ContinueMenu.GetComponent<ContinueUI>(), "audioSource", Child(hud, "ContinueTimerSound", typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>());
+            menus.ContinueMenu.GetComponent<ContinueUI>().textEffects = texts;
         }
 
         // An empty reference slot (the spawners load their item on the first Spawn): a destroyed object reads as

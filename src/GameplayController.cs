@@ -128,6 +128,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
         gameEnded = true;
         IsGameTouchActive = false;
         ReportAnim(r => r.GameOver());
+        Texts.GameOver();
         gameSceneController.ContinueMenu.SetActive(true);
     }
 
@@ -147,6 +148,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
     {
         gameSceneController.ContinueMenu.SetActive(false);
         ReportAnim(r => r.Lose());
+        WelrinorSingletonSafe<BgMusicManager>.Instance.PlayLoseClip();
         WelrinorSingleton<LevelPlayMonitor>.Instance.LevelFinished(false, LevelSelectController.UsingLevelUp, CurrentScore);
         gameSceneController.LoseMenu.SetActive(true);
     }
@@ -173,9 +175,17 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
         WelrinorLog.Info("Level " + level + " won: score " + CurrentScore + ", stars " + stars);
 
         ReportAnim(r => r.Win());
+        Texts.Win();
+        WelrinorSingletonSafe<BgMusicManager>.Instance.PlayWinClip();
         yield return new WaitForSeconds(BabyBirdController.WIN_FLY_DELAY);
         ReportAnim(r => r.WinOver());
         gameSceneController.WinMenu.SetActive(true);
+    }
+
+    // The level's end texts: the overlays the continue offer is linked to.
+    private TextEffects Texts
+    {
+        get { return gameSceneController.ContinueMenu.GetComponent<ContinueUI>().textEffects; }
     }
 
     private void ReportAnim(System.Action<GameplayAnimReporter> report)

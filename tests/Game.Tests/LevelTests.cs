@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -50,6 +51,13 @@ namespace Game.Tests
         }
 
         static LevelCharacterManager Stage { get { return LevelCharacterManager.Instance; } }
+
+        // The clip the music plays now: of its two sources, the loudest one playing.
+        static AudioClip Music()
+        {
+            BgMusicManager m = Boot.Find<BgMusicManager>();
+            return new[] { m.s1, m.s2 }.Select(a => a.GetComponent<AudioSource>()).Where(a => a.isPlaying).OrderBy(a => a.volume).Last().clip;
+        }
 
         static string Anim(Component c)
         {
@@ -200,7 +208,8 @@ namespace Game.Tests
             Assert.False(boost.content.gameObject.activeSelf);
         }
 
-        // F4: a freed bird flies to the landing area and lands; the last one wins the level, and the character and bird cheer.
+        // F4/F5: a freed bird flies to the landing area and lands; the last one wins the level: the win text shows, a win
+        // clip plays, and the character and bird cheer.
         [Fact]
         public void FreedBirdLandsAndWinsTheLevel()
         {
@@ -212,9 +221,11 @@ namespace Game.Tests
             Assert.InRange(bird.transform.position.x, -2f, 2f);
             Assert.InRange(bird.transform.position.y, -3.5f, -2.5f);
             Assert.True(game.levelCleared);
+            Assert.True(Boot.Find<TextEffects>().win.activeSelf);
             Assert.Equal("Win", Stage.selectedCharacter.spineAnimator.AnimationName);
             EngineHost.Step(240);
             Assert.Equal("Win", Anim(bird));
+            Assert.Same(Boot.Find<BgMusicManager>().winClips[0], Music());
             Assert.True(game.gameSceneController.WinMenu.activeSelf);
         }
 
@@ -252,7 +263,7 @@ namespace Game.Tests
 
         }
 
-        // F5: the combo text shows the count and hides again, at most once in 12 s; game-over and win overlays hide and call back.
+        // F5: the combo text shows the count and hides again, at most once in 12 s.
         [Fact]
         public void TextEffectsShowAndHide()
         {
@@ -266,17 +277,25 @@ namespace Game.Tests
             Assert.Equal(1f, GUIAnimSystem.Instance.m_GUISpeed);
             texts.Combo(7);
             Assert.Equal("4", texts.comboCountText.text);
+        }
 
-            int done = 0;
-            texts.GameOver(() => done++);
-            texts.Win(() => done++);
-            Assert.True(texts.gameOver.activeSelf && texts.win.activeSelf);
-            EngineHost.Step(160);
+        // F2/F5: out of balls, the game-over text shows as the continue offer opens, over the level's music; when the
+        // offer runs out the level is lost and the lose clip takes over.
+        [Fact]
+        public void LostLevelShowsTheGameOverTextThenPlaysTheLoseClip()
+        {
+            GameplayController game = PlayFirstLevel();
+            TextEffects texts = Boot.Find<TextEffects>();
+            EngineHost.Step(120);
+            AudioClip level = Music();
+            game.RemainBubbleShoot = 0;
+            EngineHost.Step(2);
+            Assert.True(texts.gameOver.activeSelf && game.gameSceneController.ContinueMenu.activeSelf);
+            Assert.Same(level, Music());
+            Assert.True(EngineHost.RunUntil(() => game.gameSceneController.LoseMenu.activeSelf, 900));
             Assert.False(texts.gameOver.activeSelf);
-            Assert.True(texts.win.activeSelf);
-            EngineHost.Step(60);
-            Assert.False(texts.win.activeSelf);
-            Assert.Equal(2, done);
+            EngineHost.Step(90);
+            Assert.Same(Boot.Find<BgMusicManager>().LoseClip, Music());
         }
 
         // F5: the bomb's markers collect the bubbles under them; bursts take the bubble's colour from a growing pool.
