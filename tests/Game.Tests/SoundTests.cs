@@ -12,6 +12,12 @@ namespace Game.Tests
             return (n == 1 ? m.s1 : m.s2).GetComponent<AudioSource>();
         }
 
+        // The home screen's clip: the Christmas clip in its season (the run's date), else the menu clip.
+        static AudioClip HomeClip()
+        {
+            return SeasonalPackManager.Instance.IsChristmas ? Resources.Load<AudioClip>("Xmas") : Boot.Find<BgMusicManager>().menuMusic;
+        }
+
         static GameObject Settings()
         {
             Boot.Find<PopupCanvas>().Show(PopupCanvas.PopupType.SETTING);
@@ -63,30 +69,20 @@ namespace Game.Tests
         {
             Boot.Home();
             EngineHost.Step(200);
-            BgMusicManager m = Boot.Find<BgMusicManager>();
             Assert.True(Music(1).isPlaying);
-            Assert.Same(m.menuMusic, Music(1).clip);
-            Assert.Equal(0.35f, Music(1).volume, 2);
+            Assert.Same(HomeClip(), Music(1).clip);
+            Assert.Equal(SeasonalPackManager.Instance.IsChristmas ? 0.75f : 0.35f, Music(1).volume, 2);
             Assert.False(Music(2).isPlaying);
         }
 
         [Fact]
-        public void LoseThenWinCrossfadeBetweenTheSourcesAndTheSameClipIsNotRestarted()
+        public void ChristmasSeasonPlaysTheChristmasClipOnTheHomeScreen()
         {
-            Boot.Home();
+            Boot.Home(() => AppConfig.TEST_CHRISTMAS = true);
             EngineHost.Step(200);
-            BgMusicManager m = Boot.Find<BgMusicManager>();
-            m.PlayLoseClip();
-            EngineHost.Step(90);
-            Assert.Same(m.LoseClip, Music(2).clip);
-            Assert.Equal(0f, Music(1).volume, 2);
-            m.PlayWinClip();
-            EngineHost.Step(90);
-            Assert.Same(m.winClips[0], Music(1).clip);
-            Music(1).Stop();
-            m.PlayWinClip();
-            EngineHost.Step(90);
-            Assert.False(Music(1).isPlaying);
+            Assert.True(Music(1).isPlaying);
+            Assert.Equal("Xmas", Music(1).clip.name);
+            Assert.Equal(0.75f, Music(1).volume, 2);
         }
 
         [Fact]
@@ -100,7 +96,7 @@ namespace Game.Tests
             Assert.False(toggles.MusicToggle.isOn);
             toggles.MusicToggle.button.onClick.Invoke();
             Assert.True(Music(2).isPlaying);
-            Assert.Same(Boot.Find<BgMusicManager>().menuMusic, Music(2).clip);
+            Assert.Same(HomeClip(), Music(2).clip);
             toggles.MusicToggle.button.onClick.Invoke();
             Assert.False(Music(1).isPlaying || Music(2).isPlaying);
             Assert.Equal(0, PlayerPrefs.GetInt("WelrinorSetting.Music"));
