@@ -1,12 +1,14 @@
 using System;
-using System.Collections.Generic;
 
 /// <summary>
-/// The sales that run now: each has a type, a value (for IN_APP_BONUS, extra gems in percent) and
-/// an end. The game defines none itself; a sale counts until it ends.
+/// The day's sale, worked out from the date on the game's clock (UnbiasedTime): on Saturdays and
+/// Sundays an IN_APP_BONUS sale (extra gems in percent) runs until the day ends; other days have
+/// none.
 /// </summary>
 public static class DailySale
 {
+    public const float WEEKEND_IN_APP_BONUS = 25;
+
     public class SaleInfo
     {
         public enum Type
@@ -20,30 +22,25 @@ public static class DailySale
 
         public bool IsActive()
         {
-            return DateTime.Now < endsAt;
+            return UnbiasedTime.Instance.Now() < endsAt;
         }
 
         public TimeSpan TimeRemaining()
         {
-            return IsActive() ? endsAt - DateTime.Now : TimeSpan.Zero;
+            return IsActive() ? endsAt - UnbiasedTime.Instance.Now() : TimeSpan.Zero;
         }
     }
 
-    public static readonly List<SaleInfo> Sales = new List<SaleInfo>();
-
     /// <summary>
-    /// The active sale of this type with the largest value, or null when none runs.
+    /// The day's sale of this type, or null when none runs today.
     /// </summary>
     public static SaleInfo GetLargestSale(SaleInfo.Type type)
     {
-        SaleInfo largest = null;
-        foreach (SaleInfo info in Sales)
+        DateTime now = UnbiasedTime.Instance.Now();
+        if (type != SaleInfo.Type.IN_APP_BONUS || (now.DayOfWeek != DayOfWeek.Saturday && now.DayOfWeek != DayOfWeek.Sunday))
         {
-            if (info.type == type && info.IsActive() && (largest == null || info.sale > largest.sale))
-            {
-                largest = info;
-            }
+            return null;
         }
-        return largest;
+        return new SaleInfo { type = type, sale = WEEKEND_IN_APP_BONUS, endsAt = now.Date.AddDays(1) };
     }
 }

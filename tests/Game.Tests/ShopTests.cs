@@ -24,7 +24,6 @@ namespace Game.Tests
             UM_InAppPurchaseManager.Client.TestReset();
             UltimateMobileSettings.Instance.InAppProducts.Clear();
             MogasPurchaseValidator.TestValid = false;
-            DailySale.Sales.Clear();
             AppConfig.TEST_CHRISTMAS = false;
             Application.platform = RuntimePlatform.Android;
             Application.internetReachability = NetworkReachability.NotReachable;
@@ -60,7 +59,7 @@ namespace Game.Tests
         // A player who has reached the given level, on the map after tapping Play at home.
         static void Map(int maxLevel)
         {
-            Boot.Home(() => { GlobalData.DataLoaded = false; ObscuredPrefs.SetInt("MaxUnlockedLevel", maxLevel); });
+            Boot.Home(() => { Weekday(); GlobalData.DataLoaded = false; ObscuredPrefs.SetInt("MaxUnlockedLevel", maxLevel); });
             Boot.Find<HomeCanvas>().Play();
             Boot.ToScene(4);
         }
@@ -76,6 +75,16 @@ namespace Game.Tests
             MogasPurchaseValidator.TestValid = valid;
         }
 
+        // The game's clock (UnbiasedTime's offset) at this weekday of the current week, at the hour.
+        static void Clock(DayOfWeek day, double hour)
+        {
+            DateTime now = DateTime.Now;
+            UnbiasedTime.Instance.timeOffset = (long)(now.Date.AddDays(day - now.DayOfWeek).AddHours(hour) - now).TotalSeconds;
+        }
+
+        // A day without the day's sale, for the shop's plain prices.
+        static void Weekday() { Clock(DayOfWeek.Wednesday, 12); }
+
         static List<string> DialogTexts()
         {
             return Resources.FindObjectsOfTypeAll<WelrinorDialogUI>().Where(d => d.gameObject.activeSelf)
@@ -86,7 +95,7 @@ namespace Game.Tests
         [Fact]
         public void GemShopOpensShowsPricesAndRewardsAndCloses()
         {
-            Boot.Home();
+            Boot.Home(Weekday);
             ShopUI shop = OpenShop();
             Assert.True(shop.myTweener.gameObject.activeInHierarchy);
             Assert.True(shop.hosts[0].activeSelf);
@@ -111,7 +120,7 @@ namespace Game.Tests
         [Fact]
         public void PurchaseIsUnpaidByDefaultAndAwardedOnceWhenPaid()
         {
-            Boot.Home();
+            Boot.Home(Weekday);
             Products();
             OpenShop();
             InAppItem large = Item("GemLarge");
@@ -153,7 +162,7 @@ namespace Game.Tests
         [Fact]
         public void AfterAFailedValidationOnlyAValidOneAwards()
         {
-            Boot.Home();
+            Boot.Home(Weekday);
             Products();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             UM_InAppPurchaseManager.Client.TestConnect(true);
@@ -203,9 +212,9 @@ namespace Game.Tests
 
         // D4: the price factor, reward and discount figures, and the SKUs offered by the player's spend.
         [Fact]
-        public void PricesFollowGemsSpendAndSales()
+        public void PricesFollowGemsAndSpend()
         {
-            Boot.Home();
+            Boot.Home(Weekday);
             BillingManager billing = BillingManager.Instance;
             BuyDialog buy = BuyDialog.Instance;
             Assert.Equal(1f, AppConfig.ConfigAdjustFactor);
@@ -225,33 +234,21 @@ namespace Game.Tests
             Spent(6);
             Assert.Equal("LevelUp2", buy.GetProbableLevelUpSku());
             Assert.Contains(buy.GetProbableGoldSku(), new[] { "GemLarge", "GemExtraLarge" });
-
-            DailySale.Sales.Add(new DailySale.SaleInfo { type = DailySale.SaleInfo.Type.IN_APP_BONUS, sale = 25, endsAt = DateTime.Now.AddHours(2) });
-            Assert.Equal(312, billing.GetRewardNumber("GemMedium").Gold);
-            Assert.Equal(250, billing.GetOrigRewardNumber("GemMedium").Gold);
-            Assert.Equal(24, billing.GetDiscountPercentage("GemSmall"));
-            Assert.Equal(5, billing.GetRewardNumber("PremiumPack").Hearts); // the sale adds gems only
         }
 
-        // D5: without a sale nothing shows; the largest running sale of its type raises gem rewards and shows in the shop.
+        // D5: on a day without a sale the shop shows none; on a sale day (the weekend) it shows the badge, the gem
+        // counts with the day's 25% bonus and the footer's countdown to the day's end. The bonus adds gems only.
         [Fact]
-        public void LargestRunningSaleShowsInTheShop()
+        public void DaysSaleShowsInTheShopOnItsDaysOnly()
         {
-            Boot.Home();
+            Boot.Home(Weekday);
             ShopUI shop = OpenShop();
             Assert.False(shop.saleObjs[0].activeSelf);
             Assert.False(Item("GemLarge").hangerDiscount.gameObject.activeSelf);
-            Assert.Null(WelrinorSingleton<SaleManager>.Instance.GetIAPSaleInfo());
-            shop.Close();
-            EngineHost.Step(60);
+            Assert.Equal("250", Item("GemMedium").count.text);
 
-            DailySale.Sales.Add(new DailySale.SaleInfo { type = DailySale.SaleInfo.Type.IN_APP_BONUS, sale = 50, endsAt = DateTime.Now.AddMinutes(-1) });
-            DailySale.Sales.Add(new DailySale.SaleInfo { type = DailySale.SaleInfo.Type.IN_APP_BONUS, sale = 10, endsAt = DateTime.Now.AddHours(5) });
-            DailySale.Sales.Add(new DailySale.SaleInfo { type = DailySale.SaleInfo.Type.IN_APP_BONUS, sale = 25, endsAt = DateTime.Now.AddHours(2) });
-            Assert.Equal(25, WelrinorSingleton<SaleManager>.Instance.GetIAPSale());
-            Assert.Equal(TimeSpan.Zero, DailySale.Sales[0].TimeRemaining());
-
-            OpenShop();
+            Boot.Home(() => Clock(DayOfWeek.Saturday, 22.01));
+            shop = OpenShop();
             EngineHost.Step(400);
             Assert.True(shop.saleObjs[0].activeSelf && shop.saleObjs[1].activeSelf);
             Assert.StartsWith("1h 59m", shop.SaleFooter.GetComponentInChildren<SaleRemainingTimeText>().Get());
@@ -260,6 +257,7 @@ namespace Game.Tests
             Assert.Equal("312", medium.count.text);
             Assert.True(Item("GemSmall").hangerDiscount.gameObject.activeSelf);
             Assert.Equal("24%", Item("GemSmall").hangerDiscount.GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal(5, BillingManager.Instance.GetRewardNumber("PremiumPack").Hearts);
         }
 
         // D5: the map's sale button shows from level 5, the backup button in its place without a sale; a tap opens the shop.
@@ -279,21 +277,28 @@ namespace Game.Tests
             Assert.Equal("Shop.SaleButton", Boot.Find<ShopUI>().ShopSource);
         }
 
-        // D6: the map's product button offers the welcome pack; bought and paid, it gives its goods and is owned,
-        // and the premium pack is offered in its place.
+        // D6: a first win of level 21 brings the player back to the map, which offers the welcome pack; bought and paid,
+        // it gives its goods and is owned, and the premium pack is offered in its place.
         [Fact]
-        public void WelcomePackFromTheMapIsBoughtOnce()
+        public void WelcomePackOfferedOnTheMapAfterAFirstWinIsBoughtOnce()
         {
-            Map(11);
+            Map(21);
             Products();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             UM_InAppPurchaseManager.Client.TestConnect(true);
-            IAPProductAdButton product = Boot.Find<IAPProductAdButton>();
-            product.productToShow = "WelcomePack";
+            Boot.Find<MapWorldManager>().worlds[1].GetLevel(21).btn.onClick.Invoke();
+            EngineHost.Step(2);
+            Tap(Boot.Find<LevelSelectController>().PlayMenuUI.transform.Find("Play"));
+            Boot.ToScene(5);
+            Boot.Find<NewBallHelper>()?.CloseTutorial();
+            Boot.Find<GameplayController>().allBirdRescued = true;
+            Assert.True(EngineHost.RunUntil(() => Boot.Find<GameSceneController>().WinMenu.activeSelf, 600));
+            Boot.Find<GameSceneController>().CloseWinMenu();
+            Boot.ToScene(4);
 
-            Tap(product);
-            EngineHost.Step(60);
-            WelrinorPackDialogUI dialog = Resources.FindObjectsOfTypeAll<WelrinorPackDialogUI>().Single(d => d.gameObject.activeSelf);
+            Func<WelrinorPackDialogUI> shown = () => Resources.FindObjectsOfTypeAll<WelrinorPackDialogUI>().SingleOrDefault(d => d.gameObject.activeSelf);
+            Assert.True(EngineHost.RunUntil(() => shown() != null, 600), "no pack offered");
+            WelrinorPackDialogUI dialog = shown();
             Assert.Equal("$6.99", dialog.buyButton.myText.text);
             Assert.Equal("welcome", dialog.themedItems[0].GetComponent<Image>().overrideSprite.name);
             Assert.False(dialog.themeUIController[0].gameObject.activeSelf);
