@@ -96,10 +96,6 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 	{
 		WelrinorLog.Info ("Awarding: " + mygift);
 
-		this.isAwardingGift = true;
-		// Added before the animation starts so the gift survives a save taken while it is still
-		// moving.
-		AddGiftToPending (mygift);
 		// The first-gift flag is only set for gem gifts; other gift types leave it unset for that
 		// reason.
 		if (IsFirstGift (mygift.reason) && mygift.type == GiftManager.GiftType.GEMS) {
@@ -152,6 +148,10 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 			WelrinorLog.Error("Invalid gift: "+mygift);
 			return;
 		}
+		this.isAwardingGift = true;
+		// Added before the animation starts so the gift survives a save taken while it is still
+		// moving.
+		AddGiftToPending (mygift);
 		if (isGiftTop)
 		{
 			giftTopBar.ShowGift();

@@ -234,6 +234,31 @@ namespace Game.Tests
             Assert.False(AdminGiftChecker.Instance.AwardGiftIfAny());
         }
 
+        // The wheel's jackpot (the random pick, seeded to land on it) is only logged: no gift stays pending, and after a
+        // restart the map's popup pass goes on to the admin gift waiting for this device.
+        [Fact]
+        public void WheelJackpotLeavesNoPendingGiftAndTheMapsNextPopupShows()
+        {
+            Map(() => Ledger(0, 4));
+            UnityEngine.Random.InitState(6);
+            Boot.Find<SpinWheelButton>().FireClick();
+            EngineHost.Step(30);
+            Boot.Find<SpinWheelUI>().wheel.Spin();
+            EngineHost.Step(300);
+            Assert.Contains(Boot.Log, l => l.Contains("OnWheelFinished.Reward: JACKPOT"));
+            Assert.True(GiftUI.Instance.IsNotAwardingGift());
+
+            string path = Application.persistentDataPath;
+            EngineHost.Quit();
+            Boot.Home(() => Application.persistentDataPath = path);
+            AdminGiftInConfig("g2", 24);
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(4);
+            EngineHost.Step(60);
+            Assert.DoesNotContain(Boot.Log, l => l.Contains("pending gifts"));
+            Assert.Equal("For you", Boot.Find<WelrinorDialogUI>().mainText.Get());
+        }
+
         [Fact]
         public void ExpiredAdminGiftIsRefused()
         {
