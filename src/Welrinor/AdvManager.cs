@@ -105,6 +105,8 @@ namespace Welrinor
 			{
 				return;
 			}
+            // A ready interstitial is shown now: the gap to the next one starts here.
+            if (WelrinorGoogleAdUnitManager.IsInterstitialReady) lastInterstitialShown = Time.realtimeSinceStartup;
             welrinorGoogleAds.ShowInterstitial();
 		}
 
@@ -146,7 +148,6 @@ namespace Welrinor
 			// The flag makes open and close idempotent, so repeated callbacks do not mute, stop
 			// time or restore more than once.
 			if (!isAdShowing) {
-				lastInterstitialShown = Time.realtimeSinceStartup;
 				WelrinorSingletonSafe<BgMusicManager>.Instance.Mute ();
 				WelrinorSingleton<TimeScalor>.Instance.StopTime ();
 				isAdShowing = true;

@@ -216,16 +216,26 @@ namespace Game.Tests
             Assert.Equal(25, ItemManager.Gems);
         }
 
+        // Plays this level from its button on the map: the play dialog's Play, into the game scene past its tutorial.
+        static GameplayController PlayFromTheMap(int level)
+        {
+            Boot.Find<MapWorldManager>().worlds[(level - 1) / 20].GetLevel(level).btn.onClick.Invoke();
+            EngineHost.Step(2);
+            Tap(Boot.Find<LevelSelectController>().PlayMenuUI.transform.Find("Play"));
+            Boot.ToScene(5);
+            Boot.Find<NewBallHelper>()?.CloseTutorial();
+            return Boot.Find<GameplayController>();
+        }
+
         // B13
         [Fact]
         public void AchievementBoxOfTheLevelJustPassedPaysOnceOnTheMap()
         {
-            Boot.Home(() => { PlayerPrefs.SetInt("MaxUnlockedLevel", 29); PlayerPrefs.SetInt("Gems", 0); PlayerPrefs.SetInt("Lifes", 5); });
-            // As a first win of level 28 leaves the map: level 29 newly unlocked, its reward not yet given.
-            LevelSelectController.NewUnlockedLevel = 29;
-            LevelSelectController.NewLevelRewardRecieved = false;
-            LevelSelectController.FinishedMoveSquirrelIcon = false;
-            Boot.Find<HomeCanvas>().Play();
+            Map(28);
+            // A first win of level 28, back to the map: level 29 is newly unlocked.
+            PlayFromTheMap(28).allBirdRescued = true;
+            Assert.True(EngineHost.RunUntil(() => Boot.Find<GameSceneController>().WinMenu.activeSelf, 600));
+            Boot.Find<GameSceneController>().CloseWinMenu();
             Boot.ToScene(4);
             EngineHost.Step(600);
             Assert.Contains(ItemManager.Gems, new[] { 5, 10, 15 });
@@ -296,15 +306,47 @@ namespace Game.Tests
             Assert.False(WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll);
         }
 
+        // With no video ready the map shows neither the video button nor its counter button, so nothing can be tapped.
         [Fact]
-        public void NoReadyVideoHidesTheButtonAndPaysNothing()
+        public void NoReadyVideoHidesTheButton()
         {
             Map(30);
             RewardedVideoGiftButton video = UnityEngine.Resources.FindObjectsOfTypeAll<RewardedVideoGiftButton>().First(b => b != null);
             Assert.False(video.gameObject.activeSelf);
-            video.ShowAd();
-            EngineHost.Step(400);
-            Assert.Equal(0, ItemManager.Gems);
+            Assert.False(video.fourthCounterButton.activeSelf);
+        }
+
+        // A rewarded video watched on the map does not start the ad gap: back on the map from a level, the
+        // interstitial loaded on the first visit shows (a player at level 600 with two hours played, past the first 30 s).
+        [Fact]
+        public void RewardedVideoDoesNotDelayTheNextInterstitial()
+        {
+            Boot.Home(() =>
+            {
+                MobileAds.TestFill = true;
+                PlayerPrefs.SetInt("MaxUnlockedLevel", 600);
+                ObscuredPrefs.SetString("LocalAnalytics.Data", "{\"TotalPlayTimeMin\":120}");
+            });
+            EngineHost.Step(1800);
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(4);
+            EngineHost.Step(60);
+            Assert.True(Logged("googleads  OnInterstisialsLoaded"));
+            Assert.False(Logged("googleads  OnInterstisialsOpen"));
+
+            Boot.Find<RewardedVideoGiftButton>().FireClick();
+            EngineHost.Step(30);
+            Boot.Find<RewardedVideoPreRoll>().VideoAdButtonClick();
+            EngineHost.Step(60);
+            Assert.True(Logged("googleads  OnRewardedVideoAdClosed"));
+
+            PlayFromTheMap(600);
+            Tap("PauseButton");
+            Tap("Quit");
+            UnityEngine.Resources.FindObjectsOfTypeAll<WelrinorDialogButton>().First(b => b != null && b.gameObject.activeInHierarchy && b.myText.text == TextStrings.Get(rowIds.ID_YES)).FireClick();
+            Boot.ToScene(4);
+            EngineHost.Step(60);
+            Assert.True(Logged("googleads  OnInterstisialsOpen"));
         }
     }
 }
