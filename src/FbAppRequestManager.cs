@@ -30,7 +30,7 @@ public class FbAppRequestManager : WelrinorSingleton<FbAppRequestManager>
 
     public void ShareMe(string message)
     {
-        UM_ShareUtility.ShareMedia("Space Cats Pop", string.IsNullOrEmpty(message) ? Communicator.GetSharingText() : message);
+        UM_ShareUtility.ShareMedia(Communicator.GAME_NAME, string.IsNullOrEmpty(message) ? Communicator.GetSharingText() : message);
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ using System.Globalization;
 /// Resources CSV over a local mirror of the bucket.
 /// </summary>
 public class TestLevelsCloudConfig : MonoBehaviour {
-    string url{get{return "https://data.example/spacecatspop/gameconfig/GameLevelsConfig.csv"; }}
+    string url{get{return Communicator.LEVEL_CONFIG_FOLDER_PATH + "GameLevelsConfig.csv"; }}
     public string localFilePath = "/Users/developer/Development/AWS/S3/";
 
     void DownloadNow()

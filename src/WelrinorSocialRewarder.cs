@@ -84,7 +84,7 @@ public class WelrinorSocialRewarder : WelrinorSingleton<WelrinorSocialRewarder>
                 Grant(action, reward);
                 break;
             case RewardAction.TWITTER_POST:
-                UM_ShareUtility.ShareMedia("Space Cats Pop", Communicator.GetSharingText());
+                UM_ShareUtility.ShareMedia(Communicator.GAME_NAME, Communicator.GetSharingText());
                 Grant(action, reward);
                 break;
             case RewardAction.WATCH_VIDEO:
@@ -128,6 +128,3 @@ public class WelrinorSocialRewarder : WelrinorSingleton<WelrinorSocialRewarder>
         get { return DateTime.Now.ToString("yyyyMMdd"); }
     }
 }
-
-// Namespace imported by GiftManager.
-namespace Logging.Model { }

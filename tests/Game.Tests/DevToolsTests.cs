@@ -81,7 +81,7 @@ namespace Game.Tests
         public void GuiDebugObjectsDoWhatTheirButtonsSay()
         {
             string s3 = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N")) + "/";
-            string mirror = s3 + "spacecatspop/gameconfig/GameLevelsConfig.csv";
+            string mirror = Communicator.LEVEL_CONFIG_FOLDER_PATH.Replace("https://data.example/", s3) + "GameLevelsConfig.csv";
             Directory.CreateDirectory(Path.GetDirectoryName(mirror));
             File.WriteAllText(mirror, "old");
             Place(go =>

@@ -292,7 +292,7 @@ namespace Game.Tests
             UniPasteBoard.SetClipBoardString("");
             Tap(Boot.Find<ShareScreenshotButton>());
             Assert.NotEqual("", UniPasteBoard.GetClipBoardString());
-            Assert.True(Logged("UM_ShareUtility.ShareMedia: Space Cats Pop / " + UniPasteBoard.GetClipBoardString()));
+            Assert.True(Logged("UM_ShareUtility.ShareMedia: " + Communicator.GAME_NAME + " / " + UniPasteBoard.GetClipBoardString()));
             Assert.False(Logged("(image)"));
             Assert.False(WelrinorSingleton<GiftSharingManager>.Instance.CanAwardGift());
         }
