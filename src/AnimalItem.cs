@@ -7,6 +7,3 @@ public class AnimalItem : MonoBehaviour
 {
     public Animals me;
 }
-
-// Namespace imported by UnlockUI.
-namespace UI.SpriteUtility { }

@@ -72,6 +72,3 @@ public class FacebookManager : WelrinorSingleton<FacebookManager>
         }
     }
 }
-
-// Namespace imported by HomeCanvas.
-namespace GameLoom { }

@@ -324,10 +324,3 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
     #endregion
 }
-
-// Namespaces of the game's gameplay code that the editor tools and effects import.
-namespace WelveRel.Bubble { }
-namespace WelveRel.Bubble.Map { }
-namespace StarPopGameplay { }
-namespace Map { }
-namespace Rules { }

@@ -57,6 +57,3 @@ public class LoginManager : WelrinorSingleton<LoginManager>
         downloaded(player != null ? player.SmallPhoto : null);
     }
 }
-
-// Namespace imported by MogasLBFriend.
-namespace NestedObjectScripts { }

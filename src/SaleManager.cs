@@ -43,6 +43,3 @@ public class SaleManager : WelrinorSingleton<SaleManager>
         }
     }
 }
-
-// Namespace imported by AdvManager and AdminGiftChecker.
-namespace Welrinor.BuildConfig { }

@@ -51,6 +51,3 @@ public class ScrollableItemsManager : MonoBehaviour
         }
     }
 }
-
-// Namespace imported by MultiTagG2UText.
-namespace Environment { }
