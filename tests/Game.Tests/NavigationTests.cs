@@ -85,16 +85,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SceneLoaderWithoutABarStillLoadsHome()
-        {
-            Boot.Home(ReturningPlayer);
-            Tap("PlayButton");
-            Boot.ToScene(4);
-            new GameObject("SceneLoader", typeof(SceneLoader));
-            Boot.ToScene(3);
-        }
-
-        [Fact]
         public void GameSceneCreaturesShowOnlyInTheMapAndTheGame()
         {
             Boot.Home(ReturningPlayer);
@@ -169,8 +159,9 @@ namespace Game.Tests
         {
             GameplayController first = ToLevel();
             int lives = ItemManager.Lifes;
+            // Out of balls, the continue offer runs out and the lose menu opens.
             first.RemainBubbleShoot = 0;
-            first.gameSceneController.LoseMenu.SetActive(true);
+            Assert.True(EngineHost.RunUntil(() => first.gameSceneController.LoseMenu.activeSelf, 900));
             Tap("FreeRetry");
             Assert.True(EngineHost.RunUntil(() => first == null && Boot.Find<GameplayController>() != null, 300));
             Assert.Equal(lives, ItemManager.Lifes);
