@@ -21,6 +21,8 @@ namespace UnityEngine
     {
         static System.Random rng = new System.Random(12345);
 
+        public static void InitState(int seed) { rng = new System.Random(seed); }
+
         public static float value { get { return (float)rng.NextDouble(); } }
 
         // Max is exclusive for ints (unless equal to min), inclusive for floats.
