@@ -16,6 +16,7 @@ namespace Example
             dialog.titleText = Label(plane, "Title");
             dialog.descriptionText = Label(plane, "Description");
             dialog.myAudio = Child(dialog.gameObject, "Audio", typeof(AudioSource), typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>();
+            dialog.myAudio.binding = WelrinorAudioSource.SettingBinding.SOUND;
             foreach (int count in new[] { 3, 5, 10 })
             {
                 GameObject offer = Child(plane, "Buy" + count, typeof(Image), typeof(Button), typeof(BuyBoostItemUI));
@@ -31,8 +32,10 @@ namespace Example
 
             UnlockUI unlock = popups.GetComponentInChildren<UnlockUI>(true);
             unlock.descriptionText = Label(unlock.myTweener.gameObject, "Description");
-            Set(unlock, "welrinorAudioSource", Child(unlock.gameObject, "Audio", typeof(AudioSource), typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>());
-            Child(unlock.myTweener.gameObject, "BoostIcon", typeof(Image), typeof(BoostItem));
+            WelrinorAudioSource unlockAudio = Child(unlock.gameObject, "Audio", typeof(AudioSource), typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>();
+            unlockAudio.binding = WelrinorAudioSource.SettingBinding.SOUND;
+            Set(unlock, "welrinorAudioSource", unlockAudio);
+            unlock.boostItem = Child(unlock.myTweener.gameObject, "BoostIcon", typeof(Image), typeof(BoostItem)).GetComponent<BoostItem>();
             Child(unlock.myTweener.gameObject, "Close", typeof(Button)).GetComponent<Button>().onClick.AddListener(unlock.Close);
 
             // The help screen's content is placed under it; once closed (destroyed) it is loaded again from Resources.
@@ -83,7 +86,9 @@ namespace Example
             button.myBoost = boost;
             button.counterObj = Child(go, "Counter", typeof(Image));
             button.counterText = Label(button.counterObj, "Count");
-            Set(button, "appendUnlockLevel", Child(go, "UnlockLevel", typeof(Text), typeof(G2UText)).GetComponent<G2UText>());
+            G2UText unlockLevel = Child(go, "UnlockLevel", typeof(Text), typeof(G2UText)).GetComponent<G2UText>();
+            unlockLevel.rowId = "ID_UNLOCK_TEXT";
+            Set(button, "appendUnlockLevel", unlockLevel);
             return button;
         }
 

@@ -14,6 +14,7 @@ namespace Example
             GameObject bar = new GameObject("TopBar", typeof(Canvas), typeof(GraphicRaycaster), typeof(TopBar));
             Child(bar, "Gems", typeof(Text), typeof(GemCounter));
             GameObject lives = Child(bar, "Lives", typeof(Text), typeof(WelrinorText), typeof(LifeCounter));
+            lives.GetComponent<LifeCounter>().spawner = Child(lives, "Hearts", typeof(PrefabSpawner)).GetComponent<PrefabSpawner>();
             Child(bar, "MaxLives", typeof(Text), typeof(MaxLifeCounter));
             LifeTimer timer = Child(bar, "LifeTimer", typeof(LifeTimer)).GetComponent<LifeTimer>();
             timer.lifeCountText = lives.GetComponent<WelrinorText>();
@@ -30,6 +31,9 @@ namespace Example
             giftUI.arrowMover = Mover(gifts, "ArrowMover");
             giftUI.fireballMover = Mover(gifts, "FireballMover");
             giftUI.snakeMover = Mover(gifts, "SnakeMover");
+            // The boosts' counters, shown while a boost gift flies to them.
+            giftUI.giftBoostUI = Child(gifts, "GiftBoostUI", typeof(TweenMe)).GetComponent<TweenMe>();
+            giftUI.giftBoostUI.gameObject.SetActive(false);
 
             GameObject buttons = new GameObject("MapButtons");
             LocalGiftUI localGift = Child(Child(buttons, "LocalGiftParent"), "LocalGift", typeof(Button), typeof(LocalGiftUI)).GetComponent<LocalGiftUI>();
@@ -59,6 +63,9 @@ namespace Example
             SpinWheelButton spin = Child(buttons, "SpinWheelButton", typeof(Button), typeof(SpinWheelButton)).GetComponent<SpinWheelButton>();
             spin.parent = buttons.transform;
             Child(buttons, "QuestButton", typeof(Button), typeof(QuestButton)).GetComponent<QuestButton>().parent = buttons.transform;
+            // social: the invite-friends button, and the cross-promotion button that opens the store directly from the map.
+            Child(buttons, "AddFbFriendButton", typeof(Image), typeof(Button), typeof(AddFbFriendButton));
+            AppPromoButton(buttons).directAppStore = true;
             RewardedVideoGiftButton video = Child(buttons, "RewardedVideoGift", typeof(Button), typeof(RewardedVideoGiftButton)).GetComponent<RewardedVideoGiftButton>();
             video.preRollParent = buttons.transform;
             video.coins = Child(video.gameObject, "Gems", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
@@ -67,6 +74,20 @@ namespace Example
             Set(popup, "spinWheelButton", spin);
             Set(popup, "localGiftButton", localGift);
             BuildMapCoins(bar);
+            // social: the friends' faces on the level buttons, made from its row.
+            MogasFriendsMap friends = new GameObject("MogasFriendsMap", typeof(MogasFriendsMap)).GetComponent<MogasFriendsMap>();
+            friends.friendPrefab = FriendRow(friends.gameObject);
+        }
+
+        // social: a cross-promotion button: its icon, the icon's animation and the "new game" footer with its text.
+        static AppPromoAdButton AppPromoButton(GameObject parent)
+        {
+            AppPromoAdButton promo = Child(parent, "AppPromoAdButton", typeof(Image), typeof(Animation), typeof(Button), typeof(AppPromoAdButton)).GetComponent<AppPromoAdButton>();
+            promo.img = promo.GetComponent<Image>();
+            promo.anim = promo.GetComponent<Animation>();
+            promo.newGameFooter = Child(promo.gameObject, "NewGameFooter");
+            Child(promo.newGameFooter, "Text", typeof(Text));
+            return promo;
         }
 
         // economy2: the top bar's coin counter and the coins that fly to it (GlobalCoinsUI, its CoinsUI prefab).
@@ -86,7 +107,7 @@ namespace Example
         // economy2: the social rewards popup's sign-in reward button and its collect button's parts.
         static void BuildSocialRewardButtons(SocialRewardsUI ui)
         {
-            GameObject b = Child(ui.gameObject, "FbLoginReward", typeof(Image), typeof(Button), typeof(SocialRewardActionButton));
+            GameObject b = Child(ui.myTweener.gameObject, "FbLoginReward", typeof(Image), typeof(Button), typeof(SocialRewardActionButton));
             SocialRewardActionButton button = b.GetComponent<SocialRewardActionButton>();
             button.action = RewardAction.FB_LOGIN;
             button.rewardQuantity = Child(b, "Quantity", typeof(TextMeshProUGUI), typeof(WelrinorText)).GetComponent<WelrinorText>();
@@ -112,9 +133,11 @@ namespace Example
                 GameObject ui = new GameObject("WelrinorQuestUI", typeof(WelrinorQuestUI));
                 WelrinorQuestTaskUI[] tasks = new WelrinorQuestTaskUI[3];
                 for (int i = 0; i < 3; i++) tasks[i] = Child(ui, "Task" + i, typeof(WelrinorQuestTaskUI)).GetComponent<WelrinorQuestTaskUI>();
-                // economy2: each task's own texts and the popup's reward texts.
+                // economy2: each task's own texts, icon and progress bar, and the popup's reward texts.
                 foreach (WelrinorQuestTaskUI t in tasks)
                 {
+                    t.icon = Child(t.gameObject, "Icon", typeof(Image)).GetComponent<Image>();
+                    Set(t, "fill", Child(t.gameObject, "Fill", typeof(ProgressBar_Controller)).GetComponent<ProgressBar_Controller>());
                     t.mission = Child(t.gameObject, "Mission", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
                     t.progress = Child(t.gameObject, "Progress", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
                 }
@@ -127,12 +150,19 @@ namespace Example
                 Button claim = Child(ui, "Claim", typeof(Button)).GetComponent<Button>();
                 ui.GetComponent<WelrinorQuestUI>().rewardButton = claim;
                 claim.onClick.AddListener(ui.GetComponent<WelrinorQuestUI>().ClaimReward);
+                // Its close button hides the popup; the quest button shows it again.
+                Child(ui, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(() => ui.SetActive(false));
                 return ui;
             });
             EngineHost.AddPrefab("SpinWheelUI", () =>
             {
-                GameObject ui = new GameObject("SpinWheelUI", typeof(SpinWheelUI));
+                GameObject ui = new GameObject("SpinWheelUI", typeof(PlaneTweener), typeof(SpinWheelUI));
                 SpinWheelUI wheel = ui.GetComponent<SpinWheelUI>();
+                Set(wheel, "myTweener", ui.GetComponent<PlaneTweener>());
+                wheel.close = Child(ui, "Close", typeof(Image), typeof(Button), typeof(WelrinorButtonInteractable)).GetComponent<WelrinorButtonInteractable>();
+                wheel.close.button.onClick.AddListener(wheel.Close);
+                wheel.buySpinButton = Child(ui, "BuySpin", typeof(Image), typeof(Button), typeof(TweenMe)).GetComponent<TweenMe>();
+                wheel.buySpinButton.GetComponent<Button>().onClick.AddListener(wheel.BuySpinClicked);
                 wheel.wheel = Child(ui, "Wheel", typeof(LuckyWheel)).GetComponent<LuckyWheel>();
                 wheel.spinNowText = Child(ui, "SpinNow", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
                 wheel.nextFreeSpinText = Child(Child(ui, "FreeSpinTimer"), "Time", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
@@ -140,7 +170,15 @@ namespace Example
                 return ui;
             });
             EngineHost.AddPrefab("RateDialogUI", () => new GameObject("RateDialogUI", typeof(PlaneTweener), typeof(RateDialogUI)));
-            EngineHost.AddPrefab("RewardedVideoPreRoll", () => new GameObject("RewardedVideoPreRoll", typeof(PlaneTweener), typeof(RewardedVideoPreRoll)));
+            EngineHost.AddPrefab("RewardedVideoPreRoll", () =>
+            {
+                // Its Watch button and its "don't show again" box.
+                GameObject ui = new GameObject("RewardedVideoPreRoll", typeof(PlaneTweener), typeof(RewardedVideoPreRoll));
+                RewardedVideoPreRoll preRoll = ui.GetComponent<RewardedVideoPreRoll>();
+                Child(ui, "Watch", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(preRoll.VideoAdButtonClick);
+                Child(ui, "DontShowAgain", typeof(Toggle)).GetComponent<Toggle>().onValueChanged.AddListener(preRoll.DontShowPreRoll);
+                return ui;
+            });
             // economy2: the flying coins, and the gift box clips (the picked box reveals and pays, the others only reveal).
             EngineHost.AddPrefab("CoinsUI", () =>
             {

@@ -22,6 +22,7 @@ namespace Example
             for (int i = 0; i < 3; i++) board.StarTargetFlags[i] = Child(board.gameObject, "StarFlag" + (i + 1), typeof(Image), typeof(Animation));
             board.fillStar = new Sprite { name = "FillStar" };
             board.emptyStar = new Sprite { name = "EmptyStar" };
+            board.scoreText = Label(board.gameObject, "Score");
             controller.scoreBoard = board;
 
             new GameObject("GameplayAnimReporter", typeof(GameplayAnimReporter));
@@ -52,12 +53,14 @@ namespace Example
                 if (t == RescueBirdTheme.None) continue;
                 GameObject face = Child(stage, "Face" + t, typeof(SkeletonAnimation), typeof(BabyBirdItem));
                 face.GetComponent<BabyBirdItem>().me = t;
-                face.GetComponent<BabyBirdItem>().flyAwayBird = t.IsFlyBird();
+                face.GetComponent<BabyBirdItem>().flyAwayBird = Array.IndexOf(FlyAwayBirds, t) >= 0;
                 face.SetActive(false);
             }
             GameObject bird = Child(stage, "BabyBird", typeof(WelrinorAudioSource), typeof(BabyBirdController));
             BabyBirdController birdTemplate = bird.GetComponent<BabyBirdController>();
+            bird.GetComponent<WelrinorAudioSource>().binding = WelrinorAudioSource.SettingBinding.SOUND;
             birdTemplate.audioSource = bird.GetComponent<WelrinorAudioSource>();
+            Set(birdTemplate, "spineAnimation", Missing<SkeletonAnimation>()); // the bird's face, given at level start
             GameObject landing = Child(hud, "LandingArea", typeof(Image));
             landing.transform.position = new Vector3(0, -3, 0);
             landing.GetComponent<RectTransform>().sizeDelta = new Vector2(4, 1);
@@ -77,6 +80,7 @@ namespace Example
             GameObject levelUp = Child(hud, "LevelUpBoost", typeof(WelrinorAudioSource), typeof(LevelUpBoostVisibility));
             LevelUpBoostVisibility visibility = levelUp.GetComponent<LevelUpBoostVisibility>();
             Set(visibility, "audioSource", levelUp.GetComponent<WelrinorAudioSource>());
+            levelUp.GetComponent<WelrinorAudioSource>().binding = WelrinorAudioSource.SettingBinding.SOUND;
             visibility.content = Child(levelUp, "Content", typeof(TweenMe)).GetComponent<TweenMe>();
             Set(visibility, "levelUpImg", Child(levelUp, "LevelUpIcon", typeof(Image), typeof(Animator), typeof(Button), typeof(LevelUpButton)).GetComponent<Image>());
             Set(visibility, "buttonImage", Child(levelUp, "ButtonImage", typeof(Image)).GetComponent<Image>());
@@ -91,9 +95,11 @@ namespace Example
 
             // The bomb's blast markers: the centre and its six neighbours, each with its overlay sprite.
             GameObject radius = new GameObject("BombRadius", typeof(BombRadius));
+            Bubble none = Missing<Bubble>(); // no bubble under a marker yet
             for (int i = 0; i < 7; i++)
             {
                 GameObject marker = Child(radius, "BombRadii" + i, typeof(BombRadii));
+                marker.GetComponent<BombRadii>().overLappedBubble = none;
                 if (i > 0) marker.transform.localPosition = new Vector3((float)Math.Cos(i * Math.PI / 3), (float)Math.Sin(i * Math.PI / 3), 0) * Bubble.BUBBLE_RADIUS * 2;
                 Child(marker, "Overlay", typeof(SpriteRenderer));
             }
@@ -112,8 +118,14 @@ namespace Example
             // Time stops while the pause menu is up; board touch stays off while the continue offer is up.
             menus.PauseMenu.AddComponent<StopTime>();
             menus.ContinueMenu.AddComponent<DisableGameTouch>();
-            Set(menus.ContinueMenu.GetComponent<ContinueUI>(), "audioSource", Child(hud, "ContinueTimerSound", typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>());
+            WelrinorAudioSource ticking = Child(hud, "ContinueTimerSound", typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>();
+            ticking.binding = WelrinorAudioSource.SettingBinding.SOUND;
+            Set(menus.ContinueMenu.GetComponent<ContinueUI>(), "audioSource", ticking);
         }
+
+        // The six coloured birds, which fly away when freed.
+        static readonly RescueBirdTheme[] FlyAwayBirds = { RescueBirdTheme.FlyAway_Bird_Pink, RescueBirdTheme.FlyAway_Bird_Green, RescueBirdTheme.FlyAway_Bird_Yellow,
+            RescueBirdTheme.FlyAway_Bird_Purple, RescueBirdTheme.FlyAway_Bird_Blue, RescueBirdTheme.FlyAway_Bird_Red };
 
         // An empty reference slot (the spawners load their item on the first Spawn): a destroyed object reads as
         // null to the game and is not filled by the layout loader.

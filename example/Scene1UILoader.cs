@@ -1,3 +1,4 @@
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Welrinor;
@@ -15,6 +16,11 @@ namespace Example
             sound.AddComponent<BaseManager>().mySource = uiSource;
             // level: the freed birds' flying sounds, one a bird theme (a bird plays the one of its theme).
             sound.GetComponent<BaseManager>().sfxRescuable.flying = System.Array.ConvertAll(new int[16], i => new AudioClip { name = "BirdFlying" });
+            // level: the enemies' clips, one set a rank, and the continue offer's ticking.
+            sound.GetComponent<BaseManager>().sfxMinion = EnemyClips("Minion");
+            sound.GetComponent<BaseManager>().sfxMiniBoss = EnemyClips("MiniBoss");
+            sound.GetComponent<BaseManager>().sfxBoss = EnemyClips("Boss");
+            sound.GetComponent<BaseManager>().continueTimer = new AudioClip { name = "ContinueTimer" };
             GameObject music = Kept("BgMusicManager");
             BgMusicManager bgMusic = music.AddComponent<BgMusicManager>();
             bgMusic.s1 = Child(music, "S1", typeof(AudioSource), typeof(WelrinorAudioSource)).GetComponent<WelrinorAudioSource>();
@@ -31,10 +37,14 @@ namespace Example
             WelrinorDialogUI dialogUI = Child(dialogs, "DialogUI", typeof(PlaneTweener), typeof(WelrinorDialogUI)).GetComponent<WelrinorDialogUI>();
             dialogUI.titleText = Child(dialogUI.gameObject, "Title", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
             dialogUI.mainText = Child(dialogUI.gameObject, "Text", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
-            dialogs.AddComponent<WelrinorDialog>();
-            // nav: the exit dialog template (the quit-level/restart question) with its own two buttons.
+            BuildDialogButtons(dialogUI);
+            dialogs.AddComponent<WelrinorDialog>().dialogUIPrefab = dialogUI;
+            // nav: the exit dialog template (the quit-level/restart question) with its own texts and two buttons.
             GameObject exitDialog = Child(dialogs, "ExitDialogUI", typeof(PlaneTweener), typeof(WelrinorExitDialogUI));
             WelrinorExitDialogUI exitUI = exitDialog.GetComponent<WelrinorExitDialogUI>();
+            exitUI.titleTxt = Label(exitDialog, "Title");
+            exitUI.descriptionTxt = Label(exitDialog, "Text");
+            exitUI.disableEscape = Child(exitDialog, "DisableEscape", typeof(DisableWelrinorEscape)).GetComponent<DisableWelrinorEscape>();
             Set(exitUI, "button1", Child(exitDialog, "Button1", typeof(Image), typeof(Button), typeof(WelrinorDialogButton)).GetComponent<WelrinorDialogButton>());
             Set(exitUI, "button2", Child(exitDialog, "Button2", typeof(Image), typeof(Button), typeof(WelrinorDialogButton)).GetComponent<WelrinorDialogButton>());
             dialogs.GetComponent<WelrinorDialog>().welrinorQuitGameDialog = exitUI;
@@ -59,11 +69,16 @@ namespace Example
             UnlockUI unlock = Popup<UnlockUI>(popups, "myTweener");
             unlock.titleText = Child(unlock.gameObject, "Title", typeof(Text), typeof(G2UText)).GetComponent<G2UText>();
             unlock.titleText.rowId = "ID_UNLOCKED";
+            Set(unlock, "graphicsSpineAnim", Child(unlock.myTweener.gameObject, "Character", typeof(SkeletonGraphic)).GetComponent<SkeletonGraphic>());
             Popup<BoostDialogUI>(popups, "content");
             Popup<ThemeUI>(popups, "themePlane");
-            Child(Popup<SocialRewardsUI>(popups, "myTweener").gameObject, "Collect", typeof(CollectReward));
+            Child(Popup<SocialRewardsUI>(popups, "myTweener").myTweener.gameObject, "Collect", typeof(CollectReward));
             BuildSocialRewardButtons(popups.GetComponentInChildren<SocialRewardsUI>()); // economy2
-            Popup<CrossPromoUI>(popups, "myTweener");
+            CrossPromoUI promo = Popup<CrossPromoUI>(popups, "myTweener");
+            promo.titleText = Label(promo.myTweener.gameObject, "Title");
+            promo.descriptionText = Label(promo.myTweener.gameObject, "Description");
+            promo.FooterTweener = Child(promo.myTweener.gameObject, "Footer", typeof(TweenMe)).GetComponent<TweenMe>();
+            promo.myPromoText = Label(promo.FooterTweener.gameObject, "PromoText");
             HowToPlayHelp howTo = Popup<HowToPlayHelp>(popups, "myTweener");
             howTo.howToPlay = Child(howTo.gameObject, "Title", typeof(Text), typeof(G2UText)).GetComponent<G2UText>();
             howTo.howToPlay.rowId = "ID_HOW_TO_PLAY";
@@ -106,11 +121,49 @@ namespace Example
             Child(settings, "SpinNotification", typeof(Image), typeof(SpinWheelNotificationToggleButton));
             Child(settings, "IosRecording", typeof(Toggle), typeof(IosRecordingToggle));
             MogasLBCanvas board = popupCanvas.mogasLeaderboardPlane.GetComponent<MogasLBCanvas>();
-            board.friendPrefab = Child(board.gameObject, "FriendRow", typeof(MogasLBFriendUI)).GetComponent<MogasLBFriendUI>();
-            GameObject star = Child(board.friendPrefab.gameObject, "Star", typeof(Image));
+            board.friendPrefab = FriendRow(board.gameObject);
+        }
+
+        // social: a friend's row (the leaderboard's and the map's): its texts, its star (holding the level text and the
+        // message image) and its button, which invites or pokes the friend.
+        static MogasLBFriendUI FriendRow(GameObject parent)
+        {
+            MogasLBFriendUI row = Child(parent, "FriendRow", typeof(Image), typeof(Button), typeof(MogasLBFriendUI)).GetComponent<MogasLBFriendUI>();
+            row.GetComponent<Button>().onClick.AddListener(row.FriendClicked);
+            row.scoreText = Label(row.gameObject, "Score");
+            row.nameText = Child(row.gameObject, "Name", typeof(Text), typeof(Welrinor.Mogas.TruncateName)).GetComponent<Welrinor.Mogas.TruncateName>();
+            row.alternatePhotoText = Child(row.gameObject, "PhotoName", typeof(Text), typeof(Welrinor.Mogas.TruncateName)).GetComponent<Welrinor.Mogas.TruncateName>();
+            GameObject star = Child(row.gameObject, "Star", typeof(Image));
             Child(star, "Level", typeof(WelrinorText));
             Child(star, "Message", typeof(Image));
-            board.friendPrefab.star = star.AddComponent<LBStar>();
+            row.star = star.AddComponent<LBStar>();
+            return row;
+        }
+
+        // nav: the dialog template's button template, its X close button and the overlay that lights a map button
+        // (a tap on the dark background closes the dialog, as the X does).
+        static void BuildDialogButtons(WelrinorDialogUI dialogUI)
+        {
+            dialogUI.buttonPrefab = Child(dialogUI.gameObject, "ButtonTemplate", typeof(Image), typeof(Button), typeof(WelrinorDialogButton)).GetComponent<WelrinorDialogButton>();
+            dialogUI.buttonPrefab.myText = Child(dialogUI.buttonPrefab.gameObject, "Text", typeof(TMPro.TextMeshProUGUI)).GetComponent<TMPro.TextMeshProUGUI>();
+            dialogUI.buttonPrefab.gameObject.SetActive(false);
+            dialogUI.disableEscape = Child(dialogUI.gameObject, "DisableEscape", typeof(DisableWelrinorEscape)).GetComponent<DisableWelrinorEscape>();
+            dialogUI.closeButton = Child(dialogUI.gameObject, "Close", typeof(Image), typeof(Button)).GetComponent<Button>();
+            dialogUI.closeButton.onClick.AddListener(() => dialogUI.ButtonClicked(""));
+            OverlayButtonController overlay = Child(dialogUI.gameObject, "Overlay", typeof(OverlayButtonController)).GetComponent<OverlayButtonController>();
+            Button dark = Child(overlay.gameObject, "DarkBG", typeof(Image), typeof(Button)).GetComponent<Button>();
+            dark.onClick.AddListener(() => dialogUI.ButtonClicked(""));
+            Set(overlay, "darkBGOverlay", dark);
+            Set(overlay, "overlayButton", Child(overlay.gameObject, "Button", typeof(Image), typeof(Button), typeof(WelrinorButtonInteractable)).GetComponent<WelrinorButtonInteractable>());
+            Set(overlay, "Hand", Child(overlay.gameObject, "Hand", typeof(Image)));
+            dialogUI.overlayBtnCtrl = overlay;
+        }
+
+        // level: an enemy rank's clips.
+        static BaseManager.CharEnemy EnemyClips(string rank)
+        {
+            return new BaseManager.CharEnemy { entry = new AudioClip { name = rank + "Entry" }, happy = new AudioClip { name = rank + "Happy" },
+                die = new AudioClip { name = rank + "Die" }, hit = new AudioClip { name = rank + "Hit" }, Mock = new AudioClip { name = rank + "Mock" } };
         }
 
         // shop: one product button; its pre-sale count sits in its own group, its discount badge holds its text.

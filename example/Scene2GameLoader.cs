@@ -14,7 +14,8 @@ namespace Example
             MapArt(Object.FindObjectOfType<SpriteLoader>());
             Kept("SpineLoader", typeof(SpineLoader));
             SetThemeArt(); // themes: the registries' theme art
-            Kept("BubbleHolder", typeof(BubbleHolder));
+            // The bubbles' art by colour id - 1 (1 yellow, 2 pink, 3 green), as the quest tasks show them.
+            Kept("BubbleHolder", typeof(BubbleHolder)).GetComponent<BubbleHolder>().BubbleSprites = new[] { new Sprite { name = "BubbleYellow" }, new Sprite { name = "BubblePink" }, new Sprite { name = "BubbleGreen" } };
             GameObject creatures = new GameObject("GameSceneLoader");
             GameSceneLoader sceneLoader = creatures.AddComponent<GameSceneLoader>();
             sceneLoader.birds = new[] { Child(creatures, "Bird") };

@@ -32,9 +32,14 @@ namespace Example
             Child(homeObj, "FriendsBadge", typeof(MogasEnableOnly));
             Child(homeObj, "AdOffer", typeof(NoAdsObjectOnly));
             Child(homeObj, "Version", typeof(CanvasGroup), typeof(HideInEditor));
-            Child(homeObj, "Sparkle", typeof(SelfDestroy)).GetComponent<SelfDestroy>().Initialize(1f, SelfDestroy.KillType.DEACTIVATE);
-            // social: the sign-in popup, the game-service buttons and the screenshot share.
-            new GameObject("FBConnectUI", typeof(FBConnectUI));
+            SelfDestroy sparkle = Child(homeObj, "Sparkle", typeof(SelfDestroy)).GetComponent<SelfDestroy>();
+            sparkle.life = 1f;
+            sparkle.killType = SelfDestroy.KillType.DEACTIVATE;
+            // social: the sign-in popup (its plane with the Connect and Close buttons), the game-service buttons and the screenshot share.
+            FBConnectUI fbConnect = new GameObject("FBConnectUI", typeof(FBConnectUI)).GetComponent<FBConnectUI>();
+            fbConnect.myTweener = Child(fbConnect.gameObject, "Plane", typeof(PlaneTweener)).GetComponent<PlaneTweener>();
+            Child(fbConnect.myTweener.gameObject, "Connect", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(fbConnect.Connect);
+            Child(fbConnect.myTweener.gameObject, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(fbConnect.Close);
             new GameObject("LeaderboardButton", typeof(LeaderboardButton));
             new GameObject("AchievementsButton", typeof(AchievementsButton));
             new GameObject("ShareScreenshotButton", typeof(ShareScreenshotButton));

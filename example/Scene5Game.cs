@@ -39,12 +39,26 @@ namespace Example
             Child(menus.WinMenu, "Close", typeof(Button)).GetComponent<Button>().onClick.AddListener(menus.CloseWinMenu);
             Child(menus.WinMenu, "Next", typeof(Button)).GetComponent<Button>().onClick.AddListener(menus.NextLevel);
             menus.ContinueMenu = Child(canvas, "ContinueMenu", typeof(PlaneTweener), typeof(ContinueUI));
+            ContinueUI continueUI = menus.ContinueMenu.GetComponent<ContinueUI>();
+            continueUI.description = Label(menus.ContinueMenu, "Description");
+            Child(menus.ContinueMenu, "Continue", typeof(Button)).GetComponent<Button>().onClick.AddListener(continueUI.ContinuePressed);
+            Child(menus.ContinueMenu, "Close", typeof(Button)).GetComponent<Button>().onClick.AddListener(continueUI.ClosePressed);
             menus.LoseMenu = Child(canvas, "LoseMenu", typeof(TweenMe));
             Child(menus.LoseMenu, "Retry", typeof(Button)).GetComponent<Button>().onClick.AddListener(menus.RestartGameUsingLife);
             Child(menus.LoseMenu, "FreeRetry", typeof(Button)).GetComponent<Button>().onClick.AddListener(menus.RestartLevelForBabyWitch);
             Child(menus.LoseMenu, "Home", typeof(Button)).GetComponent<Button>().onClick.AddListener(menus.GoToHomeScene);
             foreach (GameObject menu in new[] { menus.PauseMenu, menus.WinMenu, menus.ContinueMenu, menus.LoseMenu }) menu.SetActive(false);
-            new GameObject("GameplayController", typeof(GameplayController)).GetComponent<GameplayController>().gameSceneController = menus;
+            AppPromoButton(canvas); // social: the cross-promotion button, opening its popup
+            // The camera, and the controller with its two bubbles: the loaded one and the waiting one, which a tap swaps in.
+            new GameObject("Main Camera", typeof(Camera)).transform.position = new Vector3(0, 0, -10);
+            GameplayController controller = new GameObject("GameplayController", typeof(GameplayController)).GetComponent<GameplayController>();
+            controller.gameSceneController = menus;
+            controller._loadedBubble = Child(controller.gameObject, "LoadedBubble", typeof(SpriteRenderer), typeof(Bubble)).GetComponent<Bubble>();
+            controller._loadedBubble.transform.position = new Vector3(0, -4, 0);
+            controller._waitingBubble = Child(controller.gameObject, "WaitingBubble", typeof(SpriteRenderer), typeof(Collider2D), typeof(Bubble)).GetComponent<Bubble>();
+            controller._waitingBubble.transform.position = new Vector3(-1, -4.3f, 0);
+            foreach (Bubble b in new[] { controller._loadedBubble, controller._waitingBubble })
+                b.GetComponent<RectTransform>().sizeDelta = Vector2.one * Bubble.BUBBLE_RADIUS * 2;
         }
     }
 }

@@ -30,18 +30,19 @@ namespace Example
         }
 
         // The SpriteLoader's map art (kept from scene 2): one level-button set, a view (top background, music,
-        // wall colour) for each region of 20 levels, and the gate wall.
+        // wall colour) for each region of 20 levels (regions 0..250, one past each of the 251 gates; the looks
+        // repeat every 25 worlds, as the world scenes do), and the gate wall.
         static readonly string[] RegionClips = { "Farm12", "Forest", "Snow", "Desert" };
         static readonly WallColor[] RegionWalls = { WallColor.GRAY, WallColor.WHITE, WallColor.BLACK, WallColor.BLUE };
 
         static void MapArt(SpriteLoader sprites)
         {
             sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { theme = LevelButtonTheme.Default, lockedLevel = new Sprite { name = "level-locked" } } };
-            sprites.views = new SpriteLoader.GameView[UnlockManager.UNIQUE_WORLDS];
+            sprites.views = new SpriteLoader.GameView[251];
             for (int i = 0; i < sprites.views.Length; i++)
             {
                 sprites.views[i] = new SpriteLoader.GameView { levelButton = LevelButtonTheme.Default, wallColor = RegionWalls[i % RegionWalls.Length],
-                    topBgName = "upper-world-" + (i + 1).ToString("D2"), bgClipName = RegionClips[i % RegionClips.Length] };
+                    topBgName = "upper-world-" + (i % UnlockManager.UNIQUE_WORLDS + 1).ToString("D2"), bgClipName = RegionClips[i % RegionClips.Length] };
             }
             sprites.effects = sprites.effects ?? new SpriteLoader.Effects();
             sprites.effects.gateWall = Resources.Load<GameObject>("Map/GateWall");

@@ -14,6 +14,11 @@ namespace Example
             WelrinorBuyDialogUI buyUI = buy.GetComponent<WelrinorBuyDialogUI>();
             Set(buyUI, "tweener", Child(buy, "Plane", typeof(PlaneTweener)).GetComponent<PlaneTweener>());
             buyUI.buyButton = Child(buy, "Buy", typeof(Image), typeof(Button), typeof(WelrinorDialogButton)).GetComponent<WelrinorDialogButton>();
+            buyUI.titleText = Label(buy, "Title");
+            buyUI.descriptionText = Label(buy, "Description");
+            buyUI.price = Label(buy, "Price");
+            Set(buyUI, "bonusCoinTxt", Label(buy, "BonusCoins"));
+            Child(buy, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(buyUI.ClosePressed);
             dialogs.dialogBuyUIPrefab = buyUI;
 
             GameObject pack = Child(dialogs.gameObject, "PackDialogUI", typeof(WelrinorPackDialogUI));
@@ -24,7 +29,11 @@ namespace Example
             Set(footer.GetComponent<PackSaleFooter>(), "saleText", Child(footer, "Text", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>());
             Set(packUI, "saleFooter", footer.GetComponent<PackSaleFooter>());
             packUI.buyButton = Child(pack, "Buy", typeof(Image), typeof(Button), typeof(WelrinorDialogButton)).GetComponent<WelrinorDialogButton>();
-            packUI.themedItems = new[] { Child(pack, "Ribbon", typeof(Image), typeof(PackThemeItem)).GetComponent<PackThemeItem>() };
+            packUI.titleText = Label(pack, "Title");
+            packUI.mainText = Label(pack, "Text");
+            Child(pack, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(packUI.ClosePressed);
+            packUI.themedItems = new[] { Child(pack, "Ribbon", typeof(Image), typeof(TweenMe), typeof(PackThemeItem)).GetComponent<PackThemeItem>() };
+            Set(packUI, "Ribbon", packUI.themedItems[0].GetComponent<TweenMe>());
             PackThemeUIController hat = Child(pack, "ChristmasHat", typeof(PackThemeUIController)).GetComponent<PackThemeUIController>();
             Set(hat, "setActive", true);
             Set(hat, "uiTheme", SeasonalPackManager.PackType.CHRISTMAS);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using Spine.Unity;
 using TMPro;
@@ -39,18 +40,26 @@ namespace Example
             ui.characterLockedIcon = Art(new ThemeUI.CharacterLockedIcons(), "Locked");
             ui.characterUnlockedIcon = Art(new ThemeUI.CharacterLockedIcons(), "Unlocked");
 
-            // The previews, each loading its Spine model from CharacterUI/ on first show.
+            // The previews, each loading its Spine model from CharacterUI/ on first show (their model slot starts empty).
             CharactersUI previews = popups.GetComponentInChildren<CharactersUI>();
             GameObject box = previews.gameObject;
             previews.randomChar = Child(box, "RandomCharacter", typeof(RandomCharacterThemeDisplay)).GetComponent<RandomCharacterThemeDisplay>();
             foreach (CharacterTheme t in Enum.GetValues(typeof(CharacterTheme)))
                 if (t.ToString().StartsWith("PlrChar"))
-                    Child(box, t.ToString(), typeof(TweenMeNonUI), typeof(CharacterThemeDisplayItem)).GetComponent<CharacterThemeDisplayItem>().me = t;
+                {
+                    CharacterThemeDisplayItem item = Child(box, t.ToString(), typeof(TweenMeNonUI), typeof(CharacterThemeDisplayItem)).GetComponent<CharacterThemeDisplayItem>();
+                    item.me = t;
+                    item.item = Missing<SkeletonAnimation>();
+                }
             foreach (EnemyTheme t in new[] { EnemyTheme.Random, EnemyTheme.Minion_First, EnemyTheme.Minion_Second, EnemyTheme.Minion_Third, EnemyTheme.MiniBoss, EnemyTheme.Boss })
-                Child(box, t.ToString(), typeof(DragonThemeDisplayItem)).GetComponent<DragonThemeDisplayItem>().me = t;
-            foreach (RescueBirdTheme t in Enum.GetValues(typeof(RescueBirdTheme)))
-                if (t.IsFlyBird() || t.IsDragonBird())
-                    Child(box, t.ToString(), typeof(Animator), typeof(BabyBirdThemeDisplayItem)).GetComponent<BabyBirdThemeDisplayItem>().me = t;
+            {
+                DragonThemeDisplayItem item = Child(box, t.ToString(), typeof(DragonThemeDisplayItem)).GetComponent<DragonThemeDisplayItem>();
+                item.me = t;
+                item.item = Missing<SkeletonAnimation>();
+            }
+            // The baby birds: the six coloured ones and the two attacking ones of the dragon levels.
+            foreach (RescueBirdTheme t in FlyAwayBirds.Concat(new[] { RescueBirdTheme.Attacking_Bird_First, RescueBirdTheme.Attacking_Bird_Second_obsolete }))
+                Child(box, t.ToString(), typeof(Animator), typeof(BabyBirdThemeDisplayItem)).GetComponent<BabyBirdThemeDisplayItem>().me = t;
             foreach (Animals t in Enum.GetValues(typeof(Animals)))
                 if (t != Animals.None)
                     Child(box, t.ToString(), typeof(AnimalItem)).GetComponent<AnimalItem>().me = t;
@@ -130,6 +139,7 @@ namespace Example
                     DragonItem item = enemy.GetComponent<DragonItem>();
                     item.me = (EnemyTheme)Enum.Parse(typeof(EnemyTheme), n);
                     item.idleTimeScale = item.hitTimeScale = item.sadTimeScale = item.happyTimeScale = 1f;
+                    enemy.GetComponent<WelrinorAudioSource>().binding = WelrinorAudioSource.SettingBinding.SOUND;
                     return enemy;
                 });
             }

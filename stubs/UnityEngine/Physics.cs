@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.Rigidbody2D, Collider2D, Physics2D): no physics runs; bodies keep what is set on them and there are no colliders to hit.
+// Stand-in for the Unity engine (UnityEngine.Rigidbody2D, Collider2D, Physics2D): no physics runs; bodies keep what is set on them, and a
+// collider's shape is its object's rect (its RectTransform's size at the object's world position and scale).
 namespace UnityEngine
 {
     public class Collider2D : Component
@@ -19,6 +20,16 @@ namespace UnityEngine
 
     public static class Physics2D
     {
-        public static Collider2D OverlapPoint(Vector2 point) { return null; }
+        // The first collider of an active object whose rect holds the point.
+        public static Collider2D OverlapPoint(Vector2 point)
+        {
+            Vector3[] corners = new Vector3[4];
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                c.GetComponent<RectTransform>().GetWorldCorners(corners);
+                if (point.x >= corners[0].x && point.x <= corners[2].x && point.y >= corners[0].y && point.y <= corners[2].y) return c;
+            }
+            return null;
+        }
     }
 }
