@@ -77,6 +77,7 @@ namespace Example
             // social: the friends' faces on the level buttons, made from its row.
             MogasFriendsMap friends = new GameObject("MogasFriendsMap", typeof(MogasFriendsMap)).GetComponent<MogasFriendsMap>();
             friends.friendPrefab = FriendRow(friends.gameObject);
+            friends.friendPrefab.gameObject.SetActive(false);
         }
 
         // social: a cross-promotion button: its icon, the icon's animation and the "new game" footer with its text.

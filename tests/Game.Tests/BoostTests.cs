@@ -252,6 +252,31 @@ namespace Game.Tests
             Assert.Null(Boot.Find<NewBallHelper>());
         }
 
+        // Where the camera shows the object, in screen pixels.
+        static Vector3 OnScreen(Component c)
+        {
+            Vector3 v = Camera.main.WorldToViewportPoint(c.transform.position);
+            return new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
+        }
+
+        // C4: level 5's swap tutorial waits for a tap on the waiting bubble, which swaps the two bubbles and resumes the level.
+        [Fact]
+        public void SwapTutorialClosesOnATapOnTheWaitingBubble()
+        {
+            Player(5);
+            GameplayController game = Level(5);
+            Bubble loaded = game._loadedBubble, waiting = game._waitingBubble;
+            Assert.True(game.gamePaused);
+            EngineHost.ClickMouse(OnScreen(loaded));
+            EngineHost.Step(2);
+            Assert.True(game.gamePaused);
+            EngineHost.ClickMouse(OnScreen(waiting));
+            EngineHost.Step(30);
+            Assert.False(game.gamePaused);
+            Assert.Null(Boot.Find<NewBallHelper>());
+            Assert.Same(waiting, game._loadedBubble);
+        }
+
         [Fact]
         public void HelpScreenListsBoostsAndBubblesWithTheirUnlockLevels()
         {

@@ -183,6 +183,38 @@ namespace Game.Tests
             Assert.False(OpenQuests().rewardButton.interactable);
         }
 
+        // B8: the quest the manager rolls for the day (on this run of the device's random source, a bubble task and a
+        // boost task): its popup shows each task, and after the boost is used in a level the quest is still unfinished,
+        // so Claim stays off and pays nothing.
+        [Fact]
+        public void GeneratedQuestShowsItsTasksAndStaysUnclaimableUntilAllAreDone()
+        {
+            Map(20, () => UnityEngine.Random.InitState(3));
+            WelrinorQuestUI ui = OpenQuests();
+            WelrinorQuest quest = WelrinorSingleton<WelrinorQuestManager>.Instance.ActiveQuest;
+            Assert.Equal(new[] { WelrinorQuestType.BUBBLE, WelrinorQuestType.BOOST }, quest.tasks.Select(t => t.type));
+            Assert.Equal(TextStrings.GetFmt(rowIds.ID_QUEST_POP_YELLOW_BUBBLE, 500), ui.taskList[0].mission.Get());
+            Assert.Equal("0/500", ui.taskList[0].progress.Get());
+            Assert.Equal("Magic 0/1", quest.tasks[1].identifier + " " + ui.taskList[1].progress.Get());
+            Assert.False(ui.rewardButton.interactable);
+            LevelSelectController.ShowPlayDialog(20);
+            EngineHost.Step(30);
+            Boot.Find<LevelSelectController>().PlayGame();
+            Boot.ToScene(5);
+            EngineHost.Step(60);
+            Tap(UnityEngine.Object.FindObjectsOfType<BoostButton>().Single(b => b.myBoost == BoostType.Magic));
+            Tap("PauseButton");
+            Tap("Quit");
+            UnityEngine.Resources.FindObjectsOfTypeAll<WelrinorDialogButton>().First(b => b != null && b.gameObject.activeInHierarchy && b.myText.text == TextStrings.Get(rowIds.ID_YES)).FireClick();
+            Boot.ToScene(4);
+            ui = OpenQuests();
+            Assert.Equal(TextStrings.Get(rowIds.ID_COMPLETED), ui.taskList[1].progress.Get());
+            Assert.Equal("0/500", ui.taskList[0].progress.Get());
+            Assert.False(ui.rewardButton.interactable);
+            Assert.False(quest.IsAwarded);
+            Assert.Equal(0, ItemManager.Gems);
+        }
+
         // B9
         [Fact]
         public void SignInRewardIsPaidOnlyAfterASuccessfulSignInAndCollectedOnce()

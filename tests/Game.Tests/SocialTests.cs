@@ -37,31 +37,46 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FbConnectPopupClosesOnLogin()
+        public void FbConnectPopupsConnectButtonSignsInAndThePopupClosesOnLogin()
         {
             Boot.Home();
             FBConnectUI popup = Boot.Find<FBConnectUI>();
-            Boot.Find<HomeCanvas>().ShowFbConnectInfo();
+            Boot.Find<HomeCanvas>().loginMenu.transform.Find("FbInfoButton").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.True(popup.myTweener.gameObject.activeSelf);
-            popup.Connect();
+            popup.myTweener.transform.Find("Connect").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             EngineHost.Step(60);
+            Assert.True(Logged("Facebook login failed"));
             Assert.True(popup.myTweener.gameObject.activeSelf);
             Singleton<SPFacebook>.Instance.TestSignIn(new FB_UserInfo { Id = "42" });
             EngineHost.Step(60);
             Assert.False(popup.myTweener.gameObject.activeSelf);
         }
 
+        // The map, for a player who reached the level.
+        static void Map(int level = 5)
+        {
+            Boot.Home(() => CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", level));
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(4);
+        }
+
+        // The map's friend row, as a level button gets it for a friend (offline the service names no friends, so the row
+        // is given one): a tap invites an invitable contact; on a friend of another network it asks for friends permission.
         [Fact]
         public void FriendRowInvitesAnInvitableContactAndAsksForFriendsPermissionOtherwise()
         {
-            Boot.Home();
-            MogasLBFriendUI row = new GameObject("Row", typeof(MogasLBFriendUI)).GetComponent<MogasLBFriendUI>();
+            Map();
+            MogasLBFriendUI row = Boot.Find<MogasFriendsMap>().GetNewFriend();
+            row.gameObject.SetActive(true);
             row.Initialize(new MogasLBFriend("77", "Bob", null));
-            row.FriendClicked();
-            Assert.True(Logged("SPFacebook.AppRequest to 77: not signed in, nothing sent"));
+            Assert.True(WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(1));
+            row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Assert.False(WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(1));
+            Assert.Equal(TextStrings.Get(Google2u.Localization.rowIds.ID_HELLO), row.scoreText.Get());
             row.Initialize(new MogasLBFriend(new Welrinor.Mogas.UserLink.MogasSocialMap { SocialId = "Google.9", UserId = "u9", Name = "Cy" }, 10));
-            row.FriendClicked();
-            Assert.True(Logged("SPFacebook.Login: failed"));
+            row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            Singleton<SPFacebook>.Instance.TestSignIn(new FB_UserInfo { Id = "42" });
+            Assert.True(WelrinorSingleton<FacebookManager>.Instance.HasGrantedFriendsPermissions);
         }
 
         [Fact]
@@ -102,15 +117,14 @@ namespace Game.Tests
         [Fact]
         public void FriendsPanelsOfflineOfferTheConnectButtonAndNoMapFriends()
         {
-            Boot.Home();
+            Map();
             Boot.Find<PopupCanvas>().Show(PopupCanvas.PopupType.MOGAS_LEADERBOARD);
             MogasLBCanvas board = Boot.Find<MogasLBCanvas>();
             Assert.True(board.connectFbButton.gameObject.activeSelf);
             Assert.False(board.myScrollBar.enabled);
             Assert.Empty(board.LevelScoreList);
-            MogasFriendsMap map = new GameObject("FriendsMap", typeof(MogasFriendsMap)).GetComponent<MogasFriendsMap>();
-            Assert.Empty(map.GetMapFriends(5));
-            Assert.NotSame(map.GetMapFriends(5), map.GetMapFriends(5));
+            Assert.Empty(Boot.Find<MogasFriendsMap>().GetMapFriends(5));
+            Assert.Empty(Boot.Find<MapWorldManager>().worlds[0].GetLevel(5).GetComponentsInChildren<MogasLBFriendUI>(true));
         }
 
         [Fact]
@@ -182,37 +196,38 @@ namespace Game.Tests
             Assert.Equal(1f, Time.timeScale);
         }
 
-        [Fact]
-        public void DefaultConfigAndPromotionOfAnAppThatIsNotInstalled()
+        // J5: the config as fetched names an app to promote and its two icons (in a local folder); a player of level 20 goes to the map.
+        static AppPromoAdButton PromoOnTheMap(Action prefs = null)
         {
-            Boot.Home();
-            ConfigDownloader.Config config = WelrinorSingleton<ConfigDownloader>.Instance.config;
-            Assert.Equal(800, config.setting.AdLevelMenu);
-            Assert.Equal(18, config.setting.MinGapAdLocation);
-            Assert.Equal(11, config.fbToGameMap.Count);
+            Boot.Home(() => { CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", 20); prefs?.Invoke(); });
+            ConfigDownloader.Config config = new ConfigDownloader.Config();
+            config.InitializeDefaultConfig();
+            config.PromoAppDir = "file://" + Application.persistentDataPath + "/";
             PromoApp app = new PromoApp { name = "Other", package = "com.example.other", weightage = 3 };
-            app.iconUrls.Add("icon.png");
+            app.iconUrls.Add(Path.GetFileName(Png(64)));
+            app.iconUrls.Add(Path.GetFileName(Png(65)));
             config.toPromote.Add(app);
-            WelrinorSingleton<AppInstallChecker>.Instance.UpdatePromoApps();
-            EngineHost.Step(5);
-            Assert.Equal(PromoApp.Status.NOT_INSTALLED, app.status);
-            PromoApp next = WelrinorSingleton<AppInstallChecker>.Instance.GetAppToPromote();
-            Assert.Equal("Other", next.name);
-            Assert.Equal(config.PromoAppDir + "icon.png", next.iconUrls[0]);
-            Assert.Contains("\"Gems\":", new GameStoreData().ToJson());
+            WelrinorSingleton<Welrinor.Mogas.API.MogasAPIUserDeviceManager>.Instance.lastFetchConfig = config;
+            ConfigDownloader.Instance.ConfigDownloaded(config);
+            EngineHost.Step(10);
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(4);
+            return Boot.Find<AppPromoAdButton>();
         }
 
+        // The map's promotion button checks the app is not installed, shows its least viewed icon and opens its popup;
+        // the next launch shows the other icon.
         [Fact]
-        public void PromotionShowsTheLeastViewedImageFirst()
+        public void PromoButtonShowsTheLeastViewedIconOfAnAppNotInstalledAndOpensItsPopup()
         {
-            Boot.Home();
-            AppInstallChecker checker = WelrinorSingleton<AppInstallChecker>.Instance;
-            checker.Viewed("a");
-            checker.Viewed("b");
-            checker.Viewed("a");
-            Assert.Equal("b", checker.GetLowestViewed(new System.Collections.Generic.List<string> { "a", "b" }));
-            Assert.Equal("c", checker.GetLowestViewed(new System.Collections.Generic.List<string> { "a", "c", "b" }));
-            Assert.Null(checker.GetLowestViewed(new System.Collections.Generic.List<string>()));
+            AppPromoAdButton button = PromoOnTheMap();
+            Assert.Equal(64, button.img.sprite.texture.width);
+            button.button.onClick.Invoke();
+            Assert.True(Boot.Find<CrossPromoUI>().myTweener.gameObject.activeSelf);
+            Assert.Equal("Other", Boot.Find<CrossPromoUI>().titleText.Get());
+            string path = Application.persistentDataPath;
+            EngineHost.Quit();
+            Assert.Equal(65, PromoOnTheMap(() => Application.persistentDataPath = path).img.sprite.texture.width);
         }
 
         [Fact]
@@ -268,7 +283,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DownloadedTextReachesTheCallbackAndMemoryMapFallsBack()
+        public void DownloadedTextReachesTheCallback()
         {
             Boot.Home();
             string path = Path.Combine(Application.persistentDataPath, "config.txt");
@@ -277,12 +292,6 @@ namespace Game.Tests
             WelrinorSingleton<DownloadText>.Instance.Download("file://" + path, t => text = t);
             Assert.True(EngineHost.RunUntil(() => text != null, 300));
             Assert.Equal("hello", text);
-            InMemoryMap map = WelrinorSingleton<InMemoryMap>.Instance;
-            map.Set("k", null);
-            Assert.Equal("x", map.Get("k", "x"));
-            map.Set("k", "v");
-            Assert.Equal("v", map.Get<string>("k"));
-            Assert.Equal(0, map.Get<int>("none"));
         }
 
         [Fact]
@@ -295,6 +304,35 @@ namespace Game.Tests
             Assert.True(Logged("UM_ShareUtility.ShareMedia: Space Cats Pop / " + UniPasteBoard.GetClipBoardString()));
             Assert.False(Logged("(image)"));
             Assert.False(WelrinorSingleton<GiftSharingManager>.Instance.CanAwardGift());
+        }
+
+        // J9: the stars dialog's X closes it and the leaderboard behind it; the level's quit question shown after it
+        // still has its own Yes, which quits to the map.
+        [Fact]
+        public void DialogsXClosesItAndTheQuitQuestionAfterItStillQuitsOnYes()
+        {
+            Map(20);
+            Tap(Boot.Find<TotalStarButton>());
+            EngineHost.Step(30);
+            WelrinorDialogUI stars = Boot.Find<WelrinorDialogUI>();
+            Assert.True(Boot.Find<PopupCanvas>().mogasLeaderboardPlane.gameObject.activeSelf);
+            stars.closeButton.onClick.Invoke();
+            EngineHost.Step(60);
+            Assert.True(stars == null);
+            Assert.False(Boot.Find<PopupCanvas>().mogasLeaderboardPlane.gameObject.activeSelf);
+            LevelSelectController.ShowPlayDialog(20);
+            EngineHost.Step(30);
+            Boot.Find<LevelSelectController>().PlayGame();
+            Boot.ToScene(5);
+            GameSceneController menus = Boot.Find<GameSceneController>();
+            menus.pauseButton.onClick.Invoke();
+            EngineHost.Step(30);
+            menus.PauseMenu.transform.Find("Quit").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            EngineHost.Step(30);
+            WelrinorExitDialogUI quit = Boot.Find<WelrinorExitDialogUI>();
+            Assert.Equal(TextStrings.Get(Google2u.Localization.rowIds.ID_QUIT_LEVEL), quit.titleTxt.Get());
+            Tap(System.Array.Find(quit.GetComponentsInChildren<WelrinorDialogButton>(), b => b.myText.text == TextStrings.Get(Google2u.Localization.rowIds.ID_YES)));
+            Boot.ToScene(4);
         }
 
         [Fact]

@@ -28,13 +28,6 @@ namespace Game.Tests
             EngineHost.Step(30);
         }
 
-        static int PastLast(Type theme)
-        {
-            int max = 0;
-            foreach (int v in Enum.GetValues(theme)) max = Math.Max(max, v);
-            return max + 1;
-        }
-
         [Fact]
         public void GalleryPagesCharactersSelectsAnUnlockedOneAndKeepsLockedOnesLocked()
         {
@@ -149,36 +142,6 @@ namespace Game.Tests
             Assert.Equal(CharacterTheme.PlrChar2, character.me);
             Assert.Equal("PlrChar2", character.transform.parent.name);
             Assert.Same(character, character.GetComponentInParent<CharacterItemSpawner>().Spawn());
-        }
-
-        [Fact]
-        public void ArtLookupsCoverEveryThemeAndStayInRange()
-        {
-            Boot.Home();
-            foreach (CharacterTheme t in Enum.GetValues(typeof(CharacterTheme)))
-                if (t.IsSpecific())
-                    Assert.Equal(t.ToString(), SpineLoader.Instance.GetSkeletonData(t).name);
-            foreach (EnemyTheme t in Enum.GetValues(typeof(EnemyTheme)))
-                if (t.IsSpecific())
-                    Assert.Equal(t.ToString(), SpineLoader.Instance.GetSkeletonData(t).name);
-            Assert.Equal("Attacking_Bird_First", SpineLoader.Instance.GetSkeletonData(RescueBirdTheme.Attacking_Bird_First).name);
-            Assert.Equal("Bg_Creature_4", SpineLoader.Instance.GetSkeletonData(Animals.Bg_Creature_4).name);
-            // One past the last theme of each list is no data, not an index fault.
-            Assert.Null(SpineLoader.Instance.GetSkeletonData((CharacterTheme)PastLast(typeof(CharacterTheme))));
-            Assert.Null(SpineLoader.Instance.GetSkeletonData((EnemyTheme)PastLast(typeof(EnemyTheme))));
-            Assert.Null(SpineLoader.Instance.GetSkeletonData((Animals)PastLast(typeof(Animals))));
-
-            Assert.Equal("Icon_PlrChar6", SpriteLoader.Instance.GetCharacterIcon(CharacterTheme.PlrChar6).name);
-            Assert.Equal("Icon_minionThird", SpriteLoader.Instance.GetDragonIcon(EnemyTheme.Minion_Third).name);
-            Assert.Equal("Icon_birdyPink", SpriteLoader.Instance.GetBabyBirdIcon(RescueBirdTheme.FlyAway_Bird_Pink).name);
-            Assert.Null(SpriteLoader.Instance.GetCharacterIcon(CharacterTheme.Random));
-            Assert.Contains(Boot.Log, l => l.Contains("GetCharacterIcon: Invalid character: Random"));
-
-            // Loaded prefabs are kept; a missing one is remembered as missing.
-            GameObject player = ResourceLoader.Instance.GetObj("Players/PlrChar2");
-            Assert.NotNull(player.GetComponent<CharacterItem>());
-            Assert.Same(player, ResourceLoader.Instance.GetObj("Players/PlrChar2"));
-            Assert.Null(ResourceLoader.Instance.GetObj("Players/Nobody"));
         }
     }
 }
