@@ -54,6 +54,9 @@ namespace Example
             }
             Set(freeGift, "giftBoxes", boxes);
             Set(freeGift, "tween", window.GetComponent<PlaneTweener>());
+            Button closeGift = Child(window, "Close", typeof(Image), typeof(Button)).GetComponent<Button>();
+            closeGift.onClick.AddListener(freeGift.Close);
+            Set(freeGift, "closeButton", closeGift);
             // Its animator starts after the open tween; the UFO clip drops the three boxes.
             Animator ufo = window.AddComponent<Animator>();
             ufo.enabled = false;
@@ -170,7 +173,14 @@ namespace Example
                 wheel.buySpinPrice = Child(ui, "Price", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
                 return ui;
             });
-            EngineHost.AddPrefab("RateDialogUI", () => new GameObject("RateDialogUI", typeof(PlaneTweener), typeof(RateDialogUI)));
+            EngineHost.AddPrefab("RateDialogUI", () =>
+            {
+                // Its Rate now and Later buttons.
+                GameObject ui = new GameObject("RateDialogUI", typeof(PlaneTweener), typeof(RateDialogUI));
+                Child(ui, "RateNow", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(ui.GetComponent<RateDialogUI>().RateNow);
+                Child(ui, "Later", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(ui.GetComponent<RateDialogUI>().LaterClicked);
+                return ui;
+            });
             EngineHost.AddPrefab("RewardedVideoPreRoll", () =>
             {
                 // Its Watch button and its "don't show again" box.

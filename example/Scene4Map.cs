@@ -25,6 +25,7 @@ namespace Example
             GameObject branches = Child(canvas, "BranchPairSetup");
             BranchPairSetup setup = branches.AddComponent<BranchPairSetup>();
             setup.MapAchievementBoxPrefab = Child(branches, "MapAchievementBox", typeof(Animator), typeof(MapAchievementBox));
+            Set(setup.MapAchievementBoxPrefab.GetComponent<MapAchievementBox>(), "animator", setup.MapAchievementBoxPrefab.GetComponent<Animator>());
             GameObject marker = Child(canvas, "SquirrelIcon", typeof(MovingQueue));
             ComingSoonButton comingSoon = Child(canvas, "ComingSoon", typeof(Button), typeof(ComingSoonButton)).GetComponent<ComingSoonButton>();
 

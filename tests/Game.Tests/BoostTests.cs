@@ -145,6 +145,7 @@ namespace Game.Tests
             Level(30);
             BoostButton snake = Button(BoostType.Snake);
             Assert.True(snake.transform.GetChild(0).gameObject.activeSelf, "lock shown");
+            Assert.Equal(TextStrings.Get(Google2u.Localization.rowIds.ID_UNLOCK_TEXT) + " 355", snake.GetComponentInChildren<G2UText>().Get());
             Tap(snake);
             Assert.False(Dialog.IsOpen);
             Assert.Equal(1, Boosts.GetBoostCount(BoostType.Snake));

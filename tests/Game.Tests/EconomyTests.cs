@@ -193,16 +193,23 @@ namespace Game.Tests
             Assert.False(ui.wheel.isRotating);
             Assert.Contains(Boot.Log, l => l.Contains("OnWheelFinished.Reward"));
             // No gems: the gem shop opens; with gems the first bought spin costs the first price.
-            ui.BuySpinClicked();
+            ui.buySpinButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal("Shop.SpinWheel", WelrinorSingletonSafe<ShopUI>.Instance.ShopSource);
             Assert.Equal(0, ItemManager.Spins);
             EngineHost.Step(400);
             int gems = ItemManager.Gems;
             ItemManager.Instance.AddGems(100, ReasonLabel.Purchased);
-            ui.BuySpinClicked();
+            ui.buySpinButton.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Assert.Equal(gems + 100 - AppConfig.SPIN_WHEEL_COST[0], ItemManager.Gems);
             Assert.Equal(1, ItemManager.Spins);
             Assert.Equal(1, PlayerPrefs.GetInt("SpinWheelUI.buyIndex"));
+            // Its close button hides the wheel; the next tap on the map's button shows it again.
+            ui.close.FireClick();
+            EngineHost.Step(60);
+            Assert.False(ui.gameObject.activeSelf);
+            Boot.Find<SpinWheelButton>().FireClick();
+            EngineHost.Step(30);
+            Assert.True(ui.gameObject.activeSelf);
         }
 
         // The config as fetched from the server, with one gift for this device.

@@ -113,7 +113,7 @@ namespace Game.Tests
             Assert.Equal(5, LevelUpMonitor.Instance.GetPlayCount(3));
         }
 
-        // F2: out of balls the continue offer shows; with too few gems no ball is added, the shop opens and the offer stays.
+        // F2: out of balls the continue offer shows, ticking; with too few gems no ball is added, the shop opens and the offer stays.
         [Fact]
         public void ContinueRefusedWithoutGemsOpensShop()
         {
@@ -122,7 +122,8 @@ namespace Game.Tests
             ItemManager.Instance.TrySpendGems(ItemManager.Gems, ReasonLabel.Unknown);
             game.RemainBubbleShoot = 0;
             EngineHost.Step(2);
-            offer.ContinuePressed();
+            Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.isPlaying && s.clip == BaseManager.Instance.continueTimer);
+            offer.transform.Find("Continue").GetComponent<Button>().onClick.Invoke();
             EngineHost.Step(30);
             Assert.Equal(0, game.RemainBubbleShoot);
             Assert.True(offer.gameObject.activeSelf);
@@ -141,7 +142,7 @@ namespace Game.Tests
             game.RemainBubbleShoot = 0;
             EngineHost.Step(2);
             int price = int.Parse(offer.costText.text);
-            offer.ContinuePressed();
+            offer.transform.Find("Continue").GetComponent<Button>().onClick.Invoke();
             EngineHost.Step(2);
             Assert.Equal(9, game.RemainBubbleShoot);
             Assert.Equal(gems - price, ItemManager.Gems);

@@ -274,11 +274,12 @@ namespace Game.Tests
             Assert.Equal("upper-world-02", theme.topBg.sprite.name);
             Assert.All(theme.walls, w => Assert.Equal(Color.white, w.color));
             Assert.Equal("Forest", Boot.Find<BgMusicManager>().GetComponentsInChildren<AudioSource>().Select(s => s.clip).Last(c => c != null).name);
-            // A region past the views falls back to the first; a bad index keeps the default background.
+            // The last region (level 5001) has its own view, the looks repeating every 25 worlds; a bad index keeps the default background.
             GlobalData.SetCurrentLevel(5001);
             theme.gameObject.SetActive(false);
             theme.gameObject.SetActive(true);
             Assert.Equal("upper-world-01", theme.topBg.sprite.name);
+            Assert.DoesNotContain(Boot.Log, l => l.Contains("Invalid Index"));
             theme.Activate(-1);
             Assert.Equal("upper-beach", theme.topBg.sprite.name);
             Assert.Contains("Error: Invalid index to activate: -1", Boot.Log);

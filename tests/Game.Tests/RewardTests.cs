@@ -220,6 +220,7 @@ namespace Game.Tests
         public void SignInRewardIsPaidOnlyAfterASuccessfulSignInAndCollectedOnce()
         {
             Map();
+            Assert.Null(Boot.Find<SocialRewardActionButton>()); // on the popup's plane, hidden while it is closed
             WelrinorSingletonSafe<SocialRewardsUI>.Instance.Show(RewardType.GOLD);
             EngineHost.Step(60);
             SocialRewardActionButton login = Boot.Find<SocialRewardActionButton>();
@@ -308,7 +309,7 @@ namespace Game.Tests
             Assert.False(UniRate.Instance.ShouldPromptForRating());
         }
 
-        // B11
+        // B11: the map's video button, then the pre-roll's own box and Watch button.
         [Fact]
         public void ReadyRewardedVideoPaysItsGemsAfterThePreRoll()
         {
@@ -321,11 +322,12 @@ namespace Game.Tests
             RewardedVideoPreRoll preRoll = Boot.Find<RewardedVideoPreRoll>();
             Assert.True(preRoll.gameObject.activeSelf);
             Assert.Equal(0, ItemManager.Gems);
-            preRoll.DontShowPreRoll(true);
-            preRoll.VideoAdButtonClick();
+            // The player unticks "don't show again" and taps Watch: paid, and the pre-roll stays on for the next video.
+            preRoll.transform.Find("DontShowAgain").GetComponent<Toggle>().isOn = false;
+            preRoll.transform.Find("Watch").GetComponent<Button>().onClick.Invoke();
             EngineHost.Step(400);
             Assert.Equal(gems, ItemManager.Gems);
-            Assert.False(WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll);
+            Assert.True(WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll);
         }
 
         [Fact]
