@@ -268,10 +268,10 @@ namespace Game.Tests
             GameplayController game = Level(5);
             Bubble loaded = game._loadedBubble, waiting = game._waitingBubble;
             Assert.True(game.gamePaused);
-            EngineHost.ClickMouse(OnScreen(loaded));
+            EngineHost.DragMouse(OnScreen(loaded), OnScreen(loaded), 1);
             EngineHost.Step(2);
             Assert.True(game.gamePaused);
-            EngineHost.ClickMouse(OnScreen(waiting));
+            EngineHost.DragMouse(OnScreen(waiting), OnScreen(waiting), 1);
             EngineHost.Step(30);
             Assert.False(game.gamePaused);
             Assert.Null(Boot.Find<NewBallHelper>());
