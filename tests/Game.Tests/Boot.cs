@@ -45,6 +45,7 @@ namespace Game.Tests
         {
             EngineHost.Reset();
             foreach (KeyValuePair<FieldInfo, object> e in statics) e.Key.SetValue(null, e.Value);
+            Application.internetReachability = NetworkReachability.NotReachable;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
         }
 

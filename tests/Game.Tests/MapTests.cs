@@ -156,6 +156,7 @@ namespace Game.Tests
             Map(5000);
             EngineHost.Step(60);
             Assert.Equal(new[] { 247, 248, 249 }, Boot.Find<MapWorldManager>().worlds.Keys.OrderBy(k => k));
+            Assert.DoesNotContain(Boot.Log, l => l.StartsWith("Error") || l.StartsWith("Exception") || l.Contains("rejecting scroll"));
         }
 
         [Fact]

@@ -133,6 +133,31 @@ namespace Game.Tests
             Assert.False(WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(80));
         }
 
+        // J1: the map's invite button shows once signed in; on Android its taps go: ask for the friends permission, the native
+        // invite, then the invite to all friends.
+        [Fact]
+        public void MapInviteButtonAsksForFriendsThenAlternatesNativeAndAllFriendsInvites()
+        {
+            Boot.Home(() =>
+            {
+                CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", 12);
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            });
+            Boot.Find<HomeCanvas>().Play();
+            Boot.ToScene(4);
+            AddFbFriendButton invite = GameObject.Find("MapButtons").GetComponentInChildren<AddFbFriendButton>(true);
+            Assert.False(invite.gameObject.activeSelf);
+            Singleton<SPFacebook>.Instance.TestSignIn(new FB_UserInfo { Id = "42", Name = "Ann" });
+            Assert.True(invite.gameObject.activeSelf);
+            Tap(invite);
+            Assert.True(WelrinorSingleton<FacebookManager>.Instance.HasGrantedFriendsPermissions);
+            Assert.False(Logged("AppRequest"));
+            Tap(invite);
+            Assert.True(Logged("GP_AppInvitesController.StartInvitationDialog"));
+            Tap(invite);
+            Assert.True(Logged("SPFacebook.AppRequest to all friends: "));
+        }
+
         [Fact]
         public void SecondLevelWinUnlocksTheNextCityAchievementNotTheSameAgain()
         {
