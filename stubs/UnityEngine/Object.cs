@@ -200,9 +200,13 @@ namespace UnityEngine
                 {
                     Object target = one.Target as Object, n;
                     // A listener with an argument (the host's lambda over the layout's objects) calls the copies, as a persistent call does.
-                    object closure = one.Target != null && one.Target.GetType().Name.Contains("DisplayClass") ? RuntimeHelpers.GetUninitializedObject(one.Target.GetType()) : null;
-                    if (closure != null) foreach (FieldInfo f in Fields(closure.GetType(), null)) f.SetValue(closure, CopyValue(f.GetValue(one.Target), map, depth + 1));
-                    if (closure != null) { r = Delegate.Combine(r, Delegate.CreateDelegate(t, closure, one.Method)); continue; }
+                    if (one.Target != null && one.Target.GetType().Name.Contains("DisplayClass"))
+                    {
+                        object closure = RuntimeHelpers.GetUninitializedObject(one.Target.GetType());
+                        foreach (FieldInfo f in Fields(closure.GetType(), null)) f.SetValue(closure, CopyValue(f.GetValue(one.Target), map, depth + 1));
+                        r = Delegate.Combine(r, Delegate.CreateDelegate(t, closure, one.Method));
+                        continue;
+                    }
                     r = Delegate.Combine(r, !ReferenceEquals(target, null) && map.TryGetValue(target, out n) && !one.Method.IsStatic
                         ? Delegate.CreateDelegate(t, n, one.Method, false) ?? one : one);
                 }
