@@ -83,7 +83,14 @@ public class BgMusicManager : WelrinorSingletonSafe<BgMusicManager>
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3 //Main scene (menu background)
             )
         {
-            if (WelrinorSingleton<SeasonalPackManager>.Instance.IsChristmas) PlayChristmasClip(); else PlayMenuClip();
+            if (WelrinorSingleton<SeasonalPackManager>.Instance.IsChristmas)
+            {
+                PlayChristmasClip();
+            }
+            else
+            {
+                PlayMenuClip();
+            }
         }
         else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 4)
         {

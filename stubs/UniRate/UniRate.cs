@@ -15,7 +15,6 @@ public class UniRate
     }
 
     public long appStoreID;
-    public string marketPackageName = Application.identifier;
     public int daysUntilPrompt = 3;
     public float remindPeriod = 1f;
 
@@ -61,7 +60,7 @@ public class UniRate
     public void UniRateUserWantToRate()
     {
         ratedThisVersion = true;
-        Application.OpenURL("market://details?id=" + marketPackageName);
+        Application.OpenURL("market://details?id=" + Application.identifier);
     }
 
     public void UniRateUserWantRemind()

@@ -56,6 +56,17 @@ namespace Game.Tests
             EngineHost.Step(120);
         }
 
+        // Plays this level from its button on the map: the play dialog's Play, into the game scene past its tutorial.
+        public static GameplayController PlayFromTheMap(int level)
+        {
+            Find<MapWorldManager>().worlds[(level - 1) / 20].GetLevel(level).btn.onClick.Invoke();
+            EngineHost.Step(2);
+            Find<LevelSelectController>().PlayMenuUI.transform.Find("Play").GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            ToScene(5);
+            Find<NewBallHelper>()?.CloseTutorial();
+            return Find<GameplayController>();
+        }
+
         public static T Find<T>() where T : UnityEngine.Object
         {
             return UnityEngine.Object.FindObjectOfType<T>();

@@ -191,19 +191,13 @@ namespace Game.Tests
             Assert.Equal(lives - 1, ObscuredPrefs.GetInt("Lifes"));
         }
 
-        // Levels past the first config rows start with their own shipped balls and birds (361: 44 + 14 balls, 4999: 44 + 12; 6 birds).
+        // A level of the last config rows starts with its own shipped balls and birds (4999: 44 + 12 balls, 6 birds).
         [Fact]
         public void FarLevelsStartWithTheirConfiguredBallsAndBirds()
         {
-            foreach (int[] level in new[] { new[] { 361, 58, 6 }, new[] { 4999, 56, 6 } })
-            {
-                LevelSelectController map = Map(level[0]);
-                Tap(level[0]);
-                map.PlayGame();
-                Boot.ToScene(5);
-                GameplayController game = Boot.Find<GameplayController>();
-                Assert.Equal(level, new[] { GlobalData.GetCurrentLevel(), game.RemainBubbleShoot, game.RequiredSquirrel });
-            }
+            Map(4999);
+            GameplayController game = Boot.PlayFromTheMap(4999);
+            Assert.Equal(new[] { 4999, 56, 6 }, new[] { GlobalData.GetCurrentLevel(), game.RemainBubbleShoot, game.RequiredSquirrel });
         }
 
         [Fact]

@@ -249,24 +249,13 @@ namespace Game.Tests
             Assert.Equal(25, ItemManager.Gems);
         }
 
-        // Plays this level from its button on the map: the play dialog's Play, into the game scene past its tutorial.
-        static GameplayController PlayFromTheMap(int level)
-        {
-            Boot.Find<MapWorldManager>().worlds[(level - 1) / 20].GetLevel(level).btn.onClick.Invoke();
-            EngineHost.Step(2);
-            Tap(Boot.Find<LevelSelectController>().PlayMenuUI.transform.Find("Play"));
-            Boot.ToScene(5);
-            Boot.Find<NewBallHelper>()?.CloseTutorial();
-            return Boot.Find<GameplayController>();
-        }
-
         // B13
         [Fact]
         public void AchievementBoxOfTheLevelJustPassedPaysOnceOnTheMap()
         {
             Map(28);
             // A first win of level 28, back to the map: level 29 is newly unlocked.
-            PlayFromTheMap(28).allBirdRescued = true;
+            Boot.PlayFromTheMap(28).allBirdRescued = true;
             Assert.True(EngineHost.RunUntil(() => Boot.Find<GameSceneController>().WinMenu.activeSelf, 600));
             Boot.Find<GameSceneController>().CloseWinMenu();
             Boot.ToScene(4);
@@ -374,7 +363,7 @@ namespace Game.Tests
             EngineHost.Step(60);
             Assert.True(Logged("googleads  OnRewardedVideoAdClosed"));
 
-            PlayFromTheMap(600);
+            Boot.PlayFromTheMap(600);
             Tap("PauseButton");
             Tap("Quit");
             UnityEngine.Resources.FindObjectsOfTypeAll<WelrinorDialogButton>().First(b => b != null && b.gameObject.activeInHierarchy && b.myText.text == TextStrings.Get(rowIds.ID_YES)).FireClick();

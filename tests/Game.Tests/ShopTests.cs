@@ -286,12 +286,7 @@ namespace Game.Tests
             Products();
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             UM_InAppPurchaseManager.Client.TestConnect(true);
-            Boot.Find<MapWorldManager>().worlds[1].GetLevel(21).btn.onClick.Invoke();
-            EngineHost.Step(2);
-            Tap(Boot.Find<LevelSelectController>().PlayMenuUI.transform.Find("Play"));
-            Boot.ToScene(5);
-            Boot.Find<NewBallHelper>()?.CloseTutorial();
-            Boot.Find<GameplayController>().allBirdRescued = true;
+            Boot.PlayFromTheMap(21).allBirdRescued = true;
             Assert.True(EngineHost.RunUntil(() => Boot.Find<GameSceneController>().WinMenu.activeSelf, 600));
             Boot.Find<GameSceneController>().CloseWinMenu();
             Boot.ToScene(4);

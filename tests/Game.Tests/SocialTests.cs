@@ -167,11 +167,7 @@ namespace Game.Tests
             for (int level = 88; level <= 89; level++)
             {
                 Boot.ToScene(4);
-                Boot.Find<MapWorldManager>().worlds[(level - 1) / 20].GetLevel(level).btn.onClick.Invoke();
-                EngineHost.Step(2);
-                Boot.Find<LevelSelectController>().PlayGame();
-                Boot.ToScene(5);
-                Boot.Find<GameplayController>().allBirdRescued = true;
+                Boot.PlayFromTheMap(level).allBirdRescued = true;
                 Assert.True(EngineHost.RunUntil(() => LevelPlayerPrefs.GetMaxUnlockedLevel() == level + 1, 60));
                 Boot.Find<GameSceneController>().CloseWinMenu();
             }
