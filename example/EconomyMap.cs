@@ -65,7 +65,8 @@ namespace Example
 
             SpinWheelButton spin = Child(buttons, "SpinWheelButton", typeof(Button), typeof(SpinWheelButton)).GetComponent<SpinWheelButton>();
             spin.parent = buttons.transform;
-            Child(buttons, "QuestButton", typeof(Button), typeof(QuestButton)).GetComponent<QuestButton>().parent = buttons.transform;
+            // economy: the quest button, which wiggles while a finished quest waits for its claim.
+            Child(buttons, "QuestButton", typeof(Button), typeof(QuestButton), typeof(Animation), typeof(QuestWiggleAnimator)).GetComponent<QuestButton>().parent = buttons.transform;
             // social: the invite-friends button, and the cross-promotion button that opens the store directly from the map.
             Child(buttons, "AddFbFriendButton", typeof(Image), typeof(Button), typeof(AddFbFriendButton));
             AppPromoButton(buttons).directAppStore = true;

@@ -82,6 +82,10 @@ namespace Example
             HowToPlayHelp howTo = Popup<HowToPlayHelp>(popups, "myTweener");
             howTo.howToPlay = Child(howTo.gameObject, "Title", typeof(Text), typeof(G2UText)).GetComponent<G2UText>();
             howTo.howToPlay.rowId = "ID_HOW_TO_PLAY";
+            // social: the sign-in popup (its plane with the Connect and Close buttons), reached from home and from the map.
+            FBConnectUI fbConnect = Popup<FBConnectUI>(popups, "myTweener");
+            Child(fbConnect.myTweener.gameObject, "Connect", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(fbConnect.Connect);
+            Child(fbConnect.myTweener.gameObject, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(fbConnect.Close);
             Child(popups, "CharactersUI", typeof(CharactersUI));
             Child(popups, "RateDialog", typeof(RateDialog));
             Child(popups, "LanguagePopup", typeof(LanguagePopup));

@@ -35,11 +35,7 @@ namespace Example
             SelfDestroy sparkle = Child(homeObj, "Sparkle", typeof(SelfDestroy)).GetComponent<SelfDestroy>();
             sparkle.life = 1f;
             sparkle.killType = SelfDestroy.KillType.DEACTIVATE;
-            // social: the sign-in popup (its plane with the Connect and Close buttons), the game-service buttons and the screenshot share.
-            FBConnectUI fbConnect = new GameObject("FBConnectUI", typeof(FBConnectUI)).GetComponent<FBConnectUI>();
-            fbConnect.myTweener = Child(fbConnect.gameObject, "Plane", typeof(PlaneTweener)).GetComponent<PlaneTweener>();
-            Child(fbConnect.myTweener.gameObject, "Connect", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(fbConnect.Connect);
-            Child(fbConnect.myTweener.gameObject, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(fbConnect.Close);
+            // social: the game-service buttons and the screenshot share.
             new GameObject("LeaderboardButton", typeof(LeaderboardButton));
             new GameObject("AchievementsButton", typeof(AchievementsButton));
             new GameObject("ShareScreenshotButton", typeof(ShareScreenshotButton));
@@ -49,6 +45,8 @@ namespace Example
             // shop: the top bar's gem buttons that open the gem shop.
             new GameObject("BuyDiamondButton", typeof(Image), typeof(Button), typeof(BuyDiamondButton));
             new GameObject("GemShopButton", typeof(Image), typeof(Button), typeof(PopupTypeButton)).GetComponent<PopupTypeButton>().myType = PopupCanvas.PopupType.DIAMOND_SHOP;
+            // nav: the settings button that opens the settings plane.
+            new GameObject("SettingsButton", typeof(Image), typeof(Button), typeof(PopupTypeButton)).GetComponent<PopupTypeButton>().myType = PopupCanvas.PopupType.SETTING;
             BuildLocalizedLabels(); // themes: the home screen's localized labels
         }
     }

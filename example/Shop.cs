@@ -16,7 +16,8 @@ namespace Example
             buyUI.buyButton = Child(buy, "Buy", typeof(Image), typeof(Button), typeof(WelrinorDialogButton)).GetComponent<WelrinorDialogButton>();
             buyUI.titleText = Label(buy, "Title");
             buyUI.descriptionText = Label(buy, "Description");
-            buyUI.price = Label(buy, "Price");
+            buyUI.buyButton.myText = Child(buyUI.buyButton.gameObject, "Price", typeof(TMPro.TextMeshProUGUI), typeof(WelrinorText)).GetComponent<TMPro.TextMeshProUGUI>();
+            buyUI.price = buyUI.buyButton.myText.GetComponent<WelrinorText>(); // the price shows on the Buy button's label
             Set(buyUI, "bonusCoinTxt", Label(buy, "BonusCoins"));
             Child(buy, "Close", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(buyUI.ClosePressed);
             dialogs.dialogBuyUIPrefab = buyUI;

@@ -282,7 +282,7 @@ namespace Game.Tests
         public void HelpScreenListsBoostsAndBubblesWithTheirUnlockLevels()
         {
             Player(1);
-            Boot.Find<PopupCanvas>().Show(PopupCanvas.PopupType.SETTING);
+            Boot.Settings();
             EngineHost.Step(30);
             Tap(Boot.Find<HelpScreenUIButton>());
             HelpScreenUIContent content = Boot.Find<HelpScreenUIContent>();

@@ -56,6 +56,13 @@ namespace Game.Tests
             EngineHost.Step(120);
         }
 
+        // Taps the home screen's settings button, which opens the settings plane.
+        public static GameObject Settings()
+        {
+            Array.Find(UnityEngine.Object.FindObjectsOfType<PopupTypeButton>(), b => b.myType == PopupCanvas.PopupType.SETTING).FireClick();
+            return PopupCanvas.Instance.settingPlane.gameObject;
+        }
+
         // Plays this level from its button on the map: the play dialog's Play, into the game scene past its tutorial.
         public static GameplayController PlayFromTheMap(int level)
         {

@@ -93,7 +93,7 @@ namespace Game.Tests
         {
             Boot.Home();
             Boot.Log.Clear();
-            PopupCanvas.Instance.Show(PopupCanvas.PopupType.SETTING);
+            Boot.Settings();
             EngineHost.Step(30);
             Assert.Equal("English", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
             GameObject.Find("Language").GetComponent<LanguageUIButton>().FireClick();

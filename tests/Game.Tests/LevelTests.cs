@@ -177,6 +177,7 @@ namespace Game.Tests
             LevelUpButton levelUp = Boot.Find<LevelUpButton>();
             levelUp.button.onClick.Invoke();
             WelrinorBuyDialogUI dialog = Boot.Find<WelrinorBuyDialogUI>();
+            Assert.Equal("$0.99", dialog.price.Get());
             Assert.False(game.IsGameTouchActive);
             UM_InAppPurchaseManager.Client.TestNextPurchaseSucceeds = true;
             MogasPurchaseValidator.TestValid = true;

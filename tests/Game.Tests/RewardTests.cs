@@ -160,6 +160,7 @@ namespace Game.Tests
             WelrinorQuestUI ui = OpenQuests();
             Assert.Equal("0/1", ui.taskList[0].progress.Get());
             Assert.False(ui.rewardButton.interactable);
+            Assert.False(Boot.Find<QuestWiggleAnimator>().GetComponent<Animation>().enabled);
             LevelSelectController.ShowPlayDialog(30);
             EngineHost.Step(30);
             Boot.Find<LevelSelectController>().PlayGame();
@@ -171,12 +172,14 @@ namespace Game.Tests
             Tap("Quit");
             UnityEngine.Resources.FindObjectsOfTypeAll<WelrinorDialogButton>().First(b => b != null && b.gameObject.activeInHierarchy && b.myText.text == TextStrings.Get(rowIds.ID_YES)).FireClick();
             Boot.ToScene(4);
+            Assert.True(Boot.Find<QuestWiggleAnimator>().GetComponent<Animation>().enabled);
             ui = OpenQuests();
             Assert.Equal(TextStrings.Get(rowIds.ID_COMPLETED), ui.taskList[0].progress.Get());
             Assert.True(ui.rewardButton.interactable);
             ui.rewardButton.onClick.Invoke();
             EngineHost.Step(400);
             Assert.Equal(30, ItemManager.Gems);
+            Assert.False(Boot.Find<QuestWiggleAnimator>().GetComponent<Animation>().enabled);
             Assert.False(ui.rewardButton.interactable);
             Restart(40);
             Assert.True(WelrinorSingleton<WelrinorQuestManager>.Instance.ActiveQuest.IsAwarded);

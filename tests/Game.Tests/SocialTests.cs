@@ -52,6 +52,21 @@ namespace Game.Tests
             Assert.False(popup.myTweener.gameObject.activeSelf);
         }
 
+        // A player at level 520 who is not signed in, back on the map after some time in a level, is offered the sign-in popup.
+        [Fact]
+        public void MapOffersTheSignInPopupAfterALevelToAFarPlayerNotSignedIn()
+        {
+            Map(520);
+            // On a weekday: no day's sale offer comes before it.
+            UnbiasedTime.Instance.timeOffset = (long)TimeSpan.FromDays(DayOfWeek.Wednesday - DateTime.Now.DayOfWeek).TotalSeconds;
+            Boot.PlayFromTheMap(520);
+            EngineHost.Step(1200);
+            Boot.Find<GameSceneController>().GoToHomeScene();
+            Boot.ToScene(4);
+            Assert.True(EngineHost.RunUntil(() => Boot.Find<FBConnectUI>().myTweener.gameObject.activeSelf, 600), "no sign-in popup");
+            Assert.DoesNotContain(Boot.Log, l => l.StartsWith("Exception"));
+        }
+
         // The map, for a player who reached the level.
         static void Map(int level = 5)
         {

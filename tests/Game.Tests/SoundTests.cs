@@ -18,12 +18,6 @@ namespace Game.Tests
             return SeasonalPackManager.Instance.IsChristmas ? Resources.Load<AudioClip>("Xmas") : Boot.Find<BgMusicManager>().menuMusic;
         }
 
-        static GameObject Settings()
-        {
-            Boot.Find<PopupCanvas>().Show(PopupCanvas.PopupType.SETTING);
-            return Boot.Find<SettingToggle>().gameObject;
-        }
-
         [Fact]
         public void HomeButtonTapPlaysTheButtonSoundThroughThePool()
         {
@@ -42,7 +36,7 @@ namespace Game.Tests
             Boot.Home(() => PlayerPrefs.SetInt("WelrinorSetting.Sound", 0));
             BaseManager sfx = Boot.Find<BaseManager>();
             Boot.Find<HomeCanvas>().FbLogin();
-            Settings();
+            Boot.Settings();
             EngineHost.Step(20);
             Assert.Null(sfx.transform.Find("BaseManager.Audio.0"));
             Assert.Null(sfx.mySource.GetComponent<AudioSource>().LastPlayed);
@@ -53,11 +47,11 @@ namespace Game.Tests
         {
             Boot.Home();
             AudioSource ui = Boot.Find<BaseManager>().mySource.GetComponent<AudioSource>();
-            GameObject panel = Settings();
+            GameObject panel = Boot.Settings();
             panel.SetActive(false);
-            EngineHost.Step(20);
+            EngineHost.Step(40); // past the settings button's half-second guard against a second tap
             Assert.Null(ui.LastPlayed);
-            Settings();
+            Boot.Settings();
             EngineHost.Step(10);
             Assert.Same(Boot.Find<BaseManager>().open, ui.LastPlayed);
             panel.SetActive(false);
@@ -91,7 +85,7 @@ namespace Game.Tests
             Boot.Home(() => PlayerPrefs.SetInt("WelrinorSetting.Music", 0));
             EngineHost.Step(200);
             Assert.False(Music(1).isPlaying || Music(2).isPlaying);
-            GameObject panel = Settings();
+            GameObject panel = Boot.Settings();
             SettingToggle toggles = panel.GetComponent<SettingToggle>();
             Assert.False(toggles.MusicToggle.isOn);
             toggles.MusicToggle.button.onClick.Invoke();
@@ -106,7 +100,7 @@ namespace Game.Tests
         public void SettingsTogglesAreSavedAndReadBack()
         {
             Boot.Home();
-            GameObject panel = Settings();
+            GameObject panel = Boot.Settings();
             SettingToggle toggles = panel.GetComponent<SettingToggle>();
             toggles.SoundToggle.button.onClick.Invoke();
             toggles.RecordingToggle.button.onClick.Invoke();
@@ -129,7 +123,7 @@ namespace Game.Tests
             Boot.Home();
             int id = WelrinorSingleton<LocalNotifications>.Instance.ScheduleFullLife(600);
             Assert.Contains(UM_NotificationController.Instance.Scheduled, n => n.Id == id);
-            GameObject panel = Settings();
+            GameObject panel = Boot.Settings();
             panel.GetComponent<SettingToggle>().NotificationToggle.button.onClick.Invoke();
             Assert.DoesNotContain(UM_NotificationController.Instance.Scheduled, n => n.Id == id);
             Assert.Equal(-1, WelrinorSingleton<LocalNotifications>.Instance.ScheduleSpinWheel(600));
