@@ -27,9 +27,9 @@ public class LanguageUIContent : MonoBehaviour
 
         for (int i = 0; i < values.Length; i++)
         {
-            string code = values.GetStringDataByIndex(i);
+            string code = codes.GetStringDataByIndex(i);
 
-            // Empty columns and the placeholder entries "Null" and "No" are skipped.
+            // Columns whose code is empty or the placeholder "Null" or "No" are skipped.
             if (string.IsNullOrEmpty(code) || IGNORE_LANGUAGE_CODE.Contains(code))
                 continue;
 

@@ -22,12 +22,24 @@ public class PoolManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Creates a new instance under this transform. A given parent then replaces it, keeping the
-    /// world position.
+    /// Takes back the last released object, or creates a new instance, under this transform. A
+    /// given parent then replaces it, keeping the world position.
     /// </summary>
     public GameObject InstantiateObj(Vector3 pos, Transform parent = null)
     {
-        GameObject obj = Instantiate(Prefab, pos, Quaternion.identity, transform);
+        GameObject obj;
+        if (RocketObjects != null && RocketObjects.Count > 0)
+        {
+            obj = RocketObjects[RocketObjects.Count - 1];
+            RocketObjects.RemoveAt(RocketObjects.Count - 1);
+            obj.transform.parent = transform;
+            obj.transform.position = pos;
+            obj.SetActive(true);
+        }
+        else
+        {
+            obj = Instantiate(Prefab, pos, Quaternion.identity, transform);
+        }
         if (parent != null)
         {
             obj.transform.parent = parent;

@@ -33,6 +33,7 @@ public class PopupCanvas : WelrinorSingletonSafe<PopupCanvas> {
 
 	void OnDestroy() {
 		SceneManager.sceneLoaded -= OnSceneLoaded;
+		SceneManager.sceneUnloaded -= OnSceneUnLoaded;
 	}
 
 	void OnSceneUnLoaded(Scene scene) {

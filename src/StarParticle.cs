@@ -24,6 +24,8 @@ public class StarParticle : MonoBehaviour
         // roll of 0.8 gives mass 0.1 and size 40.
         GetComponent<RectTransform>().GetComponent<Rigidbody2D>().mass = (1f - radom) * 0.5f;
         rtransform.anchoredPosition = new Vector2(0f, Random.Range(200, 300));
+        // The last fall's speed is dropped, so each fall starts from rest with one sideways push.
+        GetComponent<RectTransform>().GetComponent<Rigidbody2D>().velocity = Vector2.zero;
         GetComponent<RectTransform>().GetComponent<Rigidbody2D>().AddForce(new Vector2(Random.Range(-80, 80), 0f));
         // Truncating to int means rolls below 0.02 give size 0, so the star is invisible for that
         // fall.

@@ -85,8 +85,8 @@ public class TextStrings : WelrinorSingleton <TextStrings>
     {
         var systemLanguages = Localization.Instance.GetRow (rowIds.HEADER_UNITY_CODE);
         for (var i = 0; i < systemLanguages.Length; i++) {
-            // Tests LanguageCode, not the matched code, so the current language decides support.
-            if (systemLanguage.Equals (systemLanguages [i], StringComparison.OrdinalIgnoreCase) && IsSupported (LanguageCode)) {
+            // The matched column's code must be one the table supports.
+            if (systemLanguage.Equals (systemLanguages [i], StringComparison.OrdinalIgnoreCase) && IsSupported (Localization.Instance.GetRow (rowIds.HEADER_CODE).GetStringDataByIndex (i))) {
                 LanguageCode = Localization.Instance.GetRow (rowIds.HEADER_CODE).GetStringDataByIndex (i);
                 PlayerPrefs.SetString (PP_KEY, LanguageCode);
                 return true;

@@ -14,9 +14,10 @@ public class TweenImageAlpha : MonoBehaviour
 
     void OnEnable()
     {
-        // Color components range from 0 to 1, so 255 clamps to full opacity; the image then fades
-        // to transparent over three seconds.
-        img.color = new Color(0, 0, 0, 255);
+        // Starts opaque on every enable, also after an earlier fade left the renderer at zero;
+        // the image then fades to transparent over three seconds.
+        img.color = new Color(0, 0, 0, 1);
+        img.canvasRenderer.SetAlpha(1);
         img.CrossFadeAlpha(0, 3, false);
     }
 

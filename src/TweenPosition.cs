@@ -96,9 +96,8 @@ public class TweenPosition : MonoBehaviour {
         startIndex = reverse ? points.Count - 1 : 0;
         endIndex = reverse ? points.Count - 2 : 1;
         direction = reverse ? -1 : 1;
-        // Integer division: 3 points give 3/2 = 1, so each segment takes the full duration; 5
-        // points give 2, so each takes half.
-        singlePointDuration = duration / (points.Count / 2);
+        // The segments share the duration: 3 points give 2 segments of half each.
+        singlePointDuration = duration / (points.Count - 1);
 
         // Snaps to the first point so the tween never starts from an unrelated position.
         transform.localPosition = points[startIndex];

@@ -46,8 +46,8 @@ public class TweenScale : MonoBehaviour {
 
     void Start()
     {
-        // Replaced by Time.time when a tween starts; Update reads only Time.time.
-        startTime = Time.timeSinceLevelLoad;
+        // The same clock as Update and the tween starts read.
+        startTime = Time.time;
     }
 	
 	void OnEnable()

@@ -94,7 +94,8 @@ public class WelrinorDialogUI : MonoBehaviour, IWelrinorDialog
         // active.
         tweener.showEffect = showEffect;
         tweener.Show(null);
-        // Any scene change closes the dialog; OnDestroy removes this handler.
+        // A scene change closes the dialog until it is answered; an answer or OnDestroy removes
+        // this handler.
         SceneManager.activeSceneChanged += CloseExitDialog;
     }
 
@@ -115,6 +116,7 @@ public class WelrinorDialogUI : MonoBehaviour, IWelrinorDialog
     public void ButtonClicked(string text)
     {
         WelrinorLog.Dbg("WelrinorDialogUI. Button clicked:" + text);
+        SceneManager.activeSceneChanged -= CloseExitDialog;
         // Listeners are told before the close animation, and the object is destroyed only after it
         // ends.
         Closed(text);
@@ -128,11 +130,12 @@ public class WelrinorDialogUI : MonoBehaviour, IWelrinorDialog
     public void ButtonClickedQuitDialog(string text)
     {
         WelrinorLog.Dbg("WelrinorQuitDialogUI. Button clicked:" + text);
+        // An answered dialog is not closed again by a scene change; Initialize subscribes anew.
+        SceneManager.activeSceneChanged -= CloseExitDialog;
         Closed(text);
         tweener.Close(() =>
         {
-            // Quit-style buttons only hide the dialog, so the instance and its scene-change
-            // handler stay alive.
+            // Quit-style buttons only hide the dialog, so the instance stays alive.
             gameObject.SetActive(false);
         });
     }

@@ -51,7 +51,8 @@ public class WelrinorExitDialogUI : MonoBehaviour, IWelrinorDialog
         heartObject.SetActive(isGameQuitPanel);
         tweener.showEffect = showEffect;
         tweener.Show(null);
-        // The dialog closes on any scene change and the handler is removed when it is destroyed.
+        // A scene change closes the dialog until it is answered; an answer or OnDestroy removes
+        // the handler.
         SceneManager.activeSceneChanged += CloseExitDialog;
     }
 
@@ -71,6 +72,8 @@ public class WelrinorExitDialogUI : MonoBehaviour, IWelrinorDialog
     public void ButtonClicked(string text)
     {
         WelrinorLog.Dbg("WelrinorDialogUI. Button clicked:" + text);
+        // An answered dialog is not closed again by a scene change during its close tween.
+        SceneManager.activeSceneChanged -= CloseExitDialog;
         // Closed runs before the close animation, and the object is destroyed only when the tween
         // finishes.
         Closed(text);

@@ -110,6 +110,8 @@ public class WelrinorToast : WelrinorSingletonSafe<WelrinorToast>, IUpdate
 
     void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        // The cleared toast's fade and delayed clear go with it, so they cannot hide the next one.
+        LeanTween.cancel(gameObject);
         ClearToast();
     }
 

@@ -110,9 +110,8 @@ public class _TweenPosition : MonoBehaviour {
         startIndex = reverse ? points.Count - 1 : 0;
         endIndex = reverse ? points.Count - 2 : 1;
         direction = reverse ? -1 : 1;
-        // Integer division: 4 points give 4/2 = 2, so each of the 3 segments takes half the
-        // duration.
-        singlePointDuration = duration / (points.Count / 2);
+        // The segments share the duration: 4 points give 3 segments of a third each.
+        singlePointDuration = duration / (points.Count - 1);
 
         transform.localPosition = points[startIndex];
 

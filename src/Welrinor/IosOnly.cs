@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Welrinor
 {
     /// <summary>
-    /// Has no platform check in this class.
+    /// Removes its object on every platform but iOS.
     /// </summary>
     public class IosOnly : MonoBehaviour
     {
@@ -13,8 +13,8 @@ namespace Welrinor
 
         void Awake ()
         {
-            // Destroys its object on every Awake in play mode, whatever the platform.
-            if (Application.isPlaying && gameObject != null) {
+            // Destroys its object on every Awake in play mode, unless the game runs on iOS.
+            if (Application.isPlaying && Application.platform != RuntimePlatform.IPhonePlayer && gameObject != null) {
                 WelrinorLog.Dbg ("Destroying: " + gameObject.name);
                 Object.Destroy (gameObject);
             }

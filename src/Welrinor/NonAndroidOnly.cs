@@ -3,7 +3,7 @@ using UnityEngine;
 namespace Welrinor
 {
     /// <summary>
-    /// Destroys its object in Awake.
+    /// Destroys its object in Awake on Android.
     /// </summary>
     public class NonAndroidOnly : MonoBehaviour
     {
@@ -13,8 +13,7 @@ namespace Welrinor
 
         void Awake ()
         {
-            // No platform check is made here.
-            if (gameObject != null) {
+            if (Application.platform == RuntimePlatform.Android && gameObject != null) {
                 Object.Destroy (gameObject);
             }
         }

@@ -46,6 +46,7 @@ namespace Game.Tests
             EngineHost.Reset();
             foreach (KeyValuePair<FieldInfo, object> e in statics) e.Key.SetValue(null, e.Value);
             Application.internetReachability = NetworkReachability.NotReachable;
+            Application.platform = RuntimePlatform.Android;
             Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "GameTests", Guid.NewGuid().ToString("N"));
         }
 

@@ -126,6 +126,29 @@ namespace Game.Tests
             Assert.DoesNotContain(Boot.Log, l => l.StartsWith("Exception"));
         }
 
+        // A sheet column that has a label but only the placeholder code gets no button.
+        [Fact]
+        public void LanguagePopupSkipsAColumnWhoseCodeIsAPlaceholder()
+        {
+            Boot.Home();
+            var rows = Google2u.Localization.Instance.Rows;
+            Google2u.LocalizationRow codes = rows[(int)rowIds.HEADER_CODE];
+            rows[(int)rowIds.HEADER_CODE] = new Google2u.LocalizationRow("EN", "ES", "FR", "ZH", "Null");
+            try
+            {
+                Boot.Settings();
+                EngineHost.Step(30);
+                GameObject.Find("Language").GetComponent<LanguageUIButton>().FireClick();
+                EngineHost.Step(30);
+                LanguageButton[] choices = Boot.Find<LanguageUIContent>().parent.GetComponentsInChildren<LanguageButton>();
+                Assert.Equal(new[] { "English", "Español", "Français", "中文" }, Array.ConvertAll(choices, b => b.displayText.Get()));
+            }
+            finally
+            {
+                rows[(int)rowIds.HEADER_CODE] = codes;
+            }
+        }
+
         [Fact]
         public void UnknownLanguageCodeKeepsTheCurrentLanguageAndRaisesNoChange()
         {

@@ -248,6 +248,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void IosPiecesStayOnAnIphone()
+        {
+            Boot.Home(() => Application.platform = RuntimePlatform.IPhonePlayer);
+            EngineHost.Step(60);
+            Assert.NotNull(Named("IosBadge"));
+            Assert.NotNull(Named("NonAndroidBadge"));
+        }
+
+        [Fact]
         public void OrientationPiecesSwapWhenTheScreenTurns()
         {
             Boot.Home();

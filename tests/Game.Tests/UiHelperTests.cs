@@ -88,6 +88,57 @@ namespace Game.Tests
             Assert.Equal("14000", number.text);
         }
 
+        // Tweens started in a scene loaded after the first keep their own clock, a path takes its duration in all, and a fade restarts on each enable.
+        [Fact]
+        public void TweensKeepTheirDurationAndFadeAgainOnEachEnable()
+        {
+            Boot.Home();
+            TweenScale scale = On("Scale", typeof(TweenScale)).GetComponent<TweenScale>();
+            Set(scale, "animCurve", Line);
+            scale.StartTween(Vector3.one, 2 * Vector3.one, 0.5f);
+            EngineHost.Step(15);
+            Assert.InRange(scale.transform.localScale.x, 1.2f, 1.8f);
+
+            bool done = false;
+            _TweenPosition axes = Make("Axes", typeof(_TweenPosition)).GetComponent<_TweenPosition>();
+            foreach (string curve in new[] { "animCurveX", "animCurveY", "animCurveZ" }) Set(axes, curve, Line);
+            axes.Tween(new List<Vector3> { Vector3.zero, Vector3.one, new Vector3(3, 3, 3) }, 1f, () => done = true);
+            EngineHost.Step(65);
+            Assert.True(done);
+
+            Image faded = On("Fade", typeof(Image), typeof(TweenImageAlpha)).GetComponent<Image>();
+            EngineHost.Step(90);
+            Assert.InRange(faded.color.a * faded.canvasRenderer.GetAlpha(), 0.4f, 0.6f);
+            faded.gameObject.SetActive(false);
+            faded.gameObject.SetActive(true);
+            EngineHost.Step(1);
+            Assert.InRange(faded.canvasRenderer.GetAlpha(), 0.9f, 1f);
+        }
+
+        // A released pool object is handed out again, and a star recycled to the top starts its fall afresh.
+        [Fact]
+        public void PoolAndStarsReuseTheirObjects()
+        {
+            Boot.Home();
+            PoolManager pool = On("Pool", typeof(PoolManager)).GetComponent<PoolManager>();
+            pool.Prefab = On("Rocket");
+            EngineHost.Step(1);
+            GameObject rocket = pool.InstantiateObj(Vector3.one);
+            pool.Destroy(rocket);
+            Assert.Same(rocket, pool.InstantiateObj(new Vector3(2, 0, 0)));
+            Assert.True(rocket.activeSelf);
+            Assert.Equal(new Vector3(2, 0, 0), rocket.transform.position);
+            Assert.Equal(1, pool.transform.childCount);
+
+            GameObject star = On("Star", typeof(Rigidbody2D), typeof(StarParticle));
+            EngineHost.Step(1);
+            star.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -600);
+            star.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, -900);
+            EngineHost.Step(1);
+            Assert.InRange(star.GetComponent<RectTransform>().anchoredPosition.y, 200, 300);
+            Assert.Equal(0f, star.GetComponent<Rigidbody2D>().velocity.y);
+        }
+
         [Fact]
         public void BlinkerCyclesItsImagesUntilDisabled()
         {
