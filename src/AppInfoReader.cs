@@ -80,8 +80,8 @@ public class AppInfoReader : WelrinorSingleton<AppInfoReader>
 
     private void RedirectToStore()
     {
-        // The id in the URL is a fixed placeholder string, not a value read from settings.
-        Application.OpenURL(string.Format(IOS_UPDATE_URL_FORMAT, "APP_STORE_ID"));
+        // The same App Store id whose version was looked up.
+        Application.OpenURL(string.Format(IOS_UPDATE_URL_FORMAT, UniRate.Instance.appStoreID));
     }
 
     private void UpdateLater()

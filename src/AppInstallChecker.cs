@@ -148,7 +148,7 @@ public class AppInstallChecker : WelrinorSingleton<AppInstallChecker>
     {
         foreach (PromoApp p in toPromote)
         {
-            if (p.package == packageName)
+            if (GetPackage(p) == packageName)
             {
                 p.status = isInstalled ? PromoApp.Status.INSTALLED : PromoApp.Status.NOT_INSTALLED;
                 return;
@@ -252,18 +252,18 @@ public class AppInstallChecker : WelrinorSingleton<AppInstallChecker>
             total += app.weightage;
         }
 
-        // The first app whose running remainder reaches zero or below is taken. If all weights are
-        // 0, Range(0, 0) gives 0 and the first app is chosen.
+        // The first app whose running remainder drops below zero is taken, so each app gets as many
+        // of the total's values as its weight. If all weights are 0, one app is picked at random.
         int rndm = UnityEngine.Random.Range(0, total);
         foreach (PromoApp app in canPromote)  // 남은가중치 만큼 순환
         {
             rndm -= app.weightage;
-            if (rndm <= 0)  // 남은가중치가 0우하 밑이면
+            if (rndm < 0)  // 남은가중치가 0 미만이면
             {
                 return CacheApp(app);
             }            
         }
-        // Reached only when no remainder drops to zero or below.
+        // Reached only when no remainder drops below zero.
         return CacheApp(WelrinorRandom.pickRandom(canPromote));
     }
 
@@ -320,6 +320,11 @@ public class AppInstallChecker : WelrinorSingleton<AppInstallChecker>
                 if (!string.IsNullOrEmpty(app.iosUrl))
                 {
                     app.status = SharedApplication.CheckUrl(app.iosUrl) ? PromoApp.Status.INSTALLED : PromoApp.Status.NOT_INSTALLED;
+                }
+                else
+                {
+                    // With no URL scheme to check, the app counts as not installed.
+                    app.status = PromoApp.Status.NOT_INSTALLED;
                 }
             }
             else

@@ -56,7 +56,6 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
         SPFacebook.OnUserDataRequestCompleteAction += ActivateFbRes;
         UM_GameServiceManager.OnPlayerConnected -= DownloadMyImage;
         UM_GameServiceManager.OnPlayerConnected += DownloadMyImage;
-        // OnDestroy never removes this handler.
         Mogas.OnDataLoaded -= Activate;
         Mogas.OnDataLoaded += Activate;
     }
@@ -81,6 +80,7 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
         WelrinorSPFacebook.OnInvitableFriendsLoaded -= ActivateFb;
         SPFacebook.OnUserDataRequestCompleteAction -= ActivateFbRes;
         UM_GameServiceManager.OnPlayerConnected -= DownloadMyImage;
+        Mogas.OnDataLoaded -= Activate;
     }
 
     private void DownloadMyImage()

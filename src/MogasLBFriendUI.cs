@@ -96,9 +96,9 @@ public class MogasLBFriendUI : MonoBehaviour
             (
                 result =>
                 {
-                    // The download may finish after the row is destroyed. If the row was reused
-                    // before that, the late photo can overwrite the new user's image.
-                    if (this == null) return;
+                    // The download may finish after the row is destroyed, or after the row was
+                    // reused for another user; then the late photo is dropped.
+                    if (this == null || this.user != user) return;
                     if (WelrinorSingleton<DownloadImage>.Instance.IsValidTex2D(result))
                     {
                         // The placeholder is turned off so it does not replace the downloaded
@@ -115,7 +115,7 @@ public class MogasLBFriendUI : MonoBehaviour
             );
         }
 
-        if (animateMyself)
+        if (animateMyself && photo != null)
         {
             Animator anim = photo.GetComponent<Animator>();
             if(anim != null)

@@ -30,7 +30,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 	string crossPromoKey = "CrossPromoPopup";
 	string iapPopupKey = "IapPopup";
 
-	bool adShowIosToggle;
+	static bool adShowIosToggle;
 
 	// Use this for initialization
 	void Start()

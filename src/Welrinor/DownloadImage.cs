@@ -33,9 +33,9 @@ namespace Welrinor
         private void Start()
         {
             string imgPath = Application.persistentDataPath + "/" + FOLDER_NAME;
-            // With no stored date the default is now, so the first run never clears; after more
-            // than 15 days the whole folder is deleted.
-            if (DateTime.Now.Subtract(WelrinorPlayerPrefs.GetDate("LastClean", DateTime.Now)).TotalDays > MAX_DAYS)
+            // With no stored date the first run clears and stores the date; after more than 15 days
+            // the whole folder is deleted.
+            if (DateTime.Now.Subtract(WelrinorPlayerPrefs.GetDate("LastClean", DateTime.MinValue)).TotalDays > MAX_DAYS)
             {
                 Clear();
             }
@@ -127,18 +127,15 @@ namespace Welrinor
                     Texture2D tex2D = new Texture2D(2, 2, FORMAT, false);
                     tex2D.LoadImage(File.ReadAllBytes(path));
 
-                    if (IsValidTex2D(tex2D))
+                    // Example: a file written 100 hours ago counts as fresh, one written 130
+                    // hours ago is stale against the 120 hour limit and is downloaded again.
+                    if (IsValidTex2D(tex2D) && DateTime.UtcNow.Subtract(File.GetLastWriteTimeUtc(path)).TotalHours < MAX_CACHE_HOURS)
                     {
                         if (memory) AddToMemory(url, tex2D);
                         downloaded(tex2D);
-
-                        // Example: a file written 100 hours ago counts as fresh, one written 130
-                        // hours ago is stale against the 120 hour limit.
-                        if (DateTime.UtcNow.Subtract(File.GetLastWriteTimeUtc(path)).TotalHours < MAX_CACHE_HOURS)
-                        {
-                            return true;
-                        }
+                        return true;
                     }
+                    Destroy(tex2D);
                 }
             }
             catch (Exception ex)
@@ -231,6 +228,7 @@ namespace Welrinor
                         downloaded(tex2D);
                     }
                     else {
+                        if (tex2D != null) Destroy(tex2D);
                         downloaded(null);    
                     }
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using GoogleMobileAds.Api;
 using SA.Common.Pattern;
@@ -92,6 +93,29 @@ namespace Game.Tests
             row.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
             Singleton<SPFacebook>.Instance.TestSignIn(new FB_UserInfo { Id = "42" });
             Assert.True(WelrinorSingleton<FacebookManager>.Instance.HasGrantedFriendsPermissions);
+        }
+
+        // A row given to another friend before the first friend's photo has arrived keeps the second friend's photo.
+        [Fact]
+        public void FriendRowReusedBeforeItsPhotoArrivesKeepsTheNewFriendsPhoto()
+        {
+            Map();
+            string cached = "file://" + Png(65);
+            Texture2D got = null;
+            WelrinorSingleton<DownloadImage>.Instance.Download(cached, t => got = t);
+            Assert.True(EngineHost.RunUntil(() => got != null, 900));
+            MogasLBFriendUI row = Boot.Find<MogasFriendsMap>().GetNewFriend();
+            row.gameObject.SetActive(true);
+            string late = "file://" + Png(64);
+            // Downloads run one at a time: Bob's photo waits behind a web request.
+            WelrinorSingleton<DownloadImage>.Instance.Download("http://127.0.0.1:1/busy.png", t => { });
+            row.Initialize(new MogasLBFriend("77", "Bob", late));
+            row.Initialize(new MogasLBFriend("78", "Cy", cached));
+            Assert.Equal(65, row.photo.sprite.texture.width);
+            got = null;
+            WelrinorSingleton<DownloadImage>.Instance.Download(late, t => got = t);
+            Assert.True(EngineHost.RunUntil(() => got != null, 900));
+            Assert.Equal(65, row.photo.sprite.texture.width);
         }
 
         [Fact]
@@ -248,6 +272,30 @@ namespace Game.Tests
             Assert.False(WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.MENU_SCREEN));
         }
 
+        // On iOS the setting's toggle lets the map ask for its interstitial on every other visit: a visit too early in the
+        // session for a popup counts, so the next visit, after a level, asks for none.
+        [Fact]
+        public void OnIosTheMapAsksForItsInterstitialOnEveryOtherVisit()
+        {
+            try
+            {
+                UnityEngine.Random.InitState(1);
+                Boot.Home(() => { CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", 12); Application.platform = RuntimePlatform.IPhonePlayer; });
+                Boot.Find<HomeCanvas>().Play();
+                Boot.ToScene(4);
+                // On a weekday: no day's sale offer comes before the ad.
+                UnbiasedTime.Instance.timeOffset = (long)TimeSpan.FromDays(DayOfWeek.Wednesday - DateTime.Now.DayOfWeek).TotalSeconds;
+                Boot.PlayFromTheMap(12);
+                EngineHost.Step(600);
+                Boot.Find<GameSceneController>().GoToHomeScene();
+                int from = Boot.Log.Count;
+                Boot.ToScene(4);
+                EngineHost.Step(120);
+                Assert.DoesNotContain(Boot.Log.GetRange(from, Boot.Log.Count - from), l => l.Contains("OnInterstitialFailedLoading") || l.Contains("No popup to show"));
+            }
+            finally { Application.platform = RuntimePlatform.Android; }
+        }
+
         [Fact]
         public void RewardedVideoPaysOnlyAfterAFilledVideoClosesAndMutesMusicMeanwhile()
         {
@@ -274,12 +322,13 @@ namespace Game.Tests
         }
 
         // J5: the config as fetched names an app to promote and its two icons (in a local folder); a player of level 20 goes to the map.
-        static AppPromoAdButton PromoOnTheMap(Action prefs = null)
+        static AppPromoAdButton PromoOnTheMap(Action prefs = null, PromoApp first = null)
         {
             Boot.Home(() => { CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetInt("MaxUnlockedLevel", 20); prefs?.Invoke(); });
             ConfigDownloader.Config config = new ConfigDownloader.Config();
             config.InitializeDefaultConfig();
             config.PromoAppDir = "file://" + Application.persistentDataPath + "/";
+            if (first != null) config.toPromote.Add(first);
             PromoApp app = new PromoApp { name = "Other", package = "com.example.other", weightage = 3 };
             app.iconUrls.Add(Path.GetFileName(Png(64)));
             app.iconUrls.Add(Path.GetFileName(Png(65)));
@@ -305,6 +354,28 @@ namespace Game.Tests
             string path = Application.persistentDataPath;
             EngineHost.Quit();
             Assert.Equal(65, PromoOnTheMap(() => Application.persistentDataPath = path).img.sprite.texture.width);
+        }
+
+        // On iOS an app with no URL scheme to check counts as not installed, and the pick follows the weights: the app of
+        // weight 0, first in the list, is never the one promoted.
+        [Fact]
+        public void OnIosAppsWithoutAUrlSchemeArePromotedByWeightNeverAtWeightZero()
+        {
+            try
+            {
+                AppPromoAdButton button = PromoOnTheMap(() => Application.platform = RuntimePlatform.IPhonePlayer,
+                    new PromoApp { name = "Zero", package = "com.example.zero", weightage = 0 });
+                AppInstallChecker checker = WelrinorSingleton<AppInstallChecker>.Instance;
+                Assert.True(checker.AllChecked);
+                Assert.Equal(2, checker.canPromote.Count);
+                Assert.Equal(64, button.img.sprite.texture.width);
+                for (int i = 0; i < 30; i++)
+                {
+                    checker.Viewed("picked");
+                    Assert.Equal("Other", checker.GetAppToPromote().name);
+                }
+            }
+            finally { Application.platform = RuntimePlatform.Android; }
         }
 
         [Fact]
@@ -341,6 +412,24 @@ namespace Game.Tests
             Texture2D again = null;
             WelrinorSingleton<DownloadImage>.Instance.Download("file://" + path + "?v=2", t => again = t);
             Assert.Equal(64, again.width);
+        }
+
+        // A cached file past its 120 hours is fetched again, and the caller gets the image once.
+        [Fact]
+        public void StaleCachedImageIsFetchedAgainAndReachesTheCallerOnce()
+        {
+            Boot.Home();
+            string url = "file://" + Png(64);
+            Texture2D got = null;
+            WelrinorSingleton<DownloadImage>.Instance.Download(url, t => got = t);
+            Assert.True(EngineHost.RunUntil(() => got != null, 900));
+            string file = Directory.GetFiles(Path.Combine(Application.persistentDataPath, DownloadImage.FOLDER_NAME))[0];
+            File.SetLastWriteTimeUtc(file, DateTime.UtcNow.AddHours(-121));
+            List<Texture2D> calls = new List<Texture2D>();
+            WelrinorSingleton<DownloadImage>.Instance.Download(url, calls.Add);
+            Assert.True(EngineHost.RunUntil(() => File.GetLastWriteTimeUtc(file) > DateTime.UtcNow.AddHours(-1), 900));
+            EngineHost.Step(2);
+            Assert.Equal(64, Assert.Single(calls).width);
         }
 
         [Fact]
