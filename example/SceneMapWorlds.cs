@@ -37,7 +37,7 @@ namespace Example
 
         static void MapArt(SpriteLoader sprites)
         {
-            sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { theme = LevelButtonTheme.Default, lockedLevel = new Sprite { name = "level-locked" } } };
+            sprites.levelSprites = new[] { new SpriteLoader.LevelButtonThemeSet { theme = LevelButtonTheme.Default, lockedLevel = new Sprite { name = "level-locked" }, unlockedLevel = new Sprite { name = "level-unlocked" } } };
             sprites.views = new SpriteLoader.GameView[251];
             for (int i = 0; i < sprites.views.Length; i++)
             {

@@ -182,8 +182,11 @@ public class BabyBirdController : MonoBehaviour, IGameplayAnim
 
     private void OnDisable()
     {
-        // spineAnimationState is null if Start never ran; removing the handler then throws.
-        this.spineAnimationState.Complete -= this.SpineAnimationState_Complete;
+        // spineAnimationState is null if Start never ran or the skeleton had no state.
+        if (this.spineAnimationState != null)
+        {
+            this.spineAnimationState.Complete -= this.SpineAnimationState_Complete;
+        }
         this.StopAllCoroutines();
     }
 
@@ -407,7 +410,8 @@ public class BabyBirdController : MonoBehaviour, IGameplayAnim
         if (babybirdType == BabyBirdType.Attacking_Bird) return;
 
         // A scale of +1 faces one way when the target is to the left and -1 mirrors it. The
-        // comparison uses localPosition even when a world-space target is passed from FlyMe.
+        // comparison uses localPosition, so FlyMe passes its world-space target shifted by the
+        // same offset as the bird's own position.
         this.transform.localScale = new Vector3(this.transform.localPosition.x > targetPosition.x ? 1 : -1, 1f, 1f);
     }
 
@@ -484,7 +488,7 @@ public class BabyBirdController : MonoBehaviour, IGameplayAnim
     /// <param name="flyTime"></param>
     private float FlyMe(Vector2 destination, float flyTime, float delay, Vector2 manipulate, LeanTweenType leanTweenType = LeanTweenType.linear, AnimationCurve curve = null, Action onComplete = null)
     {
-        FlipForTarget(destination);
+        FlipForTarget(destination - (Vector2)transform.position + (Vector2)transform.localPosition);
         var timeSpent = flyTime;
 
         // The bezier control list is start, control, control, end; the single offset control point

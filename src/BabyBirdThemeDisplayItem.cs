@@ -20,6 +20,7 @@ public class BabyBirdThemeDisplayItem : MonoBehaviour
         if (!AppConfig.TEST && unlockedOnly && !WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(me))
         {
             gameObject.SetActive(false);
+            return;
         }
 
         if (lockOnlyObj != null)

@@ -84,6 +84,11 @@ public class BranchPairSetup : MonoBehaviour
 		{
 			return FindSpawnedLevelButton(level) != null;
 		});
+		// A second request for the same level may have waited here too; the first one places the box.
+		if (spawnedBoxes.ContainsKey(level))
+		{
+			yield break;
+		}
 		Debug.Log("Spawning box at: " + level);
         
 		var myBox = Instantiate(MapAchievementBoxPrefab);

@@ -62,14 +62,15 @@ public class CharacterItem : MonoBehaviour, IGameplayAnim
     }
 
     /// <summary>
-    /// Unhooks on disable, but only Start hooks the handler again. PlayAnim re-hooks only while
-    /// currentState is still null.
+    /// Unhooks on disable and forgets the state, so the next PlayAnim after enabling hooks the
+    /// handler again.
     /// </summary>
     void OnDisable()
     {
         if(currentState != null)
         {
             currentState.Complete -= SpineAnimationState_Complete;
+            currentState = null;
         }
     }
 
@@ -138,8 +139,8 @@ public class CharacterItem : MonoBehaviour, IGameplayAnim
         }
         else
         {
-            // Returns to idle once throwTime has gone past throwDuration, which is 1.5 seconds.
-            if (throwTime > throwDuration)
+            // Returns to idle once throwTime has reached throwDuration, which is 1.5 seconds.
+            if (throwTime >= throwDuration)
             {
                 PlayNormal();
                 isThrow = false;

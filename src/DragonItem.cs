@@ -117,7 +117,7 @@ public class DragonItem : MonoBehaviour, IGameplayAnim {
 
         if (hitTime < hitDuration) {
             hitTime += Time.deltaTime;
-        } else if (hitTime > hitDuration) {
+        } else {
             isHit = false;
             PlayNormal();
         }
@@ -164,7 +164,10 @@ public class DragonItem : MonoBehaviour, IGameplayAnim {
     /// </summary>
     private System.Collections.IEnumerator BirdLandedCor(bool final) {
         yield return new WaitForSeconds(HitAnimDelay);
-        WelrinorSingletonScene<GameplayAnimReporter>.Instance.SpecialAnim(SpecialState.EnemyHit);
+        // The final bird reports the hit below, once.
+        if (!final) {
+            WelrinorSingletonScene<GameplayAnimReporter>.Instance.SpecialAnim(SpecialState.EnemyHit);
+        }
         PlayAnim(enemyAnim.Hit, false, hitTimeScale);
         isHit = true;
         hitTime = 0;

@@ -56,14 +56,14 @@ public class GlobalData
 
     /// <summary>
     /// From level 4001 up, the level is mapped through the config's StarOneScore entry for the
-    /// reporting key; a missing key throws KeyNotFoundException. The threshold checks Level, not
-    /// the reporting value.
+    /// level, and the second witch attack adds 10000 to the mapped value as GetReportingLevel
+    /// does. A level missing from the config throws KeyNotFoundException.
     /// </summary>
     public static int GetCurrentLevelMapped(bool isSecondWitchAttack)
     {
         if (Level >= 4001)
         {
-            return LevelConfigDataMap[GetReportingLevel(isSecondWitchAttack)].StarOneScore;
+            return LevelConfigDataMap[Level].StarOneScore + (isSecondWitchAttack ? 10000 : 0);
         }
         return GetReportingLevel(isSecondWitchAttack);
     }

@@ -506,14 +506,15 @@ public class LevelSelectController : MonoBehaviour
 
 	private bool NeedAnyWorldIdToLoad()
 	{
-		// This rounds to the nearest world boundary. At scale 0.75, scroll 2304 gives 23.04 /
-		// 11.52 + 0.5, which is 2.
+		// This rounds to the world in view, counted from 0 as MapWorldManager counts worlds. At
+		// scale 0.75, scroll 2304 gives 23.04 / 11.52 + 0.5, which is 2.
 		int num = (int)(myScroller.scrollPosition.y / 100f / 15.36004f / MapCanvas.localScale.y + 0.5f);
 		bool result = false;
-		for (int i = -1; i < 1; i++)
+		for (int i = -1; i < 2; i++)
 		{
-			// Level index*20 is the last level of world index, counted from 1. Index 0 and below
-			// map to level 1.
+			// Level index*20 is the last level of world index, counted from 1, so index num + 1 is
+			// the world in view and the two before it are the worlds below. Index 0 and below map
+			// to level 1.
 			int num2 = Mathf.Max(1, (num + i) * 20);
 			if (!worldManager.IsLevelLoaded(num2))
 			{
@@ -521,7 +522,7 @@ public class LevelSelectController : MonoBehaviour
 				{
 					result = true;
 				}
-				// Both neighbouring worlds are requested, but only visible ones block scrolling.
+				// All three worlds are requested, but only visible ones block scrolling.
 				worldManager.GetLevelAsync(num2);
 			}
 		}

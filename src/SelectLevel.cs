@@ -218,6 +218,7 @@ public class SelectLevel : Welrinor.WelrinorButtonInteractable
 
         if (IsUnlocked)
         {
+            bgroundSprite.sprite = sprite.unlockedLevel;
             if (isHighestLevel)
             {
                 myAnimation.enabled = !GlobalData.IsDragonLevel(ID);

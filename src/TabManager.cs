@@ -190,7 +190,14 @@ public class TabManager : MonoBehaviour
         if (UnlockManager.Instance.IsUnlocked(myTheme))
         {
             this.lockedImg.gameObject.SetActive(false);
-            this.selectObj.SetActive(true);
+            if (myTheme == BubbleThemeManager.Instance.charTheme)
+            {
+                this.selectedObj.SetActive(true);
+            }
+            else
+            {
+                this.selectObj.SetActive(true);
+            }
 
             CharactersUI.Instance.Show(myTheme, false);
         }

@@ -46,7 +46,7 @@ public class TextEffects : MonoBehaviour
             combo.gameObject.SetActive(true);
             combo.MoveIn(eGUIMove.SelfAndChildren);
 
-            // The outer delay uses estimated time so it still runs when timeScale is 0.
+            // Both delays use estimated time so they still run when timeScale is 0.
             LeanTween.delayedCall(this.gameObject, 2.5f, () =>
             {
                 combo.MoveOut();
@@ -56,7 +56,7 @@ public class TextEffects : MonoBehaviour
                 {
                     combo.gameObject.SetActive(false);
                     GUIAnimSystem.Instance.m_GUISpeed = prevSpeed;
-                });
+                }).setUseEstimatedTime(true);
             }).setUseEstimatedTime(true);
         }
     }

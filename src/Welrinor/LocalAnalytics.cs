@@ -321,7 +321,11 @@ namespace Welrinor
 
         public float GetAverageSessionTime()
         {
-            // With zero sessions the double division gives NaN or infinity, not an exception.
+            // Before any session is saved there is no average yet, so it is 0.
+            if (GetAppSessionCount() == 0)
+            {
+                return 0f;
+            }
             return (float)(GetTotalTimePlayed() / GetAppSessionCount());
         }
 

@@ -249,6 +249,21 @@ namespace Game.Tests
             Assert.False(bird);
         }
 
+        // F4: a character hidden and shown again still ends a boost's power-up cheer and goes back to idle.
+        [Fact]
+        public void PowerUpCheerEndsAfterTheCharacterWasHiddenAndShown()
+        {
+            PlayLevel(30);
+            CharacterItem character = Stage.selectedCharacter;
+            EngineHost.Step(120);
+            character.gameObject.SetActive(false);
+            character.gameObject.SetActive(true);
+            UnityEngine.Object.FindObjectsOfType<BoostButton>().Single(b => b.myBoost == BoostType.Bomb).GetComponent<Button>().onClick.Invoke();
+            Assert.True(EngineHost.RunUntil(() => character.spineAnimator.AnimationName == "Happy_Powerup", 120));
+            EngineHost.Step(120);
+            Assert.Equal("Idle", character.spineAnimator.AnimationName);
+        }
+
         // F3: unpaid (no billing), Level-Up stays off; on a first play the boost stays hidden even at one ball left.
         [Fact]
         public void LevelUpUnpaidStaysOffAndBoostHiddenOnFirstPlay()

@@ -116,6 +116,7 @@ namespace Game.Tests
             Assert.Equal(Button(25).transform.position.y + 1f, Camera.main.transform.position.y, 3);
             Assert.True(Button(25).btn.interactable);
             Assert.False(Button(26).btn.interactable);
+            Assert.Equal(new[] { "level-unlocked", "level-locked" }, new[] { Button(25), Button(26) }.Select(b => b.bgroundSprite.sprite?.name));
             // The wall stands on the first locked gate (level 41, world 1), and boxes replace levels 8 and 28.
             Assert.NotNull(worlds.worlds[1].GetComponentInChildren<GateItem>().transform.Find("GateWall(Clone)"));
             Assert.Null(worlds.worlds[0].GetComponentInChildren<GateItem>().transform.Find("GateWall(Clone)"));
