@@ -109,13 +109,17 @@ namespace Example
             coins.defaultPosition = Child(coins.gameObject, "Spawn").transform;
         }
 
-        // economy2: the social rewards popup's sign-in reward button and its collect button's parts.
+        // economy2: the social rewards popup's reward buttons, one for each action from the sign-in down, and its
+        // collect button's parts.
         static void BuildSocialRewardButtons(SocialRewardsUI ui)
         {
-            GameObject b = Child(ui.myTweener.gameObject, "FbLoginReward", typeof(Image), typeof(Button), typeof(SocialRewardActionButton));
-            SocialRewardActionButton button = b.GetComponent<SocialRewardActionButton>();
-            button.action = RewardAction.FB_LOGIN;
-            button.rewardQuantity = Child(b, "Quantity", typeof(TextMeshProUGUI), typeof(WelrinorText)).GetComponent<WelrinorText>();
+            foreach (RewardAction action in System.Enum.GetValues(typeof(RewardAction)))
+            {
+                GameObject b = Child(ui.myTweener.gameObject, action + "Reward", typeof(Image), typeof(Button), typeof(SocialRewardActionButton));
+                SocialRewardActionButton button = b.GetComponent<SocialRewardActionButton>();
+                button.action = action;
+                button.rewardQuantity = Child(b, "Quantity", typeof(TextMeshProUGUI), typeof(WelrinorText)).GetComponent<WelrinorText>();
+            }
             CollectReward collect = ui.GetComponentInChildren<CollectReward>(true);
             collect.gameObject.AddComponent<TweenMe>();
             collect.quantity = Child(collect.gameObject, "Quantity", typeof(Text), typeof(WelrinorText)).GetComponent<WelrinorText>();
@@ -184,11 +188,13 @@ namespace Example
             });
             EngineHost.AddPrefab("RewardedVideoPreRoll", () =>
             {
-                // Its Watch button and its "don't show again" box.
+                // Its Watch button and its "don't show again" box, unticked.
                 GameObject ui = new GameObject("RewardedVideoPreRoll", typeof(PlaneTweener), typeof(RewardedVideoPreRoll));
                 RewardedVideoPreRoll preRoll = ui.GetComponent<RewardedVideoPreRoll>();
                 Child(ui, "Watch", typeof(Image), typeof(Button)).GetComponent<Button>().onClick.AddListener(preRoll.VideoAdButtonClick);
-                Child(ui, "DontShowAgain", typeof(Toggle)).GetComponent<Toggle>().onValueChanged.AddListener(preRoll.DontShowPreRoll);
+                Toggle dontShow = Child(ui, "DontShowAgain", typeof(Toggle)).GetComponent<Toggle>();
+                dontShow.isOn = false;
+                dontShow.onValueChanged.AddListener(preRoll.DontShowPreRoll);
                 return ui;
             });
             // economy2: the flying coins, and the gift box clips (the picked box reveals and pays, the others only reveal).

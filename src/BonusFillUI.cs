@@ -55,12 +55,11 @@ public class BonusFillUI : MonoBehaviour {
 		if (bonusEvent != TimelyEventsManager.BonusEvents.None)
 		{
 			fireTime = TimelyEventsManager.BonusEventInfo[(int)bonusEvent].nextTime;
-			// The delay is multiplied by 3600, so it is read as hours and converted to seconds.
-			totalSeconds = (float)TimelyEventsManager.BonusEventInfo[(int)bonusEvent].refreshDelayInSeconds * 60 * 60;
+			// The delay is already in seconds.
+			totalSeconds = (float)TimelyEventsManager.BonusEventInfo[(int)bonusEvent].refreshDelayInSeconds;
 
-			// Only a negative value stops the component; zero gets past this check and would
-			// divide by zero in Update.
-			if (totalSeconds < 0)
+			// Zero or less stops the component, so Update never divides by zero.
+			if (totalSeconds <= 0)
 			{
 				WelrinorLog.Error(gameObject.name+" totalSeconds <= 0.");
 				this.enabled = false;
@@ -106,9 +105,9 @@ public class BonusFillUI : MonoBehaviour {
                     else
                     {
                         StartCoroutine(CheckNullListCoroutine());
-                        // Set so that, once the countdown ends, the ready branch runs again with
+                        // Left unset, so that once the countdown ends the ready branch runs with
                         // the cleaned list.
-                        bonusReady = true;
+                        bonusReady = false;
                     }
 				}
 			}

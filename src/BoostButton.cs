@@ -158,7 +158,8 @@ public class BoostButton : WelrinorButtonInteractable
             selectedObj.SetActive(isSelected && isUnlocked);
             // A selected pre-level boost hides its counter; this overrides the counter visibility
             // set above.
-            counterObj.SetActive(!isSelected && isUnlocked);
+            if (counterObj != null)
+                counterObj.SetActive(!isSelected && isUnlocked);
         }
     }
 }

@@ -48,12 +48,9 @@ public class BuyDialogUsingGems : MonoBehaviour
         Result(false);
 
         myAnim.MoveOut();
-        // The object is destroyed only after the move-out tween has had its full time. OnDestroy
-        // cancels any pending tween on this object.
-        LeanTween.delayedCall(gameObject, myAnim.m_MoveOut.Time, () => { Destroy(gameObject); });
-
-        // Deactivates at once, so the move-out animation may not be seen.
-        gameObject.SetActive(false);
+        // The object is hidden and destroyed only after the move-out tween has had its full time.
+        // OnDestroy cancels any pending tween on this object.
+        LeanTween.delayedCall(gameObject, myAnim.m_MoveOut.Time, () => { gameObject.SetActive(false); Destroy(gameObject); });
     }
 
     public void Purchased()

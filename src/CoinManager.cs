@@ -11,7 +11,8 @@ public class CoinManager : BaseCoinManager
 
     public void OnDestroy()
     {
-        if (!applicationIsQuitting)
+        // Only the live instance going away marks the quit; a destroyed duplicate does not.
+        if (!applicationIsQuitting && _instance == this)
         {
             AppIsQuiting();
             applicationIsQuitting = true;

@@ -20,4 +20,12 @@ public class HotItem : MonoBehaviour
         // Random delay of 0 to 1.1 seconds staggers pulses across badges.
         Invoke(nameof(Scale), Random.Range(0,1.1f));
     }
+
+    private void OnDisable()
+    {
+        // Stops the pulse (or the one still waiting) at its rest scale; OnEnable starts it again.
+        CancelInvoke(nameof(Scale));
+        rectTransform.DORewind();
+        rectTransform.DOKill();
+    }
 }

@@ -333,6 +333,8 @@ public class ItemManager : WelrinorSingleton<ItemManager>
         if (Lifes >= 3)
         {
             CancelLifeNotification();
+            // Forgotten, so a later drop below 3 schedules the reminder again.
+            lastFullTime = DateTime.MinValue;
             return;
         }
 

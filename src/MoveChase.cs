@@ -24,9 +24,9 @@ public class MoveChase : MonoBehaviour
             float prevTime = Time.unscaledTime;
             var prevPos = (Vector2)transform.position;
             yield return null;
-            // Example: with 0.5 s left and a 0.1 s frame the factor is 0.2; once time is up it
-            // goes above 1 and ends the loop.
-            lerpFactor = (Time.unscaledTime - prevTime) / (totalTime + startTime - Time.unscaledTime);
+            // Example: with 0.5 s left and a 0.1 s frame the factor is 0.2; once time is up (no
+            // time left counts as zero) it goes above 1 and ends the loop.
+            lerpFactor = (Time.unscaledTime - prevTime) / Mathf.Max(totalTime + startTime - Time.unscaledTime, 0f);
             // Only x and y follow the target; the conversion to Vector3 sets z to zero.
             transform.position = Vector2.Lerp (prevPos, (Vector2)dest.position, lerpFactor);
         }

@@ -43,6 +43,9 @@ public class MoveMe : MonoBehaviour
 	public void Show(int count, System.Action award = null, bool unscaledTime = false)
 	{
 		gameObject.SetActive(true);
+		// A new Show replaces the flight under way (e.g. the one Awake starts), so only its own
+		// timing flies, awards and destroys.
+		LeanTween.cancel(gameObject);
 		toAward = award;
 
 		// A count of 1 shows no number.

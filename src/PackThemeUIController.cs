@@ -66,7 +66,7 @@ public class PackThemeUIController : MonoBehaviour {
     /// Editor helper: applyInEditor works as a one-shot button and clears itself after applying
     /// uiTheme.
     /// </summary>
-    void OnDarGizmosSelected()
+    void OnDrawGizmosSelected()
     {
         if (applyInEditor && uiTheme != SeasonalPackManager.PackType.NONE)
         {

@@ -7,7 +7,8 @@ public class RewardedVideoPreRoll : MonoBehaviour
 {
     private PlaneTweener content;
     private Action onWatchVideo;
-    private bool tick;
+    // The box starts unticked, so the pre-roll stays on unless the player ticks it.
+    private bool tick = true;
     private const string RewardedVideoPreRollContent = "RewardedVideoPreRoll";
 
     void Awake()

@@ -18,6 +18,14 @@ public class SaleTextItem : MonoBehaviour
         Invoke(nameof(Rotate), Random.Range(0, 1.1f));
     }
 
+    private void OnDisable()
+    {
+        // Stops the wobble (or the one still waiting) at its rest angle; OnEnable starts it again.
+        CancelInvoke(nameof(Rotate));
+        rectTransform.DORewind();
+        rectTransform.DOKill();
+    }
+
     void Rotate()
     {
         rectTransform.DOPunchRotation(new Vector3(0, 0, 10), 1,5,0.5f).SetLoops(-1, LoopType.Yoyo);

@@ -72,10 +72,13 @@ public class SocialRewardsUI : WelrinorSingletonSafe<SocialRewardsUI> {
 				for (int k = i + 1; k < socialButtons.Length; k++) {
 					if (socialButtons[k].IsRewardActive) {
 						int iIndex = socialButtons[i].transform.GetSiblingIndex();
+						int kIndex = socialButtons[k].transform.GetSiblingIndex();
 						socialButtons[k].transform.SetSiblingIndex(iIndex);
+						socialButtons[i].transform.SetSiblingIndex(kIndex);
 						SocialRewardActionButton btn = socialButtons[k];
 						socialButtons[k] = socialButtons[i];
 						socialButtons[i] = btn;
+						break;
 					}
 				}
 			}

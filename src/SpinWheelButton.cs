@@ -1,5 +1,6 @@
 using Welrinor;
 using UnityEngine;
+using CodeStage.AntiCheat.ObscuredTypes;
 
 public class SpinWheelButton : CancelAutoPlayButton {
 	public GiftUI giftUI;
@@ -32,6 +33,8 @@ public class SpinWheelButton : CancelAutoPlayButton {
         if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(SpinWheelUI.MY_EVENT_KEY, true)) {
             WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(SpinWheelUI.MY_EVENT_KEY, 24);
             WelrinorSingleton<ItemManager>.Instance.AddSpin(1, true);
+            // As the wheel's own free spin does, the bought-spin price starts again from the first.
+            ObscuredPrefs.SetInt(SpinWheelUI.BUY_INDEX_KEY, 0);
         }
     }
 

@@ -29,7 +29,7 @@ public class SpinWheelUI : WelrinorUpdater {
     /// between sessions.
     /// </summary>
     private int buyIndex;
-    private const string BUY_INDEX_KEY = "SpinWheelUI.buyIndex";
+    public const string BUY_INDEX_KEY = "SpinWheelUI.buyIndex";
 
     private float configAdjustFactor = 1;
 

@@ -1,10 +1,11 @@
 using System;
+using System.Globalization;
 using Welrinor;
 using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Holds a refresh timer for each bonus event, kept across sessions in obscured prefs as a date
-/// string.
+/// string in the invariant culture, so a change of the device's locale reads it back the same.
 /// </summary>
 public class TimelyEventsManager
 {
@@ -37,7 +38,7 @@ public class TimelyEventsManager
             this.eventName = eventName;
             this.numCoins = numCoins;
             this.key = key;
-            this.nextTime = DateTime.Parse(ObscuredPrefs.GetString(key, UnbiasedTime.Instance.Now().ToString()));
+            this.nextTime = DateTime.Parse(ObscuredPrefs.GetString(key, UnbiasedTime.Instance.Now().ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             this.refreshDelayInSeconds = refreshDelayInSeconds;
         }
     }
@@ -114,7 +115,7 @@ public class TimelyEventsManager
 
         if (TimelyEventsManager.bonusEventInfo[index].key != null)
         {
-            ObscuredPrefs.SetString(TimelyEventsManager.bonusEventInfo[index].key, TimelyEventsManager.bonusEventInfo[index].nextTime.ToString());
+            ObscuredPrefs.SetString(TimelyEventsManager.bonusEventInfo[index].key, TimelyEventsManager.bonusEventInfo[index].nextTime.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

@@ -129,7 +129,7 @@ public class UnlockUI : Welrinor.WelrinorSingletonSafe<UnlockUI>
 		Vector3 scale = (isBoss ? bossScale :  (isMiniBoss ? minibossScale : minionScale))*Vector3.one;
 		Vector2 pos = isBoss ? bossPos : defaultPos;
 		SetSpineObject(scale, SpineLoader.Instance.GetSkeletonData(toShow), pos, AnimName.GetIdleAnimation(toShow));
-		Show();
+		Show(null, false, autoHide);
 	}
 	
 	public void UnlockDragonTheme(EnemyTheme toUnlock, bool autoHide=false)
@@ -197,6 +197,9 @@ public class UnlockUI : Welrinor.WelrinorSingletonSafe<UnlockUI>
 			// minionNumber above 3 would index past the three shadow scales.
 			MinionShadow.localScale = minionShadowScale[minionNumber-1];
 		}
+		// An auto-hide still pending from the popup shown before is cancelled, so it cannot close
+		// this one early.
+		OnDisable();
 		// The this-check keeps the callback from running after the popup was destroyed during the
 		// tween.
 		myTweener.Show(() => { if (this != null && onShow != null) { onShow(); } });

@@ -1,4 +1,4 @@
-// Stand-in for the DOTween tweening library (DG.Tweening): punch tweens on a Transform, looped, driven over the engine's frames.
+// Stand-in for the DOTween tweening library (DG.Tweening): punch tweens on a Transform, looped, driven over the engine's frames; rewound to their start and killed by target.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +19,7 @@ namespace DG.Tweening
         internal int loops = 1, loopsDone;
         internal LoopType loopType;
         internal Action<float> apply;
+        internal bool paused;
 
         // -1 loops for ever; Yoyo plays every other loop backwards.
         public Tweener SetLoops(int loops, LoopType loopType = LoopType.Restart)
@@ -43,6 +44,18 @@ namespace DG.Tweening
             return DOTweenDriver.Add(target, duration, t => target.localEulerAngles = start + punch * Punch(t, vibrato, elasticity));
         }
 
+        // Sends the target's tweens back to their start values (the rewound tweens wait, not playing).
+        public static int DORewind(this Component target)
+        {
+            return DOTweenDriver.Each(target, t => { t.elapsed = 0f; t.loopsDone = 0; t.apply(0f); t.paused = true; });
+        }
+
+        // Removes the target's tweens where they are.
+        public static int DOKill(this Component target)
+        {
+            return DOTweenDriver.Each(target, t => DOTweenDriver.tweens.Remove(t));
+        }
+
         // Swings vibrato times, fading to rest at the start value; elasticity scales the back swings.
         static float Punch(float t, int vibrato, float elasticity)
         {
@@ -53,7 +66,7 @@ namespace DG.Tweening
 
     internal class DOTweenDriver : MonoBehaviour
     {
-        static readonly List<Tweener> tweens = new List<Tweener>();
+        internal static readonly List<Tweener> tweens = new List<Tweener>();
         static DOTweenDriver driver;
 
         internal static Tweener Add(Transform target, float duration, Action<float> apply)
@@ -73,6 +86,13 @@ namespace DG.Tweening
             return t;
         }
 
+        internal static int Each(Component target, Action<Tweener> action)
+        {
+            List<Tweener> found = tweens.FindAll(t => t.target == target.transform);
+            found.ForEach(action);
+            return found.Count;
+        }
+
         void Update()
         {
             foreach (Tweener t in tweens.ToArray())
@@ -80,6 +100,10 @@ namespace DG.Tweening
                 if (t.target == null)
                 {
                     tweens.Remove(t);
+                    continue;
+                }
+                if (t.paused)
+                {
                     continue;
                 }
                 t.elapsed += Time.deltaTime;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Welrinor;
@@ -154,6 +155,30 @@ namespace Game.Tests
             Assert.False(Boot.Find<GiftUI>().layover.activeSelf);
         }
 
+        // A mover shown a while after it became active (its own Awake starts a flight) still arrives and awards;
+        // a chase given no time ends at its target and reports it.
+        [Fact]
+        public void LateShownMoverAndTimelessChaseStillArrive()
+        {
+            Map(() => Ledger(0, 4));
+            GiftUI gifts = Boot.Find<GiftUI>();
+            MoveMe mover = UnityEngine.Object.Instantiate(gifts.gemMover, gifts.transform, false).GetComponent<MoveMe>();
+            mover.destination = gifts.gemDestination;
+            mover.travelTime = GiftUI.TRAVEL_TIME;
+            mover.gameObject.SetActive(true);
+            EngineHost.Step(180);
+            bool awarded = false, chased = false;
+            mover.Show(1, () => awarded = true);
+            EngineHost.Step(400);
+            Assert.True(awarded);
+
+            MoveChase chase = new GameObject("Chase", typeof(MoveChase)).GetComponent<MoveChase>();
+            chase.Chase(gifts.gemDestination, 0f, () => chased = true);
+            EngineHost.Step(2);
+            Assert.True(chased);
+            Assert.Equal((Vector2)gifts.gemDestination.position, (Vector2)chase.transform.position);
+        }
+
         [Fact]
         public void PendingGiftSurvivesARestartAndIsAwardedOnce()
         {
@@ -210,6 +235,9 @@ namespace Game.Tests
             Boot.Find<SpinWheelButton>().FireClick();
             EngineHost.Step(30);
             Assert.True(ui.gameObject.activeSelf);
+            // A day later the map's button grants the day's free spin, and the next bought spin costs the first price again.
+            Restart(() => UnbiasedTime.Instance.timeOffset = 25 * 3600);
+            Assert.Equal(0, PlayerPrefs.GetInt("SpinWheelUI.buyIndex"));
         }
 
         // The config as fetched from the server, with one gift for this device.
@@ -301,11 +329,42 @@ namespace Game.Tests
             Assert.True(TimelyEventsManager.CheckVisibility(TimelyEventsManager.BonusEvents.Life));
             TimelyEventsManager.ResetTime(TimelyEventsManager.BonusEvents.Life);
             Assert.False(TimelyEventsManager.CheckVisibility(TimelyEventsManager.BonusEvents.Life));
+            // Its fill bar runs over the refresh time in seconds: empty at the reset, half full 500 s on.
+            GameObject bar = new GameObject("LifeFill");
+            bar.SetActive(false);
+#pragma warning disable 0618
+            BonusFillUI fill = bar.AddComponent<BonusFillUI>();
+#pragma warning restore 0618
+            fill.bonusEvent = TimelyEventsManager.BonusEvents.Life;
+            fill.image = bar.AddComponent<UnityEngine.UI.Image>();
+            bar.SetActive(true);
+            EngineHost.Step(2);
+            Assert.InRange(fill.image.fillAmount, 0f, 0.01f);
+            UnbiasedTime.Instance.timeOffset = 500;
+            EngineHost.Step(1);
+            Assert.InRange(fill.image.fillAmount, 0.49f, 0.51f);
             UnbiasedTime.Instance.timeOffset = 1001;
             Assert.True(TimelyEventsManager.CheckVisibility(TimelyEventsManager.BonusEvents.Life));
             UnbiasedTime.Instance.timeOffset = 0;
             TimelyEventsManager.Initilize();
             Assert.False(TimelyEventsManager.CheckVisibility(TimelyEventsManager.BonusEvents.Life));
+
+            // Saved on the 20th of a month in English, read back after the device switched to German.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                UnbiasedTime.Instance.timeOffset = (long)(new DateTime(2025, 3, 20, 10, 0, 0) - DateTime.Now).TotalSeconds;
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                TimelyEventsManager.ResetTime(TimelyEventsManager.BonusEvents.Life);
+                DateTime next = TimelyEventsManager.GetNextFireTime(TimelyEventsManager.BonusEvents.Life);
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                TimelyEventsManager.Initilize();
+                Assert.InRange((TimelyEventsManager.GetNextFireTime(TimelyEventsManager.BonusEvents.Life) - next).TotalSeconds, -1, 1);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
     }
 }

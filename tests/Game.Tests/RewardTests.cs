@@ -89,6 +89,12 @@ namespace Game.Tests
             Assert.True(Logged("asking me to add zero coins"));
             Assert.Null(Boot.Find<CoinsUI>());
             Assert.Equal(0, CoinManager.Instance.GetCoins());
+            // A second wallet (as a reloaded scene would bring) is destroyed; the first stays in use.
+            new GameObject("Wallet", typeof(CoinManager));
+            EngineHost.Step(1);
+            Assert.True(CoinManager.HasInstance);
+            CoinManager.Instance.Add(5);
+            Assert.Equal(5, PlayerPrefs.GetInt(COINS));
         }
 
         // What the player holds of a gift's kind (lives are full, so no life is in the chest).
@@ -250,6 +256,11 @@ namespace Game.Tests
             WelrinorSingleton<WelrinorSocialRewarder>.Instance.Act(RewardAction.FB_LOGIN, new WelrinorSocialRewarder.Reward(RewardType.GOLD, 25));
             EngineHost.Step(400);
             Assert.Equal(25, ItemManager.Gems);
+            // Shown again, the used sign-in reward (first in the list) goes behind the three still on offer.
+            WelrinorSingletonSafe<SocialRewardsUI>.Instance.Show(RewardType.GOLD);
+            EngineHost.Step(60);
+            Assert.Equal(new[] { true, true, true, false, false }, WelrinorSingletonSafe<SocialRewardsUI>.Instance.myTweener
+                .GetComponentsInChildren<SocialRewardActionButton>().Select(b => b.IsRewardActive));
         }
 
         // B13
@@ -324,12 +335,20 @@ namespace Game.Tests
             RewardedVideoPreRoll preRoll = Boot.Find<RewardedVideoPreRoll>();
             Assert.True(preRoll.gameObject.activeSelf);
             Assert.Equal(0, ItemManager.Gems);
-            // The player unticks "don't show again" and taps Watch: paid, and the pre-roll stays on for the next video.
-            preRoll.transform.Find("DontShowAgain").GetComponent<Toggle>().isOn = false;
+            // The player leaves "don't show again" unticked and taps Watch: paid, and the pre-roll stays on for the next video.
             preRoll.transform.Find("Watch").GetComponent<Button>().onClick.Invoke();
             EngineHost.Step(400);
             Assert.Equal(gems, ItemManager.Gems);
             Assert.True(WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll);
+            // Next time the player ticks it: paid again, and the pre-roll is off.
+            gems += int.Parse(video.coins.Get());
+            video.FireClick();
+            EngineHost.Step(30);
+            preRoll.transform.Find("DontShowAgain").GetComponent<Toggle>().isOn = true;
+            preRoll.transform.Find("Watch").GetComponent<Button>().onClick.Invoke();
+            EngineHost.Step(400);
+            Assert.Equal(gems, ItemManager.Gems);
+            Assert.False(WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll);
         }
 
         // With no video ready the map shows neither the video button nor its counter button, so nothing can be tapped.

@@ -258,6 +258,17 @@ namespace Game.Tests
             Assert.True(Item("GemSmall").hangerDiscount.gameObject.activeSelf);
             Assert.Equal("24%", Item("GemSmall").hangerDiscount.GetComponent<TMPro.TextMeshProUGUI>().text);
             Assert.Equal(5, BillingManager.Instance.GetRewardNumber("PremiumPack").Hearts);
+            // The banner's tag and badge wobble while shown; each close leaves them at rest, still while hidden.
+            Transform tag = shop.saleObjs[0].transform.Find("SaleText"), hot = shop.saleObjs[0].transform.Find("Hot");
+            for (int i = 0; i < 2; i++)
+            {
+                shop.Close();
+                EngineHost.Step(30);
+                Assert.Equal(Vector3.zero, tag.localEulerAngles);
+                Assert.Equal(Vector3.one, hot.localScale);
+                shop = OpenShop();
+                EngineHost.Step(100);
+            }
         }
 
         // D5: the map's sale button shows from level 5, the backup button in its place without a sale; a tap opens the shop.
