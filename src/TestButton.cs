@@ -31,7 +31,7 @@ public class TestButton : MonoBehaviour
         WelrinorPlayerPrefs.SetBool("test", isTest);
     }
 
-    void UnlockAllLevels(int max=5000)
+    void UnlockAllLevels(int max=LevelSelectController.MAXLEVEL)
     {
         for (int i=0;i<=max;i++)
         {

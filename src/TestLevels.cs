@@ -66,7 +66,7 @@ public class TestLevels : MonoBehaviour
     {
         // Acts once, only on build index 4 where LevelSelectController is expected, and only for
         // gotoLevel in 1..5000.
-        if (gotoCompleted == false && scene.buildIndex == 4 && gotoLevel > 0 && gotoLevel <= 5000)
+        if (gotoCompleted == false && scene.buildIndex == Constants.Levels.MAP && gotoLevel > 0 && gotoLevel <= LevelSelectController.MAXLEVEL)
         {
             gotoCompleted = true;
             LevelSelectController.LastVisit = gotoLevel;
@@ -83,7 +83,7 @@ public class TestLevels : MonoBehaviour
     /// <summary>
     /// Unlocks levels 0..max inclusive with a score of 100; 5001 levels at the default.
     /// </summary>
-    void UnlockAllLevels(int max = 5000)
+    void UnlockAllLevels(int max = LevelSelectController.MAXLEVEL)
     {
         float startTime = Time.realtimeSinceStartup;
         Debug.Log("Editor: UnlockAllLevels");
@@ -101,7 +101,7 @@ public class TestLevels : MonoBehaviour
     /// </summary>
     void Unlock(int num)
     {
-        int max = Mathf.Min(5000, WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked + num);
+        int max = Mathf.Min(LevelSelectController.MAXLEVEL, WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked + num);
         for (int ctr = max; ctr >= WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked; ctr--)
         {
             LevelPlayerPrefs.SetUnlock(ctr);
@@ -126,7 +126,7 @@ public class TestLevels : MonoBehaviour
     /// <summary>
     /// Clears levels 0..max inclusive.
     /// </summary>
-    void LockAllLevels(int max = 5000)
+    void LockAllLevels(int max = LevelSelectController.MAXLEVEL)
     {
         for (int ctr = 0; ctr <= max; ctr++)
         {
