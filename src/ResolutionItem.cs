@@ -20,7 +20,7 @@ public class ResolutionItem : MonoBehaviour
     void Check ()
     {
         // Checked only on enable, so later resizes have no effect until it is re-enabled.
-        float aspect = (float) Screen.width / (float)Screen.height;
+        float aspect = (float) Screen.width / Screen.height;
         minObj.SetActive (aspect < threshold);
         maxObj.SetActive (aspect >= threshold);
     }
