@@ -45,9 +45,9 @@ public class CountdownTimer : MonoBehaviour
     {
         if (isCountdownActive)
         {
-            var timeLater = totalTime - (Time.time - timeStart);
-            int wholeNumber = (int)timeLater;
-            float decimalNumber = timeLater - wholeNumber;
+            var timeLeft = totalTime - (Time.time - timeStart);
+            int wholeNumber = (int)timeLeft;
+            float decimalNumber = timeLeft - wholeNumber;
 
             // Check if the given value is a whole number and decimal part should be 1
             if (decimalNumber == 0 && wholeNumber > 0)
@@ -56,7 +56,7 @@ public class CountdownTimer : MonoBehaviour
             }
             timeText.text = WelrinorStringLib.getNumberString( wholeNumber, true);
             fillImage.fillAmount = decimalNumber;
-            if (timeLater <= 0)
+            if (timeLeft <= 0)
             {
                 Timeout();
             }

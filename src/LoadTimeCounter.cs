@@ -17,7 +17,7 @@ public class LoadTimeCounter : WelrinorSingletonSafe<LoadTimeCounter>
 	/// </summary>
 	public void StopTime()
 	{
-		float num = Time.realtimeSinceStartup - start;
-		Debug.LogWarning("Time taken = " + num);
+		float timeTaken = Time.realtimeSinceStartup - start;
+		Debug.LogWarning("Time taken = " + timeTaken);
 	}
 }

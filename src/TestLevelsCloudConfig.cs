@@ -42,9 +42,9 @@ public class TestLevelsCloudConfig : MonoBehaviour {
         Debug.LogWarning("-----COPYING-----");
         string filePath = GetFilePath();
         string content = LoadFromResources();
-        string contentp = File.ReadAllText(filePath);
+        string localContent = File.ReadAllText(filePath);
         // Skips writing when the content is unchanged, so no backup file is made.
-        if (content == contentp)
+        if (content == localContent)
         {
             Debug.LogWarning("Local files are same. No need to copy: " + filePath);
         }
