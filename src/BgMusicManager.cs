@@ -80,7 +80,7 @@ public class BgMusicManager : WelrinorSingletonSafe<BgMusicManager>
 
 	void OnSceneLoaded(UnityEngine.SceneManagement.Scene scene, UnityEngine.SceneManagement.LoadSceneMode mode)
     {
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 3 //Main scene (menu background)
+        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == Constants.Levels.MENU //Main scene (menu background)
             )
         {
             if (WelrinorSingleton<SeasonalPackManager>.Instance.IsChristmas)
@@ -92,7 +92,7 @@ public class BgMusicManager : WelrinorSingletonSafe<BgMusicManager>
                 PlayMenuClip();
             }
         }
-        else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 4)
+        else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == Constants.Levels.MAP)
         {
             PlayMapClip();
         }

@@ -68,7 +68,7 @@ public class GameSceneController : MonoBehaviour
     public void RestartLevelForBabyWitch()
     {
         // Reloads the scene at build index 5 without spending a life.
-        SceneManager.LoadSceneAsync(5);
+        SceneManager.LoadSceneAsync(Constants.Levels.GAME);
     }
 
     public void QuitAndRestartGameUsingLife()
@@ -92,7 +92,7 @@ public class GameSceneController : MonoBehaviour
             ItemManager.Instance.SpendLife(1);
             LevelSelectController.UsingLevelUp = false;
             LevelSelectController.IsSecondWitchAttack = false;
-            SceneManager.LoadSceneAsync(5);
+            SceneManager.LoadSceneAsync(Constants.Levels.GAME);
         }
         else
         {
@@ -124,7 +124,7 @@ public class GameSceneController : MonoBehaviour
     {
         BranchPairSetup.ResetAllValue();
         BoostManager.Instance.ClearSelectedBooster();
-        WelrinorLoading.Instance.ShowLevelLoadingEffect(4);
+        WelrinorLoading.Instance.ShowLevelLoadingEffect(Constants.Levels.MAP);
     }
 
     void OnDestroy()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Welrinor;
 
 /// <summary>
 /// Persists across scene loads and shows its birds and animals only in build-index 4 and 5 scenes,
@@ -64,13 +65,13 @@ public class GameSceneLoader : MonoBehaviour
 	private void SetPosition()
 	{
 		if (this == null) return;
-		if (SceneManager.GetActiveScene().buildIndex == 5) 
+		if (SceneManager.GetActiveScene().buildIndex == Constants.Levels.GAME) 
 		{
 			transform.position = Vector2.zero;
 			
 			SetActive(true);
 		}
-		else if (SceneManager.GetActiveScene().buildIndex == 4) 
+		else if (SceneManager.GetActiveScene().buildIndex == Constants.Levels.MAP) 
 		{
 			// Scene 4 follows the camera's vertical position; other scenes leave the creatures
 			// hidden.

@@ -66,9 +66,9 @@ public class HomeCanvas : MonoBehaviour
 		{
 			LevelSelectController.LastVisit = 1;
 			GlobalData.SetCurrentLevel(1);
-			WelrinorSingletonSafe<WelrinorLoading>.Instance.ShowLevelLoadingEffect(5);
+			WelrinorSingletonSafe<WelrinorLoading>.Instance.ShowLevelLoadingEffect(Constants.Levels.GAME);
 		} else {
-			WelrinorSingletonSafe<WelrinorLoading>.Instance.ShowLevelLoadingEffect(4);
+			WelrinorSingletonSafe<WelrinorLoading>.Instance.ShowLevelLoadingEffect(Constants.Levels.MAP);
 		}
 	}
 

@@ -115,11 +115,11 @@ public class Loader : MonoBehaviour
     {
         Debug.Log("StartGameCoroutine");
         WelrinorSingletonSafe<WelrinorLoading>.Instance.Show(showLayover:true);
-        AsyncOperation loader = SceneManager.LoadSceneAsync(1);
+        AsyncOperation loader = SceneManager.LoadSceneAsync(Constants.Levels.UILOADER);
         yield return new WaitUntil(() => loader.isDone);
         LoadData();
 
-        AsyncOperation gameLoader = SceneManager.LoadSceneAsync(2);
+        AsyncOperation gameLoader = SceneManager.LoadSceneAsync(Constants.Levels.GAMELOADER);
         yield return new WaitUntil(() => gameLoader.isDone);
         WelrinorSingleton<LoginManager>.Instance.Initialize();
 
@@ -130,7 +130,7 @@ public class Loader : MonoBehaviour
             yield return new WaitForSeconds(1f);
         }
 
-        AsyncOperation homeLoader = SceneManager.LoadSceneAsync(3);
+        AsyncOperation homeLoader = SceneManager.LoadSceneAsync(Constants.Levels.MENU);
         yield return new WaitUntil(() => homeLoader.isDone);
 
         // Scene 3 must contain a HomeCanvas; otherwise home is null and the next line throws. The
