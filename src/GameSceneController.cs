@@ -177,8 +177,7 @@ public class GameSceneController : MonoBehaviour
     {
         // boostIndex is a child index of boostGroup. The result is the world x and y, with z
         // dropped.
-        var boost = boostGroup.transform.GetChild(boostIndex).transform;
-        Vector2 result = new Vector2(boost.position.x, boost.position.y);
-        return result;
+        var boost = boostGroup.transform.GetChild(boostIndex);
+        return new Vector2(boost.position.x, boost.position.y);
     }
 }
