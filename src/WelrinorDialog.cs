@@ -53,20 +53,20 @@ public class WelrinorDialog : Welrinor.WelrinorSingletonSafe<WelrinorDialog>
 
     public WelrinorExitDialogUI ShowQuitDialog(string text, string title = "", string[] buttonsText = null, bool showClose = true, Sprite icon = null, TweenMe.ShowEffect showEffect = TweenMe.ShowEffect.FromBottom)
     {
-        WelrinorExitDialogUI welrinorDialogUI = Instantiate(welrinorQuitGameDialog);
-        welrinorDialogUI.gameObject.SetActive(true);
-        welrinorDialogUI.transform.SetParent(transform, false);
+        WelrinorExitDialogUI welrinorExitDialogUI = Instantiate(welrinorQuitGameDialog);
+        welrinorExitDialogUI.gameObject.SetActive(true);
+        welrinorExitDialogUI.transform.SetParent(transform, false);
         // The quit dialog is always initialized as the game-quit panel, so its heart object is
         // shown.
-        welrinorDialogUI.Initialize(title, text, showClose, buttonsText, icon, showEffect, true);
-        welrinorDialogUI.Closed += buttonText =>
+        welrinorExitDialogUI.Initialize(title, text, showClose, buttonsText, icon, showEffect, true);
+        welrinorExitDialogUI.Closed += buttonText =>
         {
             if (Closed != null)
             {
                 Closed(text, buttonText.Clone().ToString());
             }
         };
-        return welrinorDialogUI;
+        return welrinorExitDialogUI;
     }
 
     /// <summary>
@@ -75,11 +75,11 @@ public class WelrinorDialog : Welrinor.WelrinorSingletonSafe<WelrinorDialog>
     /// </summary>
     public WelrinorPackDialogUI ShowBuyPack(SeasonalPackManager.PackType theme, Sprite icon, string text, Welrinor.BillingManager.Currency toReward, string title, string buttonsText)
     {
-        WelrinorPackDialogUI welrinorBuyDialogUI = Instantiate(dialogPackUIPrefab);
-        welrinorBuyDialogUI.transform.SetParent(transform, false);
-        welrinorBuyDialogUI.gameObject.SetActive(true);
-        welrinorBuyDialogUI.InitializeBoost(theme, icon, title, text, toReward, buttonsText);
-        return welrinorBuyDialogUI;
+        WelrinorPackDialogUI welrinorPackDialogUI = Instantiate(dialogPackUIPrefab);
+        welrinorPackDialogUI.transform.SetParent(transform, false);
+        welrinorPackDialogUI.gameObject.SetActive(true);
+        welrinorPackDialogUI.InitializeBoost(theme, icon, title, text, toReward, buttonsText);
+        return welrinorPackDialogUI;
     }
 
     public WelrinorBuyDialogUI ShowBuy(Sprite icon, string title, string description, string price, Welrinor.BillingManager.Currency toReward, string bonusCoin = "",bool showRibbon =false)
