@@ -24,7 +24,7 @@ public class HomeCanvas : MonoBehaviour
 		SA.Common.Pattern.Singleton<ImmersiveMode>.Instance.EnableImmersiveMode ();
 		// Permission request only for players past level 30, after a short delay; the check guards
 		// against the screen being gone by then.
-		if(WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked>=31)
+		if(WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked>=UnlockManager.GOOGLE_EXTERNAL_PERMISSION_LEVEL)
 		{
 		LeanTween.delayedCall (0.5f, () => {
 			if(this!=null && WelrinorSingleton<WelrinorPermissionRequester>.HasInstance)
