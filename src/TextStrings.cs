@@ -95,7 +95,7 @@ public class TextStrings : WelrinorSingleton <TextStrings>
 
         // A Chinese system language with no direct match falls back to simplified Chinese.
         if (systemLanguage.Contains ("Chinese")) {
-            LanguageCode = "ZH-CN";
+            LanguageCode = Communicator.DEFAULT_CHINESE_CODE;
             PlayerPrefs.SetString (PP_KEY, LanguageCode);
             return true;
         }
