@@ -68,7 +68,7 @@ public class GameSceneController : MonoBehaviour
     public void RestartLevelForBabyWitch()
     {
         // Reloads the scene at build index 5 without spending a life.
-        SceneManager.LoadSceneAsync(5);
+        SceneManager.LoadSceneAsync(Constants.Levels.GAME);
     }
 
     public void QuitAndRestartGameUsingLife()
@@ -92,7 +92,7 @@ public class GameSceneController : MonoBehaviour
             ItemManager.Instance.SpendLife(1);
             LevelSelectController.UsingLevelUp = false;
             LevelSelectController.IsSecondWitchAttack = false;
-            SceneManager.LoadSceneAsync(5);
+            SceneManager.LoadSceneAsync(Constants.Levels.GAME);
         }
         else
         {
@@ -124,7 +124,7 @@ public class GameSceneController : MonoBehaviour
     {
         BranchPairSetup.ResetAllValue();
         BoostManager.Instance.ClearSelectedBooster();
-        WelrinorLoading.Instance.ShowLevelLoadingEffect(4);
+        WelrinorLoading.Instance.ShowLevelLoadingEffect(Constants.Levels.MAP);
     }
 
     void OnDestroy()
@@ -177,8 +177,7 @@ public class GameSceneController : MonoBehaviour
     {
         // boostIndex is a child index of boostGroup. The result is the world x and y, with z
         // dropped.
-        var boost = boostGroup.transform.GetChild(boostIndex).transform;
-        Vector2 result = new Vector2(boost.position.x, boost.position.y);
-        return result;
+        var boost = boostGroup.transform.GetChild(boostIndex);
+        return new Vector2(boost.position.x, boost.position.y);
     }
 }
