@@ -29,12 +29,12 @@ public class AppPromoAdButton : CancelAutoPlayButton
     private int GetMinCrossPromoteLevel()
     {
         // Scene 5 needs a higher unlock level, 21, than the other scenes.
-        if (SceneManager.GetActiveScene().buildIndex == 5)
+        if (SceneManager.GetActiveScene().buildIndex == Constants.Levels.GAME)
         {
-            return 21;
+            return UnlockManager.CrossPromoteLevelGame;
         }
         //All other: show at Level 16
-        return 16;
+        return UnlockManager.CrossPromoteLevelMap;
     }
 
     // Use this for initialization
@@ -133,13 +133,13 @@ public class AppPromoAdButton : CancelAutoPlayButton
 
         WelrinorGoogleAnalytics.Instance.SendEventHit("Button",
                 "WelrinorCrossPromo",
-                SceneManager.GetActiveScene().buildIndex == 4 ? "MapCrossPromo" : "GameCrossPromo",
+                SceneManager.GetActiveScene().buildIndex == Constants.Levels.MAP ? "MapCrossPromo" : "GameCrossPromo",
                 -1);
 
         if (myApp != null)
         {
             //only Map will directly offer to open app store
-            if (directAppStore && WelrinorGoogleAnalytics.Instance.GetMaxLevel() >= 41)
+            if (directAppStore && WelrinorGoogleAnalytics.Instance.GetMaxLevel() >= UnlockManager.DIRECT_APP_STORE_LEVEL)
             {
                 WelrinorSingletonSafe<CrossPromoUI>.Instance.OpenApp(myApp);
             }

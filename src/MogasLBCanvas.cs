@@ -138,7 +138,7 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
         {
             // Scene build index 3 always shows the highest-level leaderboard, whatever level is
             // queued.
-            Initialize(LevelSelectController.QueuedLevel, SceneManager.GetActiveScene().buildIndex == 3);
+            Initialize(LevelSelectController.QueuedLevel, SceneManager.GetActiveScene().buildIndex == Constants.Levels.MENU);
         }
         else if (!WelrinorSingleton<FacebookManager>.Instance.HasGrantedFriendsPermissions)
         {
@@ -163,7 +163,7 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
 
         // Any level id outside 1 to 5000 switches to the highest-level leaderboard, which uses
         // level id 0.
-        if (levelId <= 0 || levelId > 5000)
+        if (levelId <= 0 || levelId > LevelSelectController.MAXLEVEL)
         {
             highLevelLB = true;
         }
@@ -174,13 +174,13 @@ public class MogasLBCanvas : WelrinorSingletonSafe<MogasLBCanvas>
         {
             // In highest-level mode the score is the friend's max level, clamped to 1 to 5000. In
             // level mode it is that level's stored score.
-            long score = highLevelLB ? (long)Mathf.Clamp(WelrinorSingleton<Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(userId), 1f, 5000f) : WelrinorSingleton<Mogas>.Instance.ScoreManager.GetScore(userId, levelId);
+            long score = highLevelLB ? (long)Mathf.Clamp(WelrinorSingleton<Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(userId), 1f, LevelSelectController.MAXLEVEL) : WelrinorSingleton<Mogas>.Instance.ScoreManager.GetScore(userId, levelId);
 
             if (userId == WelrinorSingleton<Mogas>.Instance.UserId)
             {
                 // The backend score for the player can lag behind local progress, so the larger of
                 // the two is used.
-                long localScore = highLevelLB ? Mathf.Clamp(LevelPlayerPrefs.GetMaxUnlockedLevel(), 1, 5000) : LevelPlayerPrefs.GetScore(levelId);
+                long localScore = highLevelLB ? Mathf.Clamp(LevelPlayerPrefs.GetMaxUnlockedLevel(), 1, LevelSelectController.MAXLEVEL) : LevelPlayerPrefs.GetScore(levelId);
                 score = Math.Max(score, localScore);
             }
 

@@ -80,7 +80,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 		// level popup was shown. A generic popup also needs level 8, 10 seconds of session play
 		// and 60 seconds since the last one.
 		if(!ShowLevelSpecificPopups()
-               && ! WelrinorSingleton<AdminGiftChecker>.Instance.AwardGiftIfAny() && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= 8
+               && ! WelrinorSingleton<AdminGiftChecker>.Instance.AwardGiftIfAny() && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= UnlockManager.ShowAdMapPopup
             && WelrinorSingleton<LocalAnalytics>.Instance.GetSessionPlayTimeInSeconds() > FIRST_POPUP_DELAY && CheckDeltaTime(anyPopupKey, MIN_POPUP_GAP))
 		{
 			ShowPopup();
@@ -99,7 +99,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 	{
 		// Both values must equal 9, so the reward fires only on first reaching the level, not on
 		// replaying an earlier one.
-		if (LevelSelectController.NewUnlockedLevel == 9 && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked == 9 && ! LevelSelectController.NewLevelRewardRecieved)
+		if (LevelSelectController.NewUnlockedLevel == UnlockManager.LocalGiftUnlockLevel && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked == UnlockManager.LocalGiftUnlockLevel && ! LevelSelectController.NewLevelRewardRecieved)
 		{
 			WelrinorSingleton<PlayGiftManager>.Instance.MarkReady();
 			var dialog = WelrinorDialog.Instance.Show(TextStrings.Get(Google2u.Localization.rowIds.ID_COLLECT_GIFT), TextStrings.Get(Google2u.Localization.rowIds.ID_TREASURE),
@@ -110,7 +110,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 			LevelSelectController.NewLevelRewardRecieved = true;
 			return true;
 		}
-		else if (LevelSelectController.NewUnlockedLevel == 15 && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked == 15 && ! LevelSelectController.NewLevelRewardRecieved)
+		else if (LevelSelectController.NewUnlockedLevel == UnlockManager.SpinWheelUnlockLevel && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked == UnlockManager.SpinWheelUnlockLevel && ! LevelSelectController.NewLevelRewardRecieved)
 		{
 			var dialog = WelrinorDialog.Instance.Show(TextStrings.Get(Google2u.Localization.rowIds.ID_COLLECT_SPINWHEEL), TextStrings.Get(Google2u.Localization.rowIds.ID_MAGIC_WHEEL),
 			                                     null, false, WelrinorSingletonSafe<SpriteLoader>.Instance.mapIcon.spinWheel, ShowEffect.FromBottom);
@@ -242,7 +242,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 			}
 		}
 		float promoFactor = Mathf.Clamp((100 * WelrinorSingleton<AdvManager>.Instance.GetPremimumFactor()), 20, 60);
-		if(! popupShown && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= 16 && WelrinorRandom.getRandomWeightageBool(promoFactor)
+		if(! popupShown && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= UnlockManager.CrossPromoteLevelMap && WelrinorRandom.getRandomWeightageBool(promoFactor)
             && CheckDeltaTime(crossPromoKey, WelrinorSingleton<AdvManager>.Instance.GetPremimumFactor()*4*60))
 		{
 			PromoApp promotingApp = WelrinorSingleton<AppInstallChecker>.Instance.GetAppToPromote();
@@ -255,7 +255,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 		}
 
 		// HasInstance is checked first so that reading IsLoggedIn does not create the manager.
-		if(! popupShown && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= 399 && FacebookManager.HasInstance && ! WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn
+		if(! popupShown && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= UnlockManager.MIN_FB_CONNECT_POPUP_LEVEL && FacebookManager.HasInstance && ! WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn
 		                                         && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(fbConnectPopupKeyEvent, true))
 		{
 			// Re-arms the event so the connect prompt returns no sooner than 96 hours later.
@@ -264,7 +264,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 			popupShown = true;
 		}
 
-		if(! popupShown && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= 10 && WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(fbPopupKeyEvent, true) && WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(80))
+		if(! popupShown && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= UnlockManager.MIN_FB_INVITE_POPUP_LEVEL && WelrinorSingleton<FacebookManager>.Instance.IsLoggedIn && WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(fbPopupKeyEvent, true) && WelrinorSingleton<FbAppRequestManager>.Instance.LastInvitedHoursGap(80))
 		{
 			string yesButton = TextStrings.Get(Google2u.Localization.rowIds.ID_YES);
 
