@@ -69,7 +69,7 @@ public class AddFbFriendButton : CancelAutoPlayButton
             if (askedForFbConnect)
             {
                 askedForFbConnect = false;
-                UM_ShareUtility.ShareMedia("Space Cats Pop", Communicator.GetSharingText());
+                UM_ShareUtility.ShareMedia(Communicator.GAME_NAME, Communicator.GetSharingText());
             }
             else
             {
@@ -100,7 +100,7 @@ public class AddFbFriendButton : CancelAutoPlayButton
     private void SendGoogleInvitation()
     {
         lastFbClick = false;
-        var invitation = new GP_AppInviteBuilder("Space Cats Pop");
+        var invitation = new GP_AppInviteBuilder(Communicator.GAME_NAME);
         invitation.SetMessage(TextStrings.Get(Google2u.Localization.rowIds.ID_FB_INVITE_DIALOG));
         invitation.SetDeepLink("http://invite.example");
         Singleton<GP_AppInvitesController>.Instance.StartInvitationDialog(invitation);

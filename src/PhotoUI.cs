@@ -100,9 +100,9 @@ public class PhotoUI : WelrinorSingletonSafe<PhotoUI>
         // The image is attached only when photo sharing is allowed, permission is held and a
         // capture exists.
         if (canSharePhoto && WelrinorSingleton<WelrinorPermissionRequester>.Instance.HasExtPermission() && prevTex != null)
-            UM_ShareUtility.ShareMedia("Space Cats Pop", sharingText, prevTex);
+            UM_ShareUtility.ShareMedia(Communicator.GAME_NAME, sharingText, prevTex);
         else
-            UM_ShareUtility.ShareMedia("Space Cats Pop", sharingText);
+            UM_ShareUtility.ShareMedia(Communicator.GAME_NAME, sharingText);
     }
 
     private void OnDisable()
