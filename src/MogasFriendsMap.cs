@@ -69,12 +69,12 @@ public class MogasFriendsMap : WelrinorSingletonScene<MogasFriendsMap>
                     scoreList.Add(new MogasLBFriend(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId], score));
                     // The cast is safe because of the range check just above. Example: a score of
                     // 37 puts the friend in friendMap[37].
-                    int myInt = (int)score;
-                    if (!friendMap.ContainsKey(myInt))
+                    int level = (int)score;
+                    if (!friendMap.ContainsKey(level))
                     {
-                        friendMap.Add(myInt, new List<MogasLBFriend>());
+                        friendMap.Add(level, new List<MogasLBFriend>());
                     }
-                    friendMap[myInt].Add(new MogasLBFriend(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId], score));
+                    friendMap[level].Add(new MogasLBFriend(WelrinorSingleton<Mogas>.Instance.SocialMapManager.UserIdMap[userId], score));
                 }
                 else
                 {

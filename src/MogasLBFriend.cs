@@ -50,14 +50,14 @@ public class MogasLBFriend
     {
         if (WelrinorSingleton<Mogas>.HasInstance)
         {
-            long intScore = 0;
+            long localMaxLevel = 0;
             if (UserId == WelrinorSingleton<Mogas>.Instance.UserId)
             {
                 // For the player, this counts the local unlocked level minus one, because the
                 // highest unlocked level is not finished yet.
-                intScore = LevelPlayerPrefs.GetMaxUnlockedLevel()-1;
+                localMaxLevel = LevelPlayerPrefs.GetMaxUnlockedLevel()-1;
             }
-            return Math.Max(intScore, WelrinorSingleton<Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(UserId));
+            return Math.Max(localMaxLevel, WelrinorSingleton<Mogas>.Instance.ScoreManager.GetUserMaxLevelScore(UserId));
         }
         // Without the backend singleton, every max level reads as 0.
         return 0;

@@ -131,7 +131,7 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 			Animals animalToUnlock = WelrinorSingleton<UnlockManager>.Instance.ToUnlockAnimal(LevelSelectController.NewUnlockedLevel, true);
 			BoostType boostToUnlcok = WelrinorSingleton<UnlockManager>.Instance.ToUnlockBoost(LevelSelectController.NewUnlockedLevel, true);
 			RescueBirdTheme babyBirdTheme = WelrinorSingleton<UnlockManager>.Instance.ToUnlockBabyBirdTheme(LevelSelectController.NewUnlockedLevel, true);
-			CharacterTheme character1 = WelrinorSingleton<UnlockManager>.Instance.ToUnlockCharacterTheme(LevelSelectController.NewUnlockedLevel, true);
+			CharacterTheme characterTheme = WelrinorSingleton<UnlockManager>.Instance.ToUnlockCharacterTheme(LevelSelectController.NewUnlockedLevel, true);
 			EnemyTheme dragonTheme = WelrinorSingleton<UnlockManager>.Instance.ToUnlockDragonTheme(LevelSelectController.NewUnlockedLevel, true);
 			Debug.Log("To UNlock: " + dragonTheme);
 
@@ -150,9 +150,9 @@ public class ShowAdPopup : WelrinorSingletonScene<ShowAdPopup>
 				WelrinorSingletonSafe<UnlockUI>.Instance.UnlockBabyBirdTheme(babyBirdTheme);
 				return true;
 			}
-			else if (character1 != CharacterTheme.None)
+			else if (characterTheme != CharacterTheme.None)
 			{
-				WelrinorSingletonSafe<UnlockUI>.Instance.UnlockCharacterTheme(character1);
+				WelrinorSingletonSafe<UnlockUI>.Instance.UnlockCharacterTheme(characterTheme);
 				return true;
 			}
 			else if (dragonTheme != EnemyTheme.None)

@@ -167,7 +167,7 @@ public class WelrinorGoogleAdsManager : MonoBehaviour {
         }
     }
 
-    void OnRewarded(string dummy, int dumm)
+    void OnRewarded(string itemId, int count)
     {
         Debug.Log("SM_GoogleMobileAd.OnRewarded" + IsVideoLoaded);
         WelrinorGoogleAdUnitManager.OnRewarded -= OnRewarded;
