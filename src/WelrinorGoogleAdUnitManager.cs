@@ -208,8 +208,7 @@ public class WelrinorGoogleAdUnitManager : MonoBehaviour {
         {
             builder.AddKeyword(keyword);
         }
-        AdRequest request = builder.Build();
-        return request;
+        return builder.Build();
     }
 
     #region Banners
