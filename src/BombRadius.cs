@@ -62,10 +62,10 @@ public class BombRadius:WelrinorSingletonScene<BombRadius>
     public List<Bubble> GetNormalBombList()
     {
         List<Bubble> tmp=new List<Bubble>();
-        foreach(BombRadii early in radiiList)
+        foreach(BombRadii marker in radiiList)
         {
-            if(early.isOverLappingBubble)
-            tmp.Add(early.overLappedBubble);
+            if(marker.isOverLappingBubble)
+            tmp.Add(marker.overLappedBubble);
         }
         ToggleRadii(false);
         return tmp;
