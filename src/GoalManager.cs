@@ -49,7 +49,7 @@ public class GoalManager : WelrinorSingleton<GoalManager>
 			// to parse.
 			if (!ObscuredPrefs.HasKey (PP_KEY)) {
 				alreadyAchieved = new List<OneTimeGoals> ();
-				SavePrefabs();
+				SavePrefs();
 			}
 			alreadyAchieved = JsonConvert.DeserializeObject<List<OneTimeGoals>> (ObscuredPrefs.GetString (PP_KEY));
 			isInited = true;
@@ -129,10 +129,10 @@ public class GoalManager : WelrinorSingleton<GoalManager>
 	{
 		base.Save ();
 
-		SavePrefabs ();
+		SavePrefs ();
 	}
 
-	void SavePrefabs ()
+	void SavePrefs ()
 	{
 		ObscuredPrefs.SetString (PP_KEY, JsonConvert.SerializeObject(alreadyAchieved));
 	}

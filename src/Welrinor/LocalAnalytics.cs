@@ -219,7 +219,7 @@ namespace Welrinor
             // Skipped if already paused, since the pause already saved and counted the session.
             if (!pauseStatus)
             {
-                SavePrefabs();
+                SavePrefs();
             }
         }
 
@@ -231,7 +231,7 @@ namespace Welrinor
                 exitTime = Time.realtimeSinceStartup;
                 // Saves on every pause; a non-continued session adds one to SessionCount each time
                 // it pauses.
-                SavePrefabs();
+                SavePrefs();
             }
             else
             {
@@ -248,7 +248,7 @@ namespace Welrinor
         }
         #endregion
 
-        private void SavePrefabs()
+        private void SavePrefs()
         {
             if (!HasData) return;
 
