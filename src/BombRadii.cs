@@ -46,8 +46,8 @@ public class BombRadii:MonoBehaviour
             return;
         if(GameplayController.Instance._shootArrow==null||GameplayController.Instance._loadedBubble==null)
             return;
-        // The overlay is shown only while aiming the arrow with a loaded bubble whose ID is 20.
-        if(GameplayController.Instance._shootArrow.useBombRadius&&GameplayController.Instance._usingArrow&&GameplayController.Instance._displayingArrow&&GameplayController.Instance._loadedBubble.ID==20)
+        // The overlay is shown only while aiming the arrow with a loaded bomb bubble.
+        if(GameplayController.Instance._shootArrow.useBombRadius&&GameplayController.Instance._usingArrow&&GameplayController.Instance._displayingArrow&&GameplayController.Instance._loadedBubble.ID==(int)BubbleType.Bomb)
         {
             CheckForBoundry();
             if(!spriteRenderer.enabled&&canEnableRenderer)

@@ -55,15 +55,15 @@ public class LevelUpButton : WelrinorButtonInteractable
 		// Booster ids that may be forced into the waiting slot: two always, plus fireball and
 		// snake once unlocked.
 		ValidBoosters = new List<int>();
-		ValidBoosters.Add(20);
-		ValidBoosters.Add(19);
+		ValidBoosters.Add((int)BubbleType.Bomb);
+		ValidBoosters.Add((int)BubbleType.Magic);
 		if (WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(BoostType.Fireball))
 		{
-			ValidBoosters.Add(23);
+			ValidBoosters.Add((int)BubbleType.Fireball);
 		}
 		if (WelrinorSingleton<UnlockManager>.Instance.IsUnlocked(BoostType.Snake))
 		{
-			ValidBoosters.Add(24);
+			ValidBoosters.Add((int)BubbleType.Snake);
 		}
 	}
 
