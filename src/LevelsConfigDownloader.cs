@@ -64,7 +64,7 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 	{
 		// Downloads when there is no cached copy or the last fetch was more than 6 hours ago. A
 		// missing date counts as MinValue, which always forces a download.
-		if (string.IsNullOrEmpty(ObscuredPrefs.GetString("LevelConfigKeyGameLevelsConfig", null)) || DateTime.UtcNow.Subtract(WelrinorPlayerPrefs.GetDate("LevelConfigFetchDateGameLevelsConfig", DateTime.MinValue)).TotalHours > 6.0)
+		if (string.IsNullOrEmpty(ObscuredPrefs.GetString(PP_KEY, null)) || DateTime.UtcNow.Subtract(WelrinorPlayerPrefs.GetDate(PP_LAST_FETCH_DATE, DateTime.MinValue)).TotalHours > REFRESH_HOURS)
 		{
 			DownloadNow();
 		}
@@ -72,8 +72,8 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 
 	public void DeleteCache()
 	{
-		ObscuredPrefs.DeleteKey("LevelConfigKeyGameLevelsConfig");
-		PlayerPrefs.DeleteKey("LevelConfigFetchDateGameLevelsConfig");
+		ObscuredPrefs.DeleteKey(PP_KEY);
+		PlayerPrefs.DeleteKey(PP_LAST_FETCH_DATE);
 	}
 
 	public void DownloadNow()
@@ -92,15 +92,15 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 		// An empty download keeps the old cache and date, so the next check tries again.
 		if (!string.IsNullOrEmpty(fileText))
 		{
-			ObscuredPrefs.SetString("LevelConfigKeyGameLevelsConfig", fileText);
-			WelrinorPlayerPrefs.SetDate("LevelConfigFetchDateGameLevelsConfig", DateTime.UtcNow);
+			ObscuredPrefs.SetString(PP_KEY, fileText);
+			WelrinorPlayerPrefs.SetDate(PP_LAST_FETCH_DATE, DateTime.UtcNow);
 			GlobalData.LoadLevelData(true);
 		}
 	}
 
 	public LevelConfigFileData GetRawDataLocal()
 	{
-		TextAsset textAsset = (TextAsset)Resources.Load("MapData/GameLevelsConfig", typeof(TextAsset));
+		TextAsset textAsset = (TextAsset)Resources.Load(RESOURCE_PATH, typeof(TextAsset));
 		return ParseLevelConfig(textAsset.ToString());
 	}
 
@@ -112,10 +112,10 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 		{
 			if (CanLoadFromCloud)
 			{
-				string @string = ObscuredPrefs.GetString("LevelConfigKeyGameLevelsConfig", string.Empty);
-				if (!string.IsNullOrEmpty(@string))
+				string cachedText = ObscuredPrefs.GetString(PP_KEY, string.Empty);
+				if (!string.IsNullOrEmpty(cachedText))
 				{
-					LevelConfigFileData levelConfigFileData = ParseLevelConfig(@string);
+					LevelConfigFileData levelConfigFileData = ParseLevelConfig(cachedText);
 					WelrinorLog.Warn("Level Config Local: [" + rawDataLocal.Version + "] Cloud: " + levelConfigFileData.Version);
 					// The cloud copy is used only when its version is strictly higher; on equal
 					// versions the bundled file wins.
@@ -143,25 +143,25 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 	public static LevelConfigFileData ParseLevelConfig(string input)
 	{
 		LevelConfigFileData levelConfigFileData = new LevelConfigFileData();
-		string[] array = input.Split(new char[2] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
-		int num = 0;
-		if (array.Length > 0 && array[0].StartsWith("version", StringComparison.OrdinalIgnoreCase))
+		string[] lines = input.Split(new char[2] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+		int headerLines = 0;
+		if (lines.Length > 0 && lines[0].StartsWith("version", StringComparison.OrdinalIgnoreCase))
 		{
-			num++;
-			string[] array2 = array[0].Split(new char[3] { '\t', ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
-			if (array2.Length < 2)
+			headerLines++;
+			string[] versionParts = lines[0].Split(new char[3] { '\t', ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+			if (versionParts.Length < 2)
 			{
-				WelrinorLog.Error("Invalid Version: " + array[0]);
+				WelrinorLog.Error("Invalid Version: " + lines[0]);
 			}
 			else
 			{
 				try
 				{
-					levelConfigFileData.Version = int.Parse(array2[1]);
+					levelConfigFileData.Version = int.Parse(versionParts[1]);
 				}
 				catch (Exception ex)
 				{
-					WelrinorLog.Error("Invalid Version: " + array[0] + ":" + ex.Message);
+					WelrinorLog.Error("Invalid Version: " + lines[0] + ":" + ex.Message);
 				}
 			}
 		}
@@ -169,34 +169,34 @@ public class LevelsConfigDownloader : WelrinorSingleton<LevelsConfigDownloader>
 		{
 			WelrinorLog.Error("No Version found in level csv");
 		}
-		if (array.Length > 1 && array[1].StartsWith("Level", StringComparison.OrdinalIgnoreCase))
+		if (lines.Length > 1 && lines[1].StartsWith("Level", StringComparison.OrdinalIgnoreCase))
 		{
-			num++;
+			headerLines++;
 		}
-		int num2 = array.Length - num;
-		for (int i = 0; i < num2; i++)
+		int rowCount = lines.Length - headerLines;
+		for (int i = 0; i < rowCount; i++)
 		{
-			string text = array[i + num];
+			string text = lines[i + headerLines];
 			// Rows are split without removing empty entries, so two separators in a row shift the
 			// columns and the row may fail to parse.
-			string[] array3 = text.Split(new char[3] { '\t', ',', ' ' });
+			string[] columns = text.Split(new char[3] { '\t', ',', ' ' });
 			try
 			{
 				// Column 4 plus column 6 gives the difficulty value; column 5 is skipped. A row
 				// that fails to parse is logged and dropped, and a repeated level number
 				// overwrites the earlier row.
-				int levelNum = int.Parse(array3[0]);
-				int winning = int.Parse(array3[1]);
-				int warning = int.Parse(array3[2]);
-				int losing = int.Parse(array3[3]);
-				int num3 = int.Parse(array3[4]);
-				int difficultyScore = int.Parse(array3[6]);
-				int birds = int.Parse(array3[7]);
-				levelConfigFileData.Data[levelNum] = new GlobalData.LevelConfigData(levelNum, birds, num3 + difficultyScore, winning, warning, losing);
+				int levelNum = int.Parse(columns[COL_LEVEL]);
+				int winning = int.Parse(columns[COL_STAR1]);
+				int warning = int.Parse(columns[COL_STAR2]);
+				int losing = int.Parse(columns[COL_STAR3]);
+				int avgWinBalls = int.Parse(columns[COL_AVG_WINBALLS]);
+				int difficultyScore = int.Parse(columns[COL_DIFF_SCORE]);
+				int birds = int.Parse(columns[COL_BIRDS]);
+				levelConfigFileData.Data[levelNum] = new GlobalData.LevelConfigData(levelNum, birds, avgWinBalls + difficultyScore, winning, warning, losing);
 			}
 			catch (Exception ex2)
 			{
-				Debug.LogError("Invalid level config row: " + array3.ToWelrinorString() + " : " + ex2.Message);
+				Debug.LogError("Invalid level config row: " + columns.ToWelrinorString() + " : " + ex2.Message);
 			}
 		}
 		return levelConfigFileData;
