@@ -126,15 +126,15 @@ public class LevelSelectController : MonoBehaviour
 	{
 		float myLerpResolution = Welrinor.WelrinorUILib.GetMyLerpResolution(true);
 		// The map shrinks as the resolution factor grows: 0 gives 0.99 and 1 gives 0.75.
-		float num = 0.99f - 0.24f * myLerpResolution;
-		MapCanvas.localScale = new Vector3(num, num, 1f);
+		float scale = 0.99f - 0.24f * myLerpResolution;
+		MapCanvas.localScale = new Vector3(scale, scale, 1f);
 		// 7.68002 is half of MapWorldManager.WORLD_Y_SIZE. At scale 0.99, minCam = 5 - 7.6032 -
 		// 0.8 = -3.4032.
-		minCam = 5f - 7.68002f * num - 0.8f;
-		maxCamDelta = Welrinor.WelrinorUILib.LerpResolution(0f, -1.1f);
+		minCam = 5f - 7.68002f * scale - 0.8f;
+		maxCamDelta = Welrinor.WelrinorUILib.LerpResolution(IpadGap, IphoneGap);
 		// Half a scaled world, plus the camera's half height, plus 0.9. Max(0.9, 0.5) always
 		// yields 0.9.
-		visibilityDelta = 7.68002f * MapCanvas.localScale.y + Camera.main.orthographicSize + Mathf.Max(0.9f, 0.5f);
+		visibilityDelta = 7.68002f * MapCanvas.localScale.y + Camera.main.orthographicSize + Mathf.Max(MAX_CAM_MOVE_PER_FRAME, MIN_MOVE_VISIBILITY_CHECK);
 	}
 
 	private void OnEnable()
@@ -182,7 +182,7 @@ public class LevelSelectController : MonoBehaviour
 
 	private void SetMaxCam(int level)
 	{
-		worldManager.GetLevelAsync(Mathf.Min(5000, level), delegate(SelectLevel lbp)
+		worldManager.GetLevelAsync(Mathf.Min(MAXLEVEL, level), delegate(SelectLevel lbp)
 		{
 			SetMaxCamByLevel(lbp, true);
 		});
@@ -195,17 +195,17 @@ public class LevelSelectController : MonoBehaviour
 			if (!setMaxCamByWorld)
 			{
 				maxCam = level.transform.position.y + maxCamDelta + 1f;
-				if (level.ID == 5000)
+				if (level.ID == MAXLEVEL)
 				{
-					maxCam += 1.8f;
+					maxCam += ComingSoonGap;
 				}
 			}
 			else
 			{
 				// The transform three levels up is taken as the world root. The limit sits 7.5 to
 				// 5 units above it, depending on resolution.
-				Transform transform = level.transform.parent.parent.parent;
-				maxCam = transform.position.y + Mathf.Lerp(7.5f, 5f, Welrinor.WelrinorUILib.GetMyLerpResolution(false));
+				Transform worldRoot = level.transform.parent.parent.parent;
+				maxCam = worldRoot.position.y + Mathf.Lerp(GATE_GAP_MAX, GATE_GAP_MIN, Welrinor.WelrinorUILib.GetMyLerpResolution(false));
 			}
 		}
 	}
@@ -243,7 +243,7 @@ public class LevelSelectController : MonoBehaviour
 					if (!setCamPosOnlyOnce)
 					{
 						setCamPosOnlyOnce = true;
-						MoveCam(SquirrelIcon.transform.position.y + 1f);
+						MoveCam(SquirrelIcon.transform.position.y + CAM_Y_OFFSET);
 					}
 					FinishedPositioning = true;
 				});
@@ -255,16 +255,16 @@ public class LevelSelectController : MonoBehaviour
 					setCamPosOnlyOnce = true;
 					// This is the first level of a world (1, 21, 41...). The flag is reset so the
 					// camera follows the marker each frame.
-					if (NewUnlockedLevel % 20 == 1)
+					if (NewUnlockedLevel % UnlockManager.WORLD_SIZE == 1)
 					{
 						setCamPosOnlyOnce = false;
-						MoveCam(SquirrelIcon.transform.position.y + 1f);
+						MoveCam(SquirrelIcon.transform.position.y + CAM_Y_OFFSET);
 					}
 					else
 					{
 						worldManager.GetLevelAsync(NewUnlockedLevel, delegate(SelectLevel lbp)
 						{
-							MoveCam(lbp.transform.position.y + 1f);
+							MoveCam(lbp.transform.position.y + CAM_Y_OFFSET);
 						});
 					}
 				}
@@ -309,8 +309,8 @@ public class LevelSelectController : MonoBehaviour
 		}
 		// Visibility is rechecked only after the camera has moved more than 0.5 units since the
 		// last check.
-		float value = Mathf.Abs(lastCheckPosY - newposy);
-		if (value > 0.5f)
+		float moved = Mathf.Abs(lastCheckPosY - newposy);
+		if (moved > MIN_MOVE_VISIBILITY_CHECK)
 		{
 			lastCheckPosY = newposy;
 			CheckWorldVisibility();
@@ -319,9 +319,9 @@ public class LevelSelectController : MonoBehaviour
 
 	private void CheckWorldVisibility()
 	{
-		foreach (MapWorld value in WelrinorSingletonScene<MapWorldManager>.Instance.worlds.Values)
+		foreach (MapWorld world in WelrinorSingletonScene<MapWorldManager>.Instance.worlds.Values)
 		{
-			value.SetVisibility(IsWorldPositionVisible(value.transform.position.y));
+			world.SetVisibility(IsWorldPositionVisible(world.transform.position.y));
 		}
 	}
 
@@ -329,7 +329,7 @@ public class LevelSelectController : MonoBehaviour
 	{
 		// Worlds are numbered from 1 here. At scale 0.75, world 3 sits 2 * 15.36004 * 0.75 =
 		// 23.04006 above the manager.
-		return (float)(worldId - 1) * 15.36004f * MapCanvas.localScale.y + WelrinorSingletonScene<MapWorldManager>.Instance.transform.position.y;
+		return (worldId - 1) * MapWorldManager.WORLD_Y_SIZE * MapCanvas.localScale.y + WelrinorSingletonScene<MapWorldManager>.Instance.transform.position.y;
 	}
 
 	private bool IsWorldIdVisible(int worldId)
@@ -349,7 +349,7 @@ public class LevelSelectController : MonoBehaviour
 		if (SquirrelIcon != null)
 		{
 			// -1 means no visit yet, so it is mapped into 1..5000 before the lookup.
-			LastVisit = Mathf.Clamp(LastVisit, 1, 5000);
+			LastVisit = Mathf.Clamp(LastVisit, 1, MAXLEVEL);
 			SelectLevel LastButton = null;
 			worldManager.GetLevelAsync(LastVisit, delegate(SelectLevel lbp)
 			{
@@ -374,7 +374,7 @@ public class LevelSelectController : MonoBehaviour
 		yield return new WaitUntil(TouchScroller.IsEnabled);
 		WelrinorLog.Info("MovingIcon on map to: " + NewUnlockedLevel);
 		// An out-of-range value such as -1 skips the move but still marks the move finished.
-		if (NewUnlockedLevel >= 1 && NewUnlockedLevel <= 5000)
+		if (NewUnlockedLevel >= 1 && NewUnlockedLevel <= MAXLEVEL)
 		{
 			SelectLevel NewButton = null;
 			worldManager.GetLevelAsync(NewUnlockedLevel, delegate(SelectLevel lbp)
@@ -385,13 +385,13 @@ public class LevelSelectController : MonoBehaviour
 			{
 				yield return null;
 			}
-			float num = Vector2.Distance(NewButton.transform.position, SquirrelIcon.transform.position);
+			float distance = Vector2.Distance(NewButton.transform.position, SquirrelIcon.transform.position);
 			// The travel time is distance / 1.7, kept within 0.4 to 4 s. For example, 3.4 units
 			// takes 2 s.
-			float num2 = Mathf.Clamp(num / 1.7f, 0.4f, 4f) * DelayMulti();
+			float moveTime = Mathf.Clamp(distance / LEVEL_INDICATOR_SPEED, 0.4f, 4f) * DelayMulti();
 			MovingQueue movingQueue = SquirrelIcon.GetComponent<MovingQueue>();
-			movingQueue.moveTo(NewButton.transform.position, num2);
-			yield return new WaitForSeconds(num2 + 0.3f);
+			movingQueue.moveTo(NewButton.transform.position, moveTime);
+			yield return new WaitForSeconds(moveTime + 0.3f);
 		}
 		yield return new WaitUntil(TouchScroller.IsEnabled);
 		FinishedMoveSquirrelIcon = true;
@@ -423,7 +423,7 @@ public class LevelSelectController : MonoBehaviour
 		if (ItemManager.Lifes > 0)
 		{
 			WelrinorSingleton<ItemManager>.Instance.SpendLife(1);
-			MoveMeManipulated lifeIconMover = Object.Instantiate(lifeSpawnerIcon) as MoveMeManipulated;
+			MoveMeManipulated lifeIconMover = Object.Instantiate(lifeSpawnerIcon);
 			lifeIconMover.transform.SetParent(lifeSpawnerIconParent, false);
 			lifeIconMover.transform.position = lifeSpawnerIcon.transform.position;
 			WelrinorSingletonSafe<PopupCanvas>.Instance.mogasLeaderboardPlane.Close();
@@ -465,9 +465,8 @@ public class LevelSelectController : MonoBehaviour
 	public static void ShowPlayDialog(int level)
 	{
 		// Stars are read now. The dialog is filled in on the next Update.
-		int num = Mathf.Clamp(level, 1, 5000);
 		needShowPlayDialog = true;
-		QueuedLevel = num;
+		QueuedLevel = Mathf.Clamp(level, 1, MAXLEVEL);
 		QueuedStar = LevelPlayerPrefs.GetStar(QueuedLevel);
 		QueuedHighScore = LevelPlayerPrefs.GetScore(QueuedLevel);
 	}
@@ -483,12 +482,12 @@ public class LevelSelectController : MonoBehaviour
 			// The scroll is clamped to the camera range in scroll units. It may then move at most
 			// 90 units (0.9 world units) per frame, except on the first frame, while prevY still
 			// holds its start value.
-			float num = Mathf.Clamp(myScroller.scrollPosition.y, minCam * 100f, maxCam * 100f);
+			float scrollY = Mathf.Clamp(myScroller.scrollPosition.y, minCam * 100f, maxCam * 100f);
 			if (prevY != float.MinValue)
 			{
-				num = Mathf.Clamp(num, prevY - 90f, prevY + 90f);
+				scrollY = Mathf.Clamp(scrollY, prevY - 90f, prevY + 90f);
 			}
-			myScroller.scrollPosition = new Vector2(0f, num);
+			myScroller.scrollPosition = new Vector2(0f, scrollY);
 			TouchScroller.EnableFlip = true;
 			// A visible world that is not loaded yet rejects the scroll. The scroll snaps back to
 			// the camera and prevY is left unchanged.
@@ -508,22 +507,22 @@ public class LevelSelectController : MonoBehaviour
 	{
 		// This rounds to the world in view, counted from 0 as MapWorldManager counts worlds. At
 		// scale 0.75, scroll 2304 gives 23.04 / 11.52 + 0.5, which is 2.
-		int num = (int)(myScroller.scrollPosition.y / 100f / 15.36004f / MapCanvas.localScale.y + 0.5f);
+		int worldInView = (int)(myScroller.scrollPosition.y / 100f / MapWorldManager.WORLD_Y_SIZE / MapCanvas.localScale.y + 0.5f);
 		bool result = false;
 		for (int i = -1; i < 2; i++)
 		{
-			// Level index*20 is the last level of world index, counted from 1, so index num + 1 is
+			// Level index*20 is the last level of world index, counted from 1, so index worldInView + 1 is
 			// the world in view and the two before it are the worlds below. Index 0 and below map
 			// to level 1.
-			int num2 = Mathf.Max(1, (num + i) * 20);
-			if (!worldManager.IsLevelLoaded(num2))
+			int lastLevel = Mathf.Max(1, (worldInView + i) * UnlockManager.WORLD_SIZE);
+			if (!worldManager.IsLevelLoaded(lastLevel))
 			{
-				if (IsWorldIdVisible(num + i))
+				if (IsWorldIdVisible(worldInView + i))
 				{
 					result = true;
 				}
 				// All three worlds are requested, but only visible ones block scrolling.
-				worldManager.GetLevelAsync(num2);
+				worldManager.GetLevelAsync(lastLevel);
 			}
 		}
 		return result;
