@@ -61,7 +61,7 @@ public class GlobalData
     /// </summary>
     public static int GetCurrentLevelMapped(bool isSecondWitchAttack)
     {
-        if (Level >= 4001)
+        if (Level >= UnlockManager.REPEAT_LEVEL_DATA)
         {
             return LevelConfigDataMap[Level].StarOneScore + (isSecondWitchAttack ? 10000 : 0);
         }
@@ -70,7 +70,7 @@ public class GlobalData
 
     private static int GetCurrentLevelMapped(int level)
     {
-        if (level >= 4001)
+        if (level >= UnlockManager.REPEAT_LEVEL_DATA)
         {
             return LevelConfigDataMap[level].StarOneScore;
         }
@@ -93,7 +93,7 @@ public class GlobalData
         {
             level = Level;
         }
-        return IsDragonDoubleBossLevel(level) || IsDragonMiniBossLevel(level) || level % 20 == 0;
+        return IsDragonDoubleBossLevel(level) || IsDragonMiniBossLevel(level) || level % UnlockManager.DRAGON_GAP == 0;
     }
     public static bool IsDragonMiniBossLevel(int level = 0)
     {
@@ -102,7 +102,7 @@ public class GlobalData
             level = Level;
         }
         // Multiples of 50 that are not multiples of 100, such as 50, 150 and 250.
-        return !IsDragonDoubleBossLevel(level) && level % 50 == 0;
+        return !IsDragonDoubleBossLevel(level) && level % UnlockManager.DRAGON_MINI_BOSS_GAP == 0;
     }
     public static bool IsDragonDoubleBossLevel(int level = 0)
     {
@@ -110,7 +110,7 @@ public class GlobalData
         {
             level = Level;
         }
-        return level % 100 == 0;
+        return level % UnlockManager.DRAGON_DOUBLE_BOSS_GAP == 0;
     }
     /// <summary>
     /// For saving current level when press continue

@@ -22,7 +22,7 @@ public class MapWorld : MonoBehaviour
 
         // This local value is incremented in the loop, so after the loop it is one past the last
         // level.
-        int minLevel = WorldId * 20 + 1;
+        int minLevel = WorldId * UnlockManager.WORLD_SIZE + 1;
         this.minLevel = minLevel;
         Vector3 scale = WelrinorUILib.LerpResolution(0.9f, 1f)* Vector3.one;
         for(int i=0; i<levelBtns.Length; i++)
@@ -38,7 +38,7 @@ public class MapWorld : MonoBehaviour
 
         transform.SetParent(parent, false);        
         // Worlds are stacked vertically at a fixed height per world.
-        transform.localPosition = Vector3.up * WorldId * 15.36004f;
+        transform.localPosition = Vector3.up * WorldId * MapWorldManager.WORLD_Y_SIZE;
     }
 
     /// <summary>

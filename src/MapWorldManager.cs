@@ -115,7 +115,7 @@ public class MapWorldManager : WelrinorSingletonScene<MapWorldManager>
 	private string GetSceneNameFromWorld(int world)
 	{
 		// Scene names repeat every 25 worlds: world 27 uses MapWorld002.
-		world %= 25;
+		world %= UnlockManager.UNIQUE_WORLDS;
 		return string.Format("MapWorld" + world.ToString("D3"));
 	}
 
@@ -123,6 +123,6 @@ public class MapWorldManager : WelrinorSingletonScene<MapWorldManager>
 	{
 		// Ids start at 0: levels 1–20 give 0 and 21–40 give 1. Level 0 also gives 0, because
 		// integer division truncates toward zero.
-		return (level - 1) / 20;
+		return (level - 1) / UnlockManager.WORLD_SIZE;
 	}
 }

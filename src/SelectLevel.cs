@@ -39,7 +39,7 @@ public class SelectLevel : Welrinor.WelrinorButtonInteractable
     /// </summary>
     public static bool IsFirstPairLevel(int id)
     {
-        var mod = id % 20;
+        var mod = id % UnlockManager.WORLD_SIZE;
         return (mod % 2 == 1) || mod == 0;
     }
 
