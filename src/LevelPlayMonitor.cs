@@ -31,25 +31,24 @@ public class LevelPlayMonitor : WelrinorSingleton<LevelPlayMonitor>
 
 	/// <summary>
 	/// Share (0-100) of non-level-up finishes that are reported. Levels 1-10 give 10, 11-25 give
-	/// 25, up to 100 for levels past 100; level 0 or below falls through to 10... wait, no: a level
-	/// below 1 fails the first test and then meets num &lt;= 25, so it gives 25.
+	/// 25, up to 100 for levels past 100; a level below 1 fails the first test and then meets
+	/// myLevelNum &lt;= 25, so it gives 25.
 	/// </summary>
 	private float GetSamplingPercent()
 	{
-		int num = myLevelNum;
-		if (num >= 1 && num <= 10)
+		if (myLevelNum >= 1 && myLevelNum <= 10)
 		{
 			return 10f;
 		}
-		if (num <= 25)
+		if (myLevelNum <= 25)
 		{
 			return 25f;
 		}
-		if (num <= 50)
+		if (myLevelNum <= 50)
 		{
 			return 50f;
 		}
-		if (num <= 100)
+		if (myLevelNum <= 100)
 		{
 			return 75f;
 		}
@@ -58,8 +57,8 @@ public class LevelPlayMonitor : WelrinorSingleton<LevelPlayMonitor>
 
 	public void LevelFinished(bool won, bool usedLevelUp, int score)
 	{
-		string arg = myLevelNum.ToLevelString();
-		string message = "Game-" + arg;
+		string levelName = myLevelNum.ToLevelString();
+		string message = "Game-" + levelName;
 		// Finishes that used level-up are always reported; all others pass only the sampling roll
 		// for this level.
 		if (!usedLevelUp && !WelrinorRandom.getRandomWeightageBool(GetSamplingPercent()))
@@ -68,16 +67,16 @@ public class LevelPlayMonitor : WelrinorSingleton<LevelPlayMonitor>
 		}
 		if (won && !usedLevelUp)
 		{
-			WelrinorGoogleAnalytics.Client.SendEventHit("LevelMonitor", "Win", arg, myBallCount, null, null, message);
+			WelrinorGoogleAnalytics.Client.SendEventHit("LevelMonitor", "Win", levelName, myBallCount, null, null, message);
 		}
 		else if (won && usedLevelUp)
 		{
 			// Level-up wins send -1 instead of the ball count.
-			WelrinorGoogleAnalytics.Client.SendEventHit("LevelMonitor", "LevelUp", arg, -1, null, null, message);
+			WelrinorGoogleAnalytics.Client.SendEventHit("LevelMonitor", "LevelUp", levelName, -1, null, null, message);
 		}
 		else
 		{
-			WelrinorGoogleAnalytics.Client.SendEventHit("LevelMonitor", "Lose", arg, myBallCount, null, null, message);
+			WelrinorGoogleAnalytics.Client.SendEventHit("LevelMonitor", "Lose", levelName, myBallCount, null, null, message);
 		}
 	}
 

@@ -34,17 +34,17 @@ public class LevelThemeManager : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		int num = WelrinorSingleton<UnlockManager>.Instance.GetMyRegion(GlobalData.GetCurrentLevel());
-		if (num < 0 || num >= views.Length)
+		int region = WelrinorSingleton<UnlockManager>.Instance.GetMyRegion(GlobalData.GetCurrentLevel());
+		if (region < 0 || region >= views.Length)
 		{
-			WelrinorLog.Error("Invalid Index: " + num + " for level : " + GlobalData.GetCurrentLevel());
-			num = 0;
+			WelrinorLog.Error("Invalid Index: " + region + " for level : " + GlobalData.GetCurrentLevel());
+			region = 0;
 		}
 		if (AppConfig.TEST)
 		{
-			num = Random.Range(0, views.Length);
+			region = Random.Range(0, views.Length);
 		}
-		Activate(num);
+		Activate(region);
 	}
 
 	public void Activate(int index)
@@ -53,7 +53,7 @@ public class LevelThemeManager : MonoBehaviour
 		if (index < 0 || index >= views.Length)
 		{
 			WelrinorLog.Error("Invalid index to activate: " + index);
-			topBg.sprite = WelrinorSingleton<ResourceLoader>.Instance.GetSprite("upper-beach");
+			topBg.sprite = WelrinorSingleton<ResourceLoader>.Instance.GetSprite(DEFAULT_BG);
 			return;
 		}
 		SpriteLoader.GameView gameView = views[index];
@@ -62,17 +62,16 @@ public class LevelThemeManager : MonoBehaviour
 			WelrinorLog.Error("Top bg name is empty: " + index);
 			// Writes the default name into the shared view entry, so later activations find it
 			// already filled.
-			gameView.topBgName = "upper-beach";
+			gameView.topBgName = DEFAULT_BG;
 		}
 		if (string.IsNullOrEmpty(gameView.bgClipName))
 		{
 			WelrinorLog.Error("Top bg clip name is empty: " + index);
-			gameView.bgClipName = "Farm12";
+			gameView.bgClipName = DEFAULT_CLIP;
 		}
 		topBg.sprite = WelrinorSingleton<ResourceLoader>.Instance.GetSprite(gameView.topBgName);
 		WelrinorSingletonSafe<BgMusicManager>.Instance.PlayGameClip(WelrinorSingleton<ResourceLoader>.Instance.GetAudio(gameView.bgClipName));
-		SpriteRenderer[] array = walls;
-		foreach (SpriteRenderer spriteRenderer in array)
+		foreach (SpriteRenderer spriteRenderer in walls)
 		{
 			// A wall color not listed here leaves the wall colors unchanged.
 			if (gameView.wallColor == WallColor.GRAY)

@@ -56,7 +56,7 @@ public class LevelUpBoostVisibility : WelrinorUpdater
 			if (GlobalData.IsValidLevel())
 			{
 				canShowLevelUp = WelrinorSingleton<LevelUpMonitor>.Instance.CheckLevelUpPopup(GlobalData.GetCurrentLevel());
-				if ((bool)controller)
+				if (controller)
 				{
 					origBubble = controller.RemainBubbleShoot;
 				}
@@ -99,7 +99,7 @@ public class LevelUpBoostVisibility : WelrinorUpdater
 		base.WelrinorUpdate();
 		// Shows once the player has used half the starting shots. For example, with 40 starting
 		// shots it shows at 20 remaining.
-		if (canShowLevelUp && !content.gameObject.activeSelf && controller.IsGameTouchable() && controller.RemainBubbleShoot <= (float)origBubble / 2f)
+		if (canShowLevelUp && !content.gameObject.activeSelf && controller.IsGameTouchable() && controller.RemainBubbleShoot <= origBubble / 2f)
 		{
 			Show();
 		}
