@@ -252,10 +252,10 @@ public class BabyBirdController : MonoBehaviour, IGameplayAnim
         // Attacking birds use the last flying clip and other birds use birdIndex - 1, so birdIndex
         // is expected to start at 1; for example birdIndex 2 selects flying[1]. The Length check
         // does not guard an index beyond the array.
-        int rndSfx = (babybirdType == BabyBirdType.Attacking_Bird) ? BaseManager.Instance.sfxRescuable.flying.Length - 1 : birdIndex - 1;
+        int flyingSfxIndex = (babybirdType == BabyBirdType.Attacking_Bird) ? BaseManager.Instance.sfxRescuable.flying.Length - 1 : birdIndex - 1;
         if (BaseManager.Instance.sfxRescuable.flying.Length > 0)
         {
-            this.audioSource.Play(BaseManager.Instance.sfxRescuable.flying[rndSfx], this.audioSource.volume, true);
+            this.audioSource.Play(BaseManager.Instance.sfxRescuable.flying[flyingSfxIndex], this.audioSource.volume, true);
         }
 
         var endTarget = GetTarget();
@@ -489,17 +489,16 @@ public class BabyBirdController : MonoBehaviour, IGameplayAnim
     private float FlyMe(Vector2 destination, float flyTime, float delay, Vector2 manipulate, LeanTweenType leanTweenType = LeanTweenType.linear, AnimationCurve curve = null, Action onComplete = null)
     {
         FlipForTarget(destination - (Vector2)transform.position + (Vector2)transform.localPosition);
-        var timeSpent = flyTime;
 
         // The bezier control list is start, control, control, end; the single offset control point
         // bends the path by manipulate, and a zero manipulate gives a straight flight.
-        LTBezierPath patha = new LTBezierPath(new Vector3[] {
+        LTBezierPath path = new LTBezierPath(new Vector3[] {
             transform.position,
             destination,
             destination + manipulate,
             destination });
 
-        var ltDescr = LeanTween.move(gameObject, patha, flyTime).setDelay(delay)
+        var ltDescr = LeanTween.move(gameObject, path, flyTime).setDelay(delay)
             .setOvershoot(0.3f)
             .setOnComplete(onComplete);
 
@@ -514,7 +513,7 @@ public class BabyBirdController : MonoBehaviour, IGameplayAnim
 
         // The return value is the total time until onComplete, so callers can schedule actions
         // relative to arrival.
-        return delay + timeSpent;
+        return delay + flyTime;
     }
 
     void IGameplayAnim.GameStarting()

@@ -20,10 +20,10 @@ public class TextEffects : MonoBehaviour
 
     public void Combo(int counter)
     {
-        var dat = DateTime.Now;
+        var now = DateTime.Now;
         // Combos within 12 seconds of the last shown one are dropped, so counter updates only
         // appear once per window.
-        if (dat.Subtract(lastCombo).TotalSeconds > 12)
+        if (now.Subtract(lastCombo).TotalSeconds > 12)
         {
             comboCountText.text = counter.ToString();
             comboText.text = TextStrings.Get(Welrinor.WelrinorRandom.pickRandom(Google2u.Localization.rowIds.ID_GOOD,
