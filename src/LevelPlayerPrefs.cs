@@ -162,12 +162,12 @@ public class LevelPlayerPrefs : MonoBehaviour
 	{
 		if (totalStarsUpdatePending)
 		{
-			int num = 0;
+			int stars = 0;
 			for (int i = 1; i <= 5000; i++)
 			{
-				num += GetStar(i);
+				stars += GetStar(i);
 			}
-			SetTotalStars(num);
+			SetTotalStars(stars);
 		}
 		totalStarsUpdatePending = false;
 	}
