@@ -350,8 +350,7 @@ public class BoostDialogUI : WelrinorSingletonSafe<BoostDialogUI>
                 controller.ActivatePlusBallsBoost();
                 if (showToast)
                 {
-                    // The 5 in the message is the number of extra balls shown to the player.
-                    WelrinorSingletonSafe<WelrinorToast>.Instance.Show(TextStrings.GetFmt(rowIds.ID_PLUS_BALLS_AWARDED, 5), 4f);
+                    WelrinorSingletonSafe<WelrinorToast>.Instance.Show(TextStrings.GetFmt(rowIds.ID_PLUS_BALLS_AWARDED, AppConfig.PLUS_BALLS_BOOST_BALLS), 4f);
                 }
                 break;
             default:

@@ -155,25 +155,25 @@ public class BoostManager : WelrinorSingleton<BoostManager>
         {
             case BoostType.Magic:
                 // Base gem prices; dialog prices multiply these by the config adjust factor.
-                return 7;
+                return AppConfig.BoostCost.MAGIC;
            case BoostType.Bomb:
-                return 7;
+                return AppConfig.BoostCost.BOMB;
             case BoostType.Arrow:
-                return 35;
+                return AppConfig.BoostCost.ARROW;
             case BoostType.PeekUp:
-                return 5;
+                return AppConfig.BoostCost.PEEK;
             case BoostType.ThreeBubbles:
-                return 35;
+                return AppConfig.BoostCost.THREE_BUBBLE;
             case BoostType.Paint:
-                return 35;
+                return AppConfig.BoostCost.PAINT;
             case BoostType.DoubleScore:
-                return 35;
+                return AppConfig.BoostCost.DOUBLE_SCORE;
             case BoostType.Fireball:
-                return 8;
+                return AppConfig.BoostCost.FIREBALL;
             case BoostType.Snake:
-                return 8;
+                return AppConfig.BoostCost.SNAKE;
             case BoostType.PlusBalls:
-                return 35;
+                return AppConfig.BoostCost.PLUS_BALLS;
         }
 
        WelrinorLog.Error("Asking cost for unknown boost: " + myBoost);
@@ -239,7 +239,7 @@ public class BoostManager : WelrinorSingleton<BoostManager>
             }
             else if (boost == BoostType.PlusBalls)
             {
-                WelrinorSingletonSafe<WelrinorToast>.Instance.Show(TextStrings.GetFmt(rowIds.ID_ADDED_PLUS_BALLS, quantity,5), 4f);
+                WelrinorSingletonSafe<WelrinorToast>.Instance.Show(TextStrings.GetFmt(rowIds.ID_ADDED_PLUS_BALLS, quantity,AppConfig.PLUS_BALLS_BOOST_BALLS), 4f);
             }
         }
         if(playAudio)

@@ -139,6 +139,6 @@ public class BuyLifeUI : WelrinorUpdater
     {
         // The base price is 40 gems, scaled by the config factor. For example, a factor of 1.5
         // gives 60.
-        return (int)(configAdjustFactor * 40);
+        return (int)(configAdjustFactor * AppConfig.FULL_LIFE_COST);
     }
 }

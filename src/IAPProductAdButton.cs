@@ -34,7 +34,7 @@ public class IAPProductAdButton : CancelAutoPlayButton
 
         // Hidden below map level 11 unless the test config is on; returning here also skips the
         // delayed Set call.
-        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < 11)
+        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < UnlockManager.InAppProductUnlockLevel)
         {
             gameObject.SetActive(false);
             return;

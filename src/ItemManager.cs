@@ -13,7 +13,7 @@ public class ItemManager : WelrinorSingleton<ItemManager>
     /// <summary>
     /// Default cap of 4 lives, overwritten by the saved cap in Initialize.
     /// </summary>
-    public static int CapOfLife = 4;
+    public static int CapOfLife = AppConfig.INITIAL_LIFE_CAP;
     public static int Lifes;
     public static int Gems;
     public static int Spins;
@@ -55,7 +55,7 @@ public class ItemManager : WelrinorSingleton<ItemManager>
         // The life timer must be registered before the refill and notification code asks for its
         // remaining time.
         WelrinorSingleton<WelrinorEventManager>.Instance.RegisterEvent(EVENT_LIFE_TIMER, 0, LIFE_TIMER_SEC);
-        CapOfLife = ObscuredPrefs.GetInt(PP_KEY_CAP_OF_LIFE, 4);
+        CapOfLife = ObscuredPrefs.GetInt(PP_KEY_CAP_OF_LIFE, AppConfig.INITIAL_LIFE_CAP);
 
         // We Set values only once. First time app is opened.
         if (!ObscuredPrefs.HasKey(PP_KEY_GEMS) || !ObscuredPrefs.HasKey(PP_KEY_LIFES) || !ObscuredPrefs.HasKey(PP_KEY_SPINS))

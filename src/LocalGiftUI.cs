@@ -25,7 +25,7 @@ public class LocalGiftUI : WelrinorUpdater
 
         // The button and its parent are hidden until level 9 is unlocked, unless AppConfig.TEST is
         // set.
-        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < 9)
+        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < UnlockManager.LocalGiftUnlockLevel)
         {
             gameObject.SetActive(false);
             transform.parent.gameObject.SetActive(false);

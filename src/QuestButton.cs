@@ -13,7 +13,7 @@ public class QuestButton : CancelAutoPlayButton
     {
         // The button hides itself until level 15 is unlocked, unless the test config is on.
         base.OnEnable();
-        if (!AppConfig.TEST  && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < 15)
+        if (!AppConfig.TEST  && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < UnlockManager.QuestUnlockLevel)
         {
 			gameObject.SetActive(false);
         }

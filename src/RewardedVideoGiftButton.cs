@@ -59,7 +59,7 @@ public class RewardedVideoGiftButton : CancelAutoPlayButton
     /// </summary>
     bool CanShowRewardedVideo()
     {
-        return WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked > 22 &&
+        return WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked > UnlockManager.REWARDED_VIDEO_BUTTON_LEVEL &&
                WelrinorSingleton<LocalAnalytics>.Instance.GetDollarsInAppPurchase() <= MAX_PURCHASE_AMOUNT &&
                WelrinorSingleton<AdvManager>.Instance.HasRewardedVideo(true);
     }

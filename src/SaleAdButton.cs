@@ -31,7 +31,7 @@ public class SaleAdButton : CancelAutoPlayButton {
         // Both are hidden first, so below level 5 neither the sale nor the backup button appears.
         SetContentActive(false);
         backupButton.SetActive(false);
-        if (WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= 5) {
+        if (WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= UnlockManager.SaleButtonUnlockLevel) {
             Set();
         }
     }

@@ -107,7 +107,7 @@ public class SocialRewardActionButton : WelrinorButtonInteractable {
 
 	int MyGemRewards() {
 		switch (action) {
-			case RewardAction.FB_LOGIN: return 25;
+			case RewardAction.FB_LOGIN: return AppConfig.FB_CONNECT_GIFT_VALUE;
 			case RewardAction.FB_INVITE: return WelrinorRandom.pickRandom(AppConfig.GoldGiftFbInvite);
 			case RewardAction.FB_POST:
 			case RewardAction.TWITTER_POST: return  WelrinorRandom.pickRandom(AppConfig.GoldGiftFbTwitterPost);

@@ -13,7 +13,7 @@ public class SpinWheelButton : CancelAutoPlayButton {
     void OnEnable() {
         base.OnEnable();
         // Hidden until level 15 is unlocked, unless the test build flag is set.
-        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < 15) {
+        if (!AppConfig.TEST && WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked < UnlockManager.SpinWheelUnlockLevel) {
             gameObject.SetActive(false);   
             return;
         }
@@ -31,7 +31,7 @@ public class SpinWheelButton : CancelAutoPlayButton {
 
     void CheckAddSpin() {
         if (WelrinorSingleton<WelrinorEventManager>.Instance.IsReady(SpinWheelUI.MY_EVENT_KEY, true)) {
-            WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(SpinWheelUI.MY_EVENT_KEY, 24);
+            WelrinorSingleton<WelrinorEventManager>.Instance.ResetRegisterEventHours(SpinWheelUI.MY_EVENT_KEY, SpinWheelUI.MY_EVENT_HOURS);
             WelrinorSingleton<ItemManager>.Instance.AddSpin(1, true);
             // As the wheel's own free spin does, the bought-spin price starts again from the first.
             ObscuredPrefs.SetInt(SpinWheelUI.BUY_INDEX_KEY, 0);
