@@ -371,7 +371,7 @@ public class ItemManager : WelrinorSingleton<ItemManager>
 
     private void ScheduleSpinWheelNotification()
     {
-        double leftSec = WelrinorSingleton<WelrinorEventManager>.Instance.GetTimeRemaining("SpinWheelEvent").TotalSeconds;
+        double leftSec = WelrinorSingleton<WelrinorEventManager>.Instance.GetTimeRemaining(SpinWheelUI.MY_EVENT_KEY).TotalSeconds;
         // A spin reminder due in under a minute is not scheduled.
         if (leftSec < 60)
         {

@@ -15,7 +15,7 @@ public class LevelUpMonitor : WelrinorSingleton<LevelUpMonitor>
 	/// </summary>
 	public void Initialize()
 	{
-		if (!ObscuredPrefs.HasKey("LevelMonitorKey"))
+		if (!ObscuredPrefs.HasKey(PP_KEY))
 		{
 			levelToPlayCountMap = new Dictionary<int, int>();
 			SaveMap();
@@ -126,14 +126,14 @@ public class LevelUpMonitor : WelrinorSingleton<LevelUpMonitor>
 
 	private void ReadMap()
 	{
-		if (ObscuredPrefs.HasKey("LevelMonitorKey"))
+		if (ObscuredPrefs.HasKey(PP_KEY))
 		{
-			levelToPlayCountMap = WelrinorJsonConvert.DeserializeObject<Dictionary<int, int>>(ObscuredPrefs.GetString("LevelMonitorKey"));
+			levelToPlayCountMap = WelrinorJsonConvert.DeserializeObject<Dictionary<int, int>>(ObscuredPrefs.GetString(PP_KEY));
 		}
 	}
 
 	private void SaveMap()
 	{
-		ObscuredPrefs.SetString("LevelMonitorKey", WelrinorJsonConvert.SerializeObject(levelToPlayCountMap));
+		ObscuredPrefs.SetString(PP_KEY, WelrinorJsonConvert.SerializeObject(levelToPlayCountMap));
 	}
 }

@@ -25,7 +25,7 @@ public class LifeTimer : WelrinorUpdater
 	{
 		get
 		{
-			return "ItemManager.EVENT_LIFE_TIMER";
+			return ItemManager.EVENT_LIFE_TIMER;
 		}
 	}
 
@@ -58,7 +58,7 @@ public class LifeTimer : WelrinorUpdater
 			}
 			else if (lifeCountText != null)
 			{
-				lifeCountText.Set("∞");
+				lifeCountText.Set(INFINITY);
 			}
 			return;
 		}
