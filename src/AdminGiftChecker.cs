@@ -17,7 +17,7 @@ using Welrinor.Mogas;
 public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 {
     private const string PP_GIFT_ID_USED = "AdminGiftChecker.AdminGiftUsed";
-    private const string PP_KEY = "AdminGiftChecker.GiftSilenced";
+    private const string GIFT_SILENCED_KEY = "AdminGiftChecker.GiftSilenced";
 
     private List<string> giftUsed = new List<string>();
 
@@ -84,7 +84,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
     {
         // The snooze time defaults to DateTime.MinValue, so with no snooze set any available gift
         // is offered at once.
-        if (MyGiftAvailable && InMemoryMap.Instance.Get<DateTime>(PP_KEY, DateTime.MinValue) < UnbiasedTime.Instance.UtcNow())
+        if (MyGiftAvailable && InMemoryMap.Instance.Get<DateTime>(GIFT_SILENCED_KEY, DateTime.MinValue) < UnbiasedTime.Instance.UtcNow())
         {
             AwardGift();
             return true;
@@ -144,7 +144,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
                     {
                         // Any other way of closing the dialog snoozes the gift for one hour. The
                         // snooze lives in memory only, so a restart clears it.
-                        InMemoryMap.Instance.Set(PP_KEY, UnbiasedTime.Instance.UtcNow().AddHours(1d));
+                        InMemoryMap.Instance.Set(GIFT_SILENCED_KEY, UnbiasedTime.Instance.UtcNow().AddHours(1d));
                     }
                 };
         }

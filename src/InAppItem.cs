@@ -147,17 +147,17 @@ public class InAppItem : WelrinorButtonInteractable
     {
         if (SaleManager.Instance.GetIAPSale() > 0f)
         {
-            int origCount = BillingManager.Instance.GetRewardNumber(productId).Gold;
-            int salePercent = BillingManager.Instance.GetOrigRewardNumber(productId).Gold;
-            preSaleCount.text = salePercent.ToString();
+            int saleGold = BillingManager.Instance.GetRewardNumber(productId).Gold;
+            int origGold = BillingManager.Instance.GetOrigRewardNumber(productId).Gold;
+            preSaleCount.text = origGold.ToString();
             preSaleCount.transform.parent.gameObject.SetActive(true);
             // The duration is the gold difference divided by 100, clamped to 1.5–4 seconds. For
             // example, 300→800 takes 4 seconds and 100→200 takes 1.5.
-            float time = Mathf.Min(4f, Mathf.Max(1.5f, (origCount - salePercent) / 100f));
+            float time = Mathf.Min(4f, Mathf.Max(1.5f, (saleGold - origGold) / 100f));
             LeanTween.value(gameObject, (float val) =>
             {
                 count.text = ((int)val).ToString();
-            }, salePercent, origCount, time).setUseEstimatedTime(true);
+            }, origGold, saleGold, time).setUseEstimatedTime(true);
         }
     }
 }

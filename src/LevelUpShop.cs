@@ -5,21 +5,21 @@ public class LevelUpShop : InAppItem
 	private void OnEnable()
 	{
 		base.OnEnable();
-		string text = "LevelUp1";
+		string sku = "LevelUp1";
 		// Price tier follows total spend: nothing spent gives LevelUp1, up to 10 dollars gives
 		// LevelUp2, anything above gives LevelUp5.
 		if (WelrinorSingleton<LocalAnalytics>.Instance.GetDollarsInAppPurchase() == 0)
 		{
-			text = "LevelUp1";
+			sku = "LevelUp1";
 		}
 		else if (WelrinorSingleton<LocalAnalytics>.Instance.GetDollarsInAppPurchase() <= 10)
 		{
-			text = "LevelUp2";
+			sku = "LevelUp2";
 		}
 		else
 		{
-			text = "LevelUp5";
+			sku = "LevelUp5";
 		}
-		SetBillingId(text);
+		SetBillingId(sku);
 	}
 }

@@ -73,16 +73,16 @@ public class PlayGiftManager : WelrinorSingleton<PlayGiftManager> {
 			// the first interval is used.
 			int remainSeconds = (int)(WelrinorObscuredPrefs.GetDate(PP_KEY).Subtract(DateTime.Now).TotalSeconds);
 			if (remainSeconds > 0) {
-				int dt = 0;
+				int i = 0;
 				// Finds the first interval longer than the saved remainder. Example: intervals
-				// {60, 300}, remainder 120, gives dt 1 and index 2. If none is longer, dt equals
+				// {60, 300}, remainder 120, gives i 1 and index 2. If none is longer, i equals
 				// the array length.
-				for (dt = 0; dt < AppConfig.LocalGiftTime.Length; ++dt) {
-					if (remainSeconds < AppConfig.GetLocalGiftTime(dt)) {
+				for (i = 0; i < AppConfig.LocalGiftTime.Length; ++i) {
+					if (remainSeconds < AppConfig.GetLocalGiftTime(i)) {
 						break;
 					}
 				}
-				sessionHitIndex = dt + 1;
+				sessionHitIndex = i + 1;
 			}
 		}
 		Reset();

@@ -8,7 +8,7 @@ public class RewardedVideoPreRoll : MonoBehaviour
     private PlaneTweener content;
     private Action onWatchVideo;
     // The box starts unticked, so the pre-roll stays on unless the player ticks it.
-    private bool tick = true;
+    private bool showPreRoll = true;
     private const string RewardedVideoPreRollContent = "RewardedVideoPreRoll";
 
     void Awake()
@@ -28,7 +28,7 @@ public class RewardedVideoPreRoll : MonoBehaviour
     public void DontShowPreRoll(bool check)
     {
         // A checked box means "don't show again", so the stored setting is the inverse.
-        tick = !check;
+        showPreRoll = !check;
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ public class RewardedVideoPreRoll : MonoBehaviour
         if (onWatchVideo != null)
         {
             onWatchVideo();
-            WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll = tick;
+            WelrinorSingleton<WelrinorSetting>.Instance.userSetting.rewardedPreRoll = showPreRoll;
             GetComponent<PlaneTweener>().Close();
         }
     }
