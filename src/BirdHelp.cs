@@ -28,17 +28,17 @@ public class BirdHelp : MonoBehaviour {
 			blinker = this.GetComponent<ImageBlinker>();
 		}
 
-	    var drag = UnlockManager.Instance.ToUnlockDragonTheme(GlobalData.GetCurrentLevel());
+	    var dragon = UnlockManager.Instance.ToUnlockDragonTheme(GlobalData.GetCurrentLevel());
 	    var animal = UnlockManager.Instance.ToUnlockAnimal(GlobalData.GetCurrentLevel());
 	    var baby = UnlockManager.Instance.ToUnlockBabyBirdTheme(GlobalData.GetCurrentLevel());
         var boost = UnlockManager.Instance.ToUnlockBoost(GlobalData.GetCurrentLevel());
 
-	    if (drag.IsSpecific())
+	    if (dragon.IsSpecific())
 	    {
-	        WelrinorSingletonSafe<CharactersUI>.Instance.Show(drag);
+	        WelrinorSingletonSafe<CharactersUI>.Instance.Show(dragon);
             t1.Set(TextStrings.Get(Google2u.Localization.rowIds.ID_HOW_TO_PLAY_DRAGON_1));
             t2.Set(TextStrings.Get(Google2u.Localization.rowIds.ID_HOW_TO_PLAY_DRAGON_2));
-	        heading.Set(drag.GetName());
+	        heading.Set(dragon.GetName());
 	    }
 	    else if (animal.IsWalkAnimal())
 	    {

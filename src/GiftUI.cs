@@ -160,7 +160,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 		{
 			this.giftBoostUI.Show();
 		}
-		System.Action m_complete = ()=>
+		System.Action onComplete = ()=>
 		{
 			// The callback can fire after this scene object is destroyed; the gift then stays
 			// pending and is awarded on the next launch.
@@ -188,7 +188,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 		}
 		// The mover is placed at initialPos before Show starts it travelling; with no position it
 		// keeps the prefab's local placement under this transform.
-		moveMe.Show(mygift.quantity, m_complete, unscaledTime);
+		moveMe.Show(mygift.quantity, onComplete, unscaledTime);
 		this.layover.SetActive(true);
 	}
 

@@ -43,25 +43,25 @@ public class LevelUpMonitor : WelrinorSingleton<LevelUpMonitor>
 	public bool CheckLevelUpPopup(int levelNum)
 	{
 		bool result = false;
-		int num = 3;
+		int requiredPlays = 3;
 		if (levelNum <= 30)
 		{
-			num = Math.Min(num, 3);
+			requiredPlays = Math.Min(requiredPlays, 3);
 		}
 		else if (levelNum <= 100)
 		{
-			num = Math.Min(num, 2);
+			requiredPlays = Math.Min(requiredPlays, 2);
 		}
 		else
 		{
-			num = Math.Min(num, 1);
+			requiredPlays = Math.Min(requiredPlays, 1);
 		}
 		if (WelrinorSingleton<LocalAnalytics>.Instance.GetDollarsInAppPurchase() >= 5)
 		{
-			num = Math.Min(num, 1);
+			requiredPlays = Math.Min(requiredPlays, 1);
 		}
 		int playCount = GetPlayCount(levelNum);
-		result = playCount >= num;
+		result = playCount >= requiredPlays;
 		if (result)
 		{
 			WelrinorLog.Info("Will show level up now as user have played : " + playCount);
@@ -90,38 +90,38 @@ public class LevelUpMonitor : WelrinorSingleton<LevelUpMonitor>
 	/// </summary>
 	private int GetBonusBalls(int playCount)
 	{
-		int num = 5;
-		int num2 = 0;
+		int step = 5;
+		int bonus = 0;
 		if (playCount >= 4)
 		{
-			num2 += num;
+			bonus += step;
 		}
 		if (playCount >= 8)
 		{
-			num2 += num;
+			bonus += step;
 		}
 		if (playCount >= 13)
 		{
-			num2 += num;
+			bonus += step;
 		}
 		if (playCount >= 18)
 		{
-			num2 += 2 * num;
+			bonus += 2 * step;
 		}
 		if (playCount >= 25)
 		{
-			num2 += 2 * num;
+			bonus += 2 * step;
 		}
 		if (playCount >= 33)
 		{
-			num2 += 2 * num;
+			bonus += 2 * step;
 		}
 		if (playCount >= 40)
 		{
-			num2 += (1 + (playCount - 40) / 10) * num;
+			bonus += (1 + (playCount - 40) / 10) * step;
 		}
-		WelrinorLog.Info("LevelUpMonitor:Player stuck PlayCount = " + playCount + " Awarding: " + num2);
-		return num2;
+		WelrinorLog.Info("LevelUpMonitor:Player stuck PlayCount = " + playCount + " Awarding: " + bonus);
+		return bonus;
 	}
 
 	private void ReadMap()

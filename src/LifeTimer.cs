@@ -31,10 +31,10 @@ public class LifeTimer : WelrinorUpdater
 
 	private void AddLifesFromTimer()
 	{
-		int num = WelrinorSingleton<WelrinorEventManager>.Instance.GetReadyCount(EVENT_LIFE_TIMER, 0);
-		if (num > 0)
+		int readyLives = WelrinorSingleton<WelrinorEventManager>.Instance.GetReadyCount(EVENT_LIFE_TIMER, 0);
+		if (readyLives > 0)
 		{
-			WelrinorSingleton<ItemManager>.Instance.AddLife(num, true, false);
+			WelrinorSingleton<ItemManager>.Instance.AddLife(readyLives, true, false);
 		}
 	}
 

@@ -128,30 +128,30 @@ public class LocalGiftUI : WelrinorUpdater
     /// </summary>
     public GiftManager.GiftReward[] GetLocalGifts(int n = 3)
     {
-        GiftManager.GiftReward[] lo = new GiftManager.GiftReward[n];
-        for(int l=0; l<lo.Length; l++)
+        GiftManager.GiftReward[] gifts = new GiftManager.GiftReward[n];
+        for(int i=0; i<gifts.Length; i++)
         {
-            int m = 0;
-            bool g;
+            int tries = 0;
+            bool isDuplicate;
             do
             {
-                lo[l] = NewLocalGift();
-                g = false;
-                for(int j=0; j<l; j++)
+                gifts[i] = NewLocalGift();
+                isDuplicate = false;
+                for(int j=0; j<i; j++)
                 {
-                    if(lo[l].IsSameValue(lo[j]))
+                    if(gifts[i].IsSameValue(gifts[j]))
                     {
-                        g = true;
+                        isDuplicate = true;
                         break;
                     }
                 }
-                m++;
+                tries++;
             }
-            while (g && m < 5);
+            while (isDuplicate && tries < 5);
         }
         // Shuffling stops the rolling order from deciding where each gift appears in the window.
-        lo.Shuffle();
-        return lo;
+        gifts.Shuffle();
+        return gifts;
     }
 
     GiftManager.GiftReward NewLocalGift()

@@ -94,7 +94,7 @@ public class WelrinorQuestManager : WelrinorSingleton<WelrinorQuestManager> {
         if (task != null && activeQuest.tasks != null) {
             // A type and identifier pair may appear only once, because progress updates match on
             // that pair.
-            bool alreadyExists = activeQuest.tasks.Any(prod => (prod.type == task.type && prod.identifier == task.identifier));
+            bool alreadyExists = activeQuest.tasks.Any(existing => (existing.type == task.type && existing.identifier == task.identifier));
             if (!alreadyExists) {
                 activeQuest.tasks.Add(task);
             }

@@ -54,15 +54,15 @@ public class WelrinorQuestTaskUI : MonoBehaviour {
                 mission.Set(FormateString(TextStrings.Get(rowIds.ID_RESCUE), task.endCounter.ToString(),resBaby.GetName()));
                 break;
             case WelrinorQuestType.BOOST:
-                BoostType boo = task.identifier.ToEnum<BoostType>();
-                icon.sprite = WelrinorSingletonSafe<SpriteLoader>.Instance.GetBoostIconSprite(boo);
+                BoostType boost = task.identifier.ToEnum<BoostType>();
+                icon.sprite = WelrinorSingletonSafe<SpriteLoader>.Instance.GetBoostIconSprite(boost);
                 string endCounter=task.endCounter.ToString();
                 // In right-to-left languages the digits are reversed so the number reads correctly
                 // after the text is laid out.
                 if(TextStrings.HasInstance && TextStrings.IsRTL){
                     endCounter=endCounter.Reverse();
                 }
-                mission.Set(string.Format("{0} {1} {2} {3}", TextStrings.Get(rowIds.ID_USE), endCounter, boo.GetName(), TextStrings.Get(rowIds.ID_BOOST)));
+                mission.Set(string.Format("{0} {1} {2} {3}", TextStrings.Get(rowIds.ID_USE), endCounter, boost.GetName(), TextStrings.Get(rowIds.ID_BOOST)));
                 break;
             case WelrinorQuestType.DRAGON:
                 EnemyTheme dragon = task.identifier.ToEnum<EnemyTheme>();
@@ -82,12 +82,12 @@ public class WelrinorQuestTaskUI : MonoBehaviour {
     /// Joins the label, count and target word with spaces, reversing the count for right-to-left
     /// languages.
     /// </summary>
-    string FormateString(string id, string endCounter, string task)
+    string FormateString(string label, string endCounter, string target)
     {
         if(TextStrings.HasInstance && TextStrings.IsRTL){      
             
             endCounter=endCounter.Reverse();
         }
-       return  string.Format("{0} {1} {2}",id,endCounter,task);
+       return  string.Format("{0} {1} {2}",label,endCounter,target);
     }
 }
