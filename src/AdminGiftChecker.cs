@@ -31,10 +31,9 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
         // would add another Check handler per config update.
         ConfigDownloader.ConfigUpdated -= Check; ConfigDownloader.ConfigUpdated += Check;
 
-        var key = PP_GIFT_ID_USED;
         // The list is seeded with an empty JSON array on first run so ReadList never deserializes
         // a missing key.
-        if (!ObscuredPrefs.HasKey(key))
+        if (!ObscuredPrefs.HasKey(PP_GIFT_ID_USED))
         {
             SaveList();
         }
@@ -204,15 +203,13 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 
     private void SaveList()
     {
-        var key = PP_GIFT_ID_USED;
         var jsonList = JsonConvert.SerializeObject(giftUsed);
-        ObscuredPrefs.SetString(key, jsonList);
+        ObscuredPrefs.SetString(PP_GIFT_ID_USED, jsonList);
     }
 
     private void ReadList()
     {
-        var key = PP_GIFT_ID_USED;
         // Replaces the whole in-memory list with whatever was last saved.
-        giftUsed = JsonConvert.DeserializeObject<List<string>>(ObscuredPrefs.GetString(key));
+        giftUsed = JsonConvert.DeserializeObject<List<string>>(ObscuredPrefs.GetString(PP_GIFT_ID_USED));
     }
 }

@@ -94,7 +94,7 @@ public class BaseCoinManager : MonoBehaviour {
 
     protected virtual void Save()
     {
-        PlayerPrefs.SetInt(LOCAL_NUM_COINS_KEY, (int)numCoins);
+        PlayerPrefs.SetInt(LOCAL_NUM_COINS_KEY, numCoins);
 
         NumCoinsChanged();
     }

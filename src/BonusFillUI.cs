@@ -56,7 +56,7 @@ public class BonusFillUI : MonoBehaviour {
 		{
 			fireTime = TimelyEventsManager.BonusEventInfo[(int)bonusEvent].nextTime;
 			// The delay is already in seconds.
-			totalSeconds = (float)TimelyEventsManager.BonusEventInfo[(int)bonusEvent].refreshDelayInSeconds;
+			totalSeconds = TimelyEventsManager.BonusEventInfo[(int)bonusEvent].refreshDelayInSeconds;
 
 			// Zero or less stops the component, so Update never divides by zero.
 			if (totalSeconds <= 0)
@@ -94,7 +94,7 @@ public class BonusFillUI : MonoBehaviour {
 			{
 				// Fill goes from 0 to 1 as time runs out. Example: 2 h total with 30 min left
 				// gives 0.75.
-				image.fillAmount = 1 - secondsLeft / (float)totalSeconds;
+				image.fillAmount = 1 - secondsLeft / totalSeconds;
 			}
 			if (animatedObjToActivate != null)
 			{

@@ -131,7 +131,6 @@ public class HelpScreenUIContent : MonoBehaviour
 	private string SplitText(string text)
 	{
 		string singleString = string.Empty;
-		int removeIndex = 0;
 
 		string[] words = text.Split (' ');
 

@@ -97,7 +97,7 @@ public class UpdateCoinsUI : MonoBehaviour
             LeanTween.value (uiText.gameObject, (float val) => 
             {
                 uiText.Set(WelrinorStringLib.getNumberString((long)val, true));
-            }, (float)currentCoins, (float)value, SCORE_ANIM_TIME).setEase (LeanTweenType.linear);
+            }, currentCoins, value, SCORE_ANIM_TIME).setEase (LeanTweenType.linear);
 
             // Updated at once, so the next change tweens from the new target even if this tween
             // has not finished.

@@ -37,7 +37,7 @@ public class WelrinorPackDialogUI : MonoBehaviour, IWelrinorDialog
 	private PlaneTweener tweener;
 	public void SubscribeClosed(Action<string> subscriber)
 	{
-		Closed = (Action<string>)Delegate.Combine(Closed, subscriber);
+		Closed += subscriber;
 	}
 	public void InitializeBoost(SeasonalPackManager.PackType theme, Sprite icon, string title, string text, BillingManager.Currency packReward, string buyText)
 	{
@@ -122,8 +122,7 @@ public class WelrinorPackDialogUI : MonoBehaviour, IWelrinorDialog
 	{
 		if (themedItems != null)
 		{
-			PackThemeItem[] array = themedItems;
-			foreach (PackThemeItem packThemeItem in array)
+			foreach (PackThemeItem packThemeItem in themedItems)
 			{
 				if (packThemeItem != null)
 				{
