@@ -212,18 +212,18 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 		}
 		this.layover.SetActive(false);
 
-		float adTravelTime = 1.0f;
+		float adDelay = 1.0f;
 		if(reason == ReasonLabel.SpinWheelGift)
 		{
-			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.SPIN_WHEEL, adTravelTime);
+			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.SPIN_WHEEL, adDelay);
 		}
 		else if(reason == ReasonLabel.QuestGift)
 		{
-			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.QUEST_COMPLETE, adTravelTime);
+			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.QUEST_COMPLETE, adDelay);
 		}
 		else if(reason == ReasonLabel.LocalGift)
 		{
-			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.LOCAL_GIFT, adTravelTime);
+			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.LOCAL_GIFT, adDelay);
 		}
 		// Cleared by whichever gift finishes first, even if others are still animating.
 		this.isAwardingGift = false;

@@ -50,8 +50,8 @@ public class SpinWheelUI : WelrinorUpdater {
     public void EnableSpin() {
         if (ItemManager.Spins > 0 && !isWheelSpinning) {
             // The outcome is fixed before the wheel turns; the section only shows it.
-            GiftManager.GiftType t = GetExpectedPrize();
-            wheel.Initialize(GetSection(t), OnTapDownOnWheel, OnWheelStarted, OnWheelFinished);
+            GiftManager.GiftType prize = GetExpectedPrize();
+            wheel.Initialize(GetSection(prize), OnTapDownOnWheel, OnWheelStarted, OnWheelFinished);
         }
     }
 
