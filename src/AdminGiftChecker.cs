@@ -17,7 +17,7 @@ using Welrinor.Mogas;
 public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 {
     private const string PP_GIFT_ID_USED = "AdminGiftChecker.AdminGiftUsed";
-    private const string GIFT_SILENCED_KEY = "AdminGiftChecker.GiftSilenced";
+    private const string PP_KEY = "AdminGiftChecker.GiftSilenced";
 
     private List<string> giftUsed = new List<string>();
 
@@ -31,9 +31,10 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
         // would add another Check handler per config update.
         ConfigDownloader.ConfigUpdated -= Check; ConfigDownloader.ConfigUpdated += Check;
 
+        var key = PP_GIFT_ID_USED;
         // The list is seeded with an empty JSON array on first run so ReadList never deserializes
         // a missing key.
-        if (!ObscuredPrefs.HasKey(PP_GIFT_ID_USED))
+        if (!ObscuredPrefs.HasKey(key))
         {
             SaveList();
         }
@@ -83,7 +84,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
     {
         // The snooze time defaults to DateTime.MinValue, so with no snooze set any available gift
         // is offered at once.
-        if (MyGiftAvailable && InMemoryMap.Instance.Get<DateTime>(GIFT_SILENCED_KEY, DateTime.MinValue) < UnbiasedTime.Instance.UtcNow())
+        if (MyGiftAvailable && InMemoryMap.Instance.Get<DateTime>(PP_KEY, DateTime.MinValue) < UnbiasedTime.Instance.UtcNow())
         {
             AwardGift();
             return true;
@@ -143,7 +144,7 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
                     {
                         // Any other way of closing the dialog snoozes the gift for one hour. The
                         // snooze lives in memory only, so a restart clears it.
-                        InMemoryMap.Instance.Set(GIFT_SILENCED_KEY, UnbiasedTime.Instance.UtcNow().AddHours(1d));
+                        InMemoryMap.Instance.Set(PP_KEY, UnbiasedTime.Instance.UtcNow().AddHours(1d));
                     }
                 };
         }
@@ -203,13 +204,15 @@ public class AdminGiftChecker : WelrinorSingleton<AdminGiftChecker>
 
     private void SaveList()
     {
+        var key = PP_GIFT_ID_USED;
         var jsonList = JsonConvert.SerializeObject(giftUsed);
-        ObscuredPrefs.SetString(PP_GIFT_ID_USED, jsonList);
+        ObscuredPrefs.SetString(key, jsonList);
     }
 
     private void ReadList()
     {
+        var key = PP_GIFT_ID_USED;
         // Replaces the whole in-memory list with whatever was last saved.
-        giftUsed = JsonConvert.DeserializeObject<List<string>>(ObscuredPrefs.GetString(PP_GIFT_ID_USED));
+        giftUsed = JsonConvert.DeserializeObject<List<string>>(ObscuredPrefs.GetString(key));
     }
 }
