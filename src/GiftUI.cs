@@ -160,7 +160,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 		{
 			this.giftBoostUI.Show();
 		}
-		System.Action m_complete = ()=>
+		System.Action onComplete = ()=>
 		{
 			// The callback can fire after this scene object is destroyed; the gift then stays
 			// pending and is awarded on the next launch.
@@ -188,7 +188,7 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 		}
 		// The mover is placed at initialPos before Show starts it travelling; with no position it
 		// keeps the prefab's local placement under this transform.
-		moveMe.Show(mygift.quantity, m_complete, unscaledTime);
+		moveMe.Show(mygift.quantity, onComplete, unscaledTime);
 		this.layover.SetActive(true);
 	}
 
@@ -212,18 +212,18 @@ public class GiftUI : WelrinorSingletonScene<GiftUI>
 		}
 		this.layover.SetActive(false);
 
-		float adTravelTime = 1.0f;
+		float adDelay = 1.0f;
 		if(reason == ReasonLabel.SpinWheelGift)
 		{
-			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.SPIN_WHEEL, adTravelTime);
+			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.SPIN_WHEEL, adDelay);
 		}
 		else if(reason == ReasonLabel.QuestGift)
 		{
-			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.QUEST_COMPLETE, adTravelTime);
+			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.QUEST_COMPLETE, adDelay);
 		}
 		else if(reason == ReasonLabel.LocalGift)
 		{
-			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.LOCAL_GIFT, adTravelTime);
+			WelrinorSingleton<AdvLocationManager>.Instance.ShowAd(AdLocation.LOCAL_GIFT, adDelay);
 		}
 		// Cleared by whichever gift finishes first, even if others are still animating.
 		this.isAwardingGift = false;

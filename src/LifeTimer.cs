@@ -25,16 +25,16 @@ public class LifeTimer : WelrinorUpdater
 	{
 		get
 		{
-			return "ItemManager.EVENT_LIFE_TIMER";
+			return ItemManager.EVENT_LIFE_TIMER;
 		}
 	}
 
 	private void AddLifesFromTimer()
 	{
-		int num = WelrinorSingleton<WelrinorEventManager>.Instance.GetReadyCount(EVENT_LIFE_TIMER, 0);
-		if (num > 0)
+		int readyLives = WelrinorSingleton<WelrinorEventManager>.Instance.GetReadyCount(EVENT_LIFE_TIMER, 0);
+		if (readyLives > 0)
 		{
-			WelrinorSingleton<ItemManager>.Instance.AddLife(num, true, false);
+			WelrinorSingleton<ItemManager>.Instance.AddLife(readyLives, true, false);
 		}
 	}
 
@@ -58,7 +58,7 @@ public class LifeTimer : WelrinorUpdater
 			}
 			else if (lifeCountText != null)
 			{
-				lifeCountText.Set("∞");
+				lifeCountText.Set(INFINITY);
 			}
 			return;
 		}
