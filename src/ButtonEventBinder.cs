@@ -15,10 +15,10 @@ public class ButtonEventBinder : MonoBehaviour
     /// The button stays inactive until the delay passes. The delay uses real time, so it still runs
     /// while the game is paused or time-scaled.
     /// </summary>
-    public void BindEvent(System.Action onClick, float dealyEnableDuataion)
+    public void BindEvent(System.Action onClick, float delayEnableDuration)
     {
         button.IsInteractable = false;
-        LeanTween.delayedCall(gameObject, dealyEnableDuataion, () =>
+        LeanTween.delayedCall(gameObject, delayEnableDuration, () =>
         {
             // The binder may have been destroyed before the delay ends.
             if(this != null)

@@ -7,7 +7,7 @@ public class ComingSoonButton : WelrinorButtonInteractable
     protected override void OnClick()
     {
         // The click does nothing until the highest unlocked level reaches 5000.
-        if(WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= 5000)
+        if(WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked >= LevelSelectController.MAXLEVEL)
         {
             base.OnClick();
             ShowComingSoonDialog();

@@ -16,7 +16,6 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
     public static float LeftWall = -3f;
     public static float RightWall = 3f;
 
-    private const int PLUS_BALLS = 5;
     private const float PEEK_TIME = 3f;
 
     public GameSceneController gameSceneController;
@@ -299,7 +298,7 @@ public class GameplayController : WelrinorSingletonScene<GameplayController>
 
     public void ActivatePlusBallsBoost()
     {
-        RemainBubbleShoot += PLUS_BALLS;
+        RemainBubbleShoot += AppConfig.PLUS_BALLS_BOOST_BALLS;
     }
 
     public void AwardPeekUp()

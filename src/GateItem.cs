@@ -38,9 +38,9 @@ public class GateItem : MonoBehaviour {
 					// Each gate marks 20 levels, e.g. index 2 shows world 60; value 5000 (index
 					// 249) shows the coming-soon text instead.
 					int worldValue = (myIndex + 1) * UnlockManager.WORLD_SIZE;
-					worldText.text = (worldValue == 5000) ? TextStrings.Get(rowIds.ID_COMING_SOON) : TextStrings.GetFmt(rowIds.ID_WORLD_UNLOCK, (myIndex + 1) * UnlockManager.WORLD_SIZE);
+					worldText.text = (worldValue == LevelSelectController.MAXLEVEL) ? TextStrings.Get(rowIds.ID_COMING_SOON) : TextStrings.GetFmt(rowIds.ID_WORLD_UNLOCK, (myIndex + 1) * UnlockManager.WORLD_SIZE);
 					// This fixed child path must match the gate prefab's hierarchy.
-					transform.GetChild(0).GetChild(0).GetChild(2).gameObject.SetActive(worldValue == 5000);
+					transform.GetChild(0).GetChild(0).GetChild(2).gameObject.SetActive(worldValue == LevelSelectController.MAXLEVEL);
 				}
 
 				if(WelrinorSingleton<UnlockManager>.Instance.AmUnlocking(myIndex))

@@ -80,7 +80,7 @@ public class GlobalData
 
     public static bool IsValidLevel()
     {
-        return GetCurrentLevel() > 0 && GetCurrentLevel() <= 5000;
+        return GetCurrentLevel() > 0 && GetCurrentLevel() <= LevelSelectController.MAXLEVEL;
     }
 
     /// <summary>
@@ -130,9 +130,9 @@ public class GlobalData
         LevelConfigDataMap.Clear();
         LevelConfigDataMap = LevelsConfigDownloader.Instance.GetRawData();
         // A short config is only logged and loading carries on, so later lookups can still miss.
-        if (LevelConfigDataMap.Count < 5000)
+        if (LevelConfigDataMap.Count < LevelSelectController.MAXLEVEL)
         {
-            WelrinorLog.Error("Invalid data. Max level = " + 5000 + " but configured data for " + LevelConfigDataMap.Count);
+            WelrinorLog.Error("Invalid data. Max level = " + LevelSelectController.MAXLEVEL + " but configured data for " + LevelConfigDataMap.Count);
         }
 
         PointReward = MyUtilities.ParseFile("MapData/config_high_score_rules", 4);

@@ -163,7 +163,7 @@ public class LevelPlayerPrefs : MonoBehaviour
 		if (totalStarsUpdatePending)
 		{
 			int stars = 0;
-			for (int i = 1; i <= 5000; i++)
+			for (int i = 1; i <= LevelSelectController.MAXLEVEL; i++)
 			{
 				stars += GetStar(i);
 			}

@@ -14,7 +14,7 @@ public class ScoreManager : WelrinorSingleton<ScoreManager>
     /// Upper bound, exclusive, for the score backfill loop.
     /// </summary>
     public int MAX_LEVELS {
-        get { return 5000; }
+        get { return LevelSelectController.MAXLEVEL; }
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class SelectLevel : Welrinor.WelrinorButtonInteractable
     /// Level 5000 counts as played once it has a positive score; every other level counts as played
     /// once the highest unlocked level has moved past it.
     /// </summary>
-    bool IsPlayed { get { return (ID == 5000 ? LevelPlayerPrefs.GetScore(ID) > 0 : WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked > ID); } }
+    bool IsPlayed { get { return (ID == LevelSelectController.MAXLEVEL ? LevelPlayerPrefs.GetScore(ID) > 0 : WelrinorSingleton<UnlockManager>.Instance.MaxLevelUnlocked > ID); } }
 
     MapAchievementBox myAchievementBox;
 
@@ -113,7 +113,7 @@ public class SelectLevel : Welrinor.WelrinorButtonInteractable
             MapName.Set(ID.ToString());
 
             var isPower =
-                ID == 5000 ||
+                ID == LevelSelectController.MAXLEVEL ||
                 WelrinorSingleton<UnlockManager>.Instance.ToUnlockAnimal(ID) != Goods.UnlockType.None ||
                 WelrinorSingleton<UnlockManager>.Instance.ToUnlockBoost(ID) != Goods.UnlockType.None ||
                 WelrinorSingleton<UnlockManager>.Instance.ToUnlockCharacterTheme(ID) != Goods.UnlockType.None ||
